@@ -1,5 +1,7 @@
-// The start: does Unity's part (scene builders, the frame loop, input) for the game's scripts.
+// The start: does Unity's part for the game's scripts (scene builders, the frame loop, input), driven by
+// commands on standard input (see README).
 using System;
+using UnityEngine;
 
 namespace Host
 {
@@ -7,7 +9,21 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            Start();
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                string output = Commands.Execute(line);
+                if (!string.IsNullOrEmpty(output)) Console.WriteLine(output);
+            }
             return 0;
+        }
+
+        // Registers every scene's builder and loads MAIN, as the player does at launch.
+        public static void Start()
+        {
+            MainScene.Register();
+            LevelScene.Register();
         }
     }
 }

@@ -1,5 +1,5 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
-namespace InfiniteRunner.Audio { internal class __NamespaceAnchor { } }
-namespace InfiniteRunner.Helpers { internal class __NamespaceAnchor { } }
-namespace InfiniteRunner.InteractionScripts { internal class __NamespaceAnchor { } }
-namespace InfiniteRunner.Game.Scoring { internal class __NamespaceAnchor { } }
+// Namespaces that src files import without using a type from them: one anchor type each keeps them existing.
+namespace InfiniteRunner.Audio { internal class NamespaceAnchor { } }
+namespace InfiniteRunner.Helpers { internal class NamespaceAnchor { } }
+namespace InfiniteRunner.InteractionScripts { internal class NamespaceAnchor { } }
+namespace InfiniteRunner.Game.Scoring { internal class NamespaceAnchor { } }

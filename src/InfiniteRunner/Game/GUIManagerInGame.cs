@@ -1,17 +1,83 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
 using System.Collections;
 using UnityEngine;
+using InfiniteRunner.Player;
 
 namespace InfiniteRunner.Game
 {
-    public class GUIManagerInGame : MonoBehaviour
-    {
-        public static GUIManagerInGame instance;
-        public GameObject buyingLoadingPanel;
-        public void ShowGUI(GUIState state) { }
-        public void StartGame() { }
-        public IEnumerator InGameMissionPanelHidden() { throw null; }
-        public void updateBossGUI(float rightArmHealth, float middleArmHealth, float leftArmHealth) { }
-        public void showBossGUI(bool right, bool middle, bool left) { }
-    }
+	/// <summary>
+	/// The level's screens: the run's panel (pause button), the pause menu, the tap-to-start panel
+	/// after a revive, the aim panel shown as the level opens, and the boss's arm health.
+	/// </summary>
+	public class GUIManagerInGame : MonoBehaviour
+	{
+		public static GUIManagerInGame instance;
+		public GameObject buyingLoadingPanel;
+		public GameObject inGamePanel;
+		public GameObject pausePanel;
+		public GameObject startPanel;
+		public GameObject missionPanel;
+		// Right, middle and left arm.
+		public tk2dTextMesh[] bossArmTexts;
+
+		public void Awake()
+		{
+			instance = this;
+		}
+
+		/// <summary>
+		/// IntroFadeToGame leaves the intro for the run; EndGame closes the run's screens, stops the
+		/// rider and unpauses so the outro can play, with its music.
+		/// </summary>
+		public void ShowGUI(GUIState state)
+		{
+			switch (state)
+			{
+				case GUIState.IntroFadeToGame:
+					IntroManager.instance.hideIntro();
+					GameManager.instance.StartGame(GameManager.instance.showTutorial);
+					StartGame();
+					break;
+				case GUIState.EndGame:
+					PlayerController.instance.running = false;
+					GameManager.instance.PauseGame(false, true);
+					ReviveGUIController.instance.hidePopup();
+					inGamePanel.SetActive(false);
+					startPanel.SetActive(false);
+					showBossGUI(false, false, false);
+					AudioManagerInGame.instance.StartOutroMusic(GameManager.instance.GameOverSuccess || GameManager.instance.gaimAim == GameAim.Endless);
+					break;
+			}
+		}
+
+		public void StartGame()
+		{
+			startPanel.SetActive(false);
+			inGamePanel.SetActive(true);
+		}
+
+		/// <summary>
+		/// Run by the aim panel's animation event when its slide-out ends.
+		/// </summary>
+		public IEnumerator InGameMissionPanelHidden()
+		{
+			yield return new WaitForEndOfFrame();
+			missionPanel.SetActive(false);
+		}
+
+		public void showBossGUI(bool right, bool middle, bool left)
+		{
+			bossArmTexts[0].gameObject.SetActive(right);
+			bossArmTexts[1].gameObject.SetActive(middle);
+			bossArmTexts[2].gameObject.SetActive(left);
+		}
+
+		public void updateBossGUI(float rightArmHealth, float middleArmHealth, float leftArmHealth)
+		{
+			float[] health = { rightArmHealth, middleArmHealth, leftArmHealth };
+			for (int i = 0; i < health.Length; i++)
+			{
+				bossArmTexts[i].text = Mathf.RoundToInt(health[i] * 100) + "%";
+			}
+		}
+	}
 }

@@ -1,32 +1,198 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
 using System;
+using System.Collections;
 using UnityEngine;
 using InfiniteRunner.InfiniteObjects;
+using InfiniteRunner.Player;
 
 namespace InfiniteRunner.Game
 {
-    public class GameManager : MonoBehaviour
-    {
-        public static GameManager instance;
-        public event Action<bool> OnPauseGame;
-        public event Action OnPlayerDeath;
-        public event Action OnPlayerSpawn;
-        public Theme GetSeasonTheme { get { throw null; } }
-        public GameAim gaimAim;
-        public bool showTutorial;
-        public bool FreeRevives;
-        public bool GameOverSuccess;
-        public int coinReward;
-        public int thcReward;
-        public int galleryUnlockID;
-        public void StartGame(bool showTutorial) { }
-        public void RestartGame(bool fromRestart) { }
-        public void PauseGame(bool pause, bool showMenu) { }
-        public void TryRevive() { }
-        public void FreeRevive() { }
-        public void BackToMainMenu(bool restart) { }
-        public void ShowStore(bool show) { }
-        public int getLevelProgressCount() { throw null; }
-        public void OpponentDefeated(GoonType goonType) { }
-    }
+	/// <summary>
+	/// A level's run: starts the intro, then the run; ends it when the level's aim is won or lost,
+	/// offers a revive on a crash, pauses, restarts and leaves the level.
+	/// </summary>
+	public class GameManager : MonoBehaviour
+	{
+		public static GameManager instance;
+		public event Action<bool> OnPauseGame;
+		public event Action OnPlayerDeath;
+		public event Action OnPlayerSpawn;
+
+		public GameAim gaimAim;
+		public int aimDistance;
+		public int aimGoons;
+		public bool showTutorial;
+		public bool FreeRevives;
+		public int coinReward;
+		public int thcReward;
+		public int galleryUnlockID = -1;
+		[HideInInspector]
+		public bool GameOverSuccess;
+
+		private int goonsDefeated;
+		private bool ended;
+
+		public void Awake()
+		{
+			instance = this;
+		}
+
+		/// <summary>
+		/// The intro starts a frame after the level starts, once every object of the scene has started.
+		/// </summary>
+		public IEnumerator Start()
+		{
+			yield return null;
+			IntroManager.instance.startIntro();
+		}
+
+		public Theme GetSeasonTheme
+		{
+			get { return DateTime.Now.Month == 12 ? Theme.Xmas : Theme.None; }
+		}
+
+		public void Update()
+		{
+			if (ended || gaimAim == GameAim.Endless || !PlayerController.instance.running) return;
+			float distance = PlayerController.instance.distance;
+			bool aimReached = gaimAim == GameAim.ReachDistance ? distance >= aimDistance
+				: gaimAim == GameAim.DefeatGoons ? goonsDefeated >= aimGoons
+				: (SpiderDiggerObstacleObject.instance != null && SpiderDiggerObstacleObject.instance.IsDefeated)
+					|| (EnemyObstacleObjectBossRunner.instance != null && EnemyObstacleObjectBossRunner.instance.isDeafeated);
+			if (aimReached || distance >= aimDistance)
+			{
+				EndLevel(aimReached);
+			}
+		}
+
+		/// <summary>
+		/// The aim is decided: results are recorded (with the level's reward, first time only) and the
+		/// level-end cutscene leads to the success or failure outro.
+		/// </summary>
+		void EndLevel(bool success)
+		{
+			ended = true;
+			GameOverSuccess = success;
+			int episode = DataManager.instance.getCurrentEpisode();
+			int level = DataManager.instance.getCurrentLevel();
+			if (success && !DataManager.instance.isRewardCollected(episode, level))
+			{
+				DataManager.instance.AdjustTotalCoins(coinReward, true);
+				DataManager.instance.AdjustTotalCoins(thcReward, false);
+			}
+			DataManager.instance.GameOver(success);
+			GUIManagerInGame.instance.ShowGUI(GUIState.EndGame);
+			OutroSequenceControl outro = FindObjectOfType<OutroSequenceControl>();
+			outro.isSuccess = success;
+			outro.startOutro();
+		}
+
+		/// <summary>
+		/// Called when the intro ends and again when the player rides on after a revive.
+		/// </summary>
+		public void StartGame(bool showTutorial)
+		{
+			this.showTutorial = this.showTutorial || showTutorial;
+			PlayerController.instance.running = true;
+			AudioManagerInGame.instance.PlayBackgroundMusic(true);
+			AudioManagerInGame.instance.SetMotorbikeState(MotorBikeSoundState.Starting);
+			if (OnPlayerSpawn != null) OnPlayerSpawn();
+		}
+
+		/// <summary>
+		/// An obstacle hit the player: the run stops and the revive offer comes up, counting down from
+		/// 3 unless the revive is free.
+		/// </summary>
+		public void PlayerCrashed()
+		{
+			PlayerController.instance.running = false;
+			if (OnPlayerDeath != null) OnPlayerDeath();
+			AudioManagerInGame.instance.StartReviveMusic();
+			ReviveGUIController revive = ReviveGUIController.instance;
+			revive.showPopup();
+			if (!showTutorial && !FreeRevives)
+			{
+				revive.countDownText.SetActive(true);
+				revive.StartCoroutine(Util.Util.DelayCall(new Util.Util.Del(revive.countDownSlow), 1f, true));
+			}
+		}
+
+		/// <summary>
+		/// Pays the revive in THC when the player can, else opens the THC store.
+		/// </summary>
+		public void TryRevive()
+		{
+			if (!DataManager.instance.CanPurchaseRevive())
+			{
+				IAPStore.instance.showTHCReviveStore(false);
+				return;
+			}
+			DataManager.instance.AdjustTotalCoins(-DataManager.instance.GetReviveCost(), false);
+			FreeRevive();
+		}
+
+		/// <summary>
+		/// The revive popup closes and the tap-to-start panel waits for the player to ride on.
+		/// </summary>
+		public void FreeRevive()
+		{
+			ReviveGUIController.instance.hidePopup();
+			AudioManagerInGame.instance.BackToNormalMusic();
+			GUIManagerInGame.instance.startPanel.SetActive(true);
+		}
+
+		public void PauseGame(bool pause, bool showMenu)
+		{
+			if (OnPauseGame != null) OnPauseGame(pause);
+			AudioManagerInGame.instance.PauseMusic(!pause);
+			if (showMenu) GUIManagerInGame.instance.pausePanel.SetActive(pause);
+		}
+
+		/// <summary>
+		/// Reloads this level; fromRestart makes the intro skip straight to the run. A story level costs
+		/// a life, as starting it from the map does.
+		/// </summary>
+		public void RestartGame(bool fromRestart)
+		{
+			PlayerPrefs.SetInt("FromRestart", fromRestart ? 1 : 0);
+			int episode = DataManager.instance.getCurrentEpisode();
+			if (gaimAim == GameAim.Endless)
+			{
+				Application.LoadLevel("level_endless_E" + (episode + 1));
+			}
+			else
+			{
+				DataManager.instance.AdjustLives(-1);
+				Application.LoadLevel(StaticData.instance.episodes[episode].levels[DataManager.instance.getCurrentLevel()].levelReference);
+			}
+		}
+
+		public void BackToMainMenu(bool restart)
+		{
+			if (restart)
+			{
+				RestartGame(true);
+				return;
+			}
+			Application.LoadLevel("MAIN");
+		}
+
+		public void ShowStore(bool show)
+		{
+			if (show) IAPStore.instance.showCOINSStore();
+			IAPStore.instance.gameObject.SetActive(show);
+		}
+
+		/// <summary>
+		/// How far the run got toward its aim: goons defeated, or metres run.
+		/// </summary>
+		public int getLevelProgressCount()
+		{
+			return gaimAim == GameAim.DefeatGoons ? goonsDefeated : (int)PlayerController.instance.distance;
+		}
+
+		public void OpponentDefeated(GoonType goonType)
+		{
+			goonsDefeated++;
+		}
+	}
 }

@@ -1,12 +1,19 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
 using System;
 using UnityEngine;
 
 namespace InfiniteRunner.Game
 {
-    public class MissionManager : MonoBehaviour
-    {
-        public static MissionManager instance;
-        public event Action<MissionType> OnMissionComplete;
-    }
+	/// <summary>
+	/// Where a completed mission is announced; SocialManager records the expert ones as achievements.
+	/// </summary>
+	public class MissionManager : MonoBehaviour
+	{
+		public static MissionManager instance;
+		public event Action<MissionType> OnMissionComplete;
+
+		public void Awake()
+		{
+			instance = this;
+		}
+	}
 }

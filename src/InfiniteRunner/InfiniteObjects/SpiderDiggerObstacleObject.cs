@@ -352,17 +352,17 @@ namespace InfiniteRunner.InfiniteObjects
                 // covers the Left slot and the left arm the Right slot.
                 if (timeSinceAttack > timeBetweenAttacks)
                 {
-                    if (rightArmHealth > 0 && PlayerController.instance.getCurrentSlotPosition() == SlotPosition.Left)
+                    if (rightArmHealth > 0 && PlayerController.instance.GetCurrentSlotPosition() == SlotPosition.Left)
                     {
                         timeSinceAttack = 0;
                         AttackLeft();
                     }
-                    if (middleArmHealth > 0 && PlayerController.instance.getCurrentSlotPosition() == SlotPosition.Middle)
+                    if (middleArmHealth > 0 && PlayerController.instance.GetCurrentSlotPosition() == SlotPosition.Center)
                     {
                         timeSinceAttack = 0;
                         AttackMiddle();
                     }
-                    if (leftArmHealth > 0 && PlayerController.instance.getCurrentSlotPosition() == SlotPosition.Right)
+                    if (leftArmHealth > 0 && PlayerController.instance.GetCurrentSlotPosition() == SlotPosition.Right)
                     {
                         timeSinceAttack = 0;
                         AttackRight();

@@ -25,6 +25,18 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
+		/// The level opens on the intro: the run's screens stay hidden until the run starts.
+		/// </summary>
+		public void Start()
+		{
+			ReviveGUIController.instance.gameObject.SetActive(false);
+			inGamePanel.SetActive(false);
+			pausePanel.SetActive(false);
+			startPanel.SetActive(false);
+			showBossGUI(false, false, false);
+		}
+
+		/// <summary>
 		/// IntroFadeToGame leaves the intro for the run; EndGame closes the run's screens, stops the
 		/// rider and unpauses so the outro can play, with its music.
 		/// </summary>
@@ -40,10 +52,11 @@ namespace InfiniteRunner.Game
 				case GUIState.EndGame:
 					PlayerController.instance.running = false;
 					GameManager.instance.PauseGame(false, true);
-					ReviveGUIController.instance.hidePopup();
+					ReviveGUIController.instance.gameObject.SetActive(false);
 					inGamePanel.SetActive(false);
 					startPanel.SetActive(false);
 					showBossGUI(false, false, false);
+					AudioManagerInGame.instance.SetMotorbikeState(MotorBikeSoundState.Off);
 					AudioManagerInGame.instance.StartOutroMusic(GameManager.instance.GameOverSuccess || GameManager.instance.gaimAim == GameAim.Endless);
 					break;
 			}

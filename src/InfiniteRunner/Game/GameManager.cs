@@ -39,7 +39,12 @@ namespace InfiniteRunner.Game
 		/// <summary>
 		/// The intro starts a frame after the level starts, once every object of the scene has started.
 		/// </summary>
-		public IEnumerator Start()
+		public void Start()
+		{
+			StartCoroutine(StartIntro());
+		}
+
+		IEnumerator StartIntro()
 		{
 			yield return null;
 			IntroManager.instance.startIntro();
@@ -65,20 +70,13 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// The aim is decided: results are recorded (with the level's reward, first time only) and the
-		/// level-end cutscene leads to the success or failure outro.
+		/// The aim is decided: the run is recorded and the level-end cutscene leads to the success or
+		/// failure outro.
 		/// </summary>
 		void EndLevel(bool success)
 		{
 			ended = true;
 			GameOverSuccess = success;
-			int episode = DataManager.instance.getCurrentEpisode();
-			int level = DataManager.instance.getCurrentLevel();
-			if (success && !DataManager.instance.isRewardCollected(episode, level))
-			{
-				DataManager.instance.AdjustTotalCoins(coinReward, true);
-				DataManager.instance.AdjustTotalCoins(thcReward, false);
-			}
 			DataManager.instance.GameOver(success);
 			GUIManagerInGame.instance.ShowGUI(GUIState.EndGame);
 			OutroSequenceControl outro = FindObjectOfType<OutroSequenceControl>();
@@ -106,6 +104,8 @@ namespace InfiniteRunner.Game
 		{
 			PlayerController.instance.running = false;
 			if (OnPlayerDeath != null) OnPlayerDeath();
+			AudioManagerInGame.instance.PlaySoundEffect(SoundEffects.CrashCar);
+			AudioManagerInGame.instance.SetMotorbikeState(MotorBikeSoundState.Off);
 			AudioManagerInGame.instance.StartReviveMusic();
 			ReviveGUIController revive = ReviveGUIController.instance;
 			revive.showPopup();
@@ -117,10 +117,16 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// Pays the revive in THC when the player can, else opens the THC store.
+		/// The tutorial's revive is free (its popup offers it free, with no way to give up); otherwise the
+		/// revive is paid in THC when the player can, else the THC store opens.
 		/// </summary>
 		public void TryRevive()
 		{
+			if (showTutorial)
+			{
+				FreeRevive();
+				return;
+			}
 			if (!DataManager.instance.CanPurchaseRevive())
 			{
 				IAPStore.instance.showTHCReviveStore(false);

@@ -355,7 +355,7 @@ namespace InfiniteRunner.Game
 
 			if (currentState == CurrentState.OutroSuccess) {
 				//Coin reward
-				if (GameManager.instance.coinReward > 0 && DataManager.instance.isRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ())) {
+				if (GameManager.instance.coinReward > 0 && !DataManager.instance.isRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ())) {
 					DataManager.instance.setRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ());
 
 					counter = 0;
@@ -381,7 +381,7 @@ namespace InfiniteRunner.Game
 					AudioManagerInGame.instance.PlaySoundEffect (SoundEffects.Fanfare);
 				}
 				//THC reward
-				if (GameManager.instance.thcReward > 0 && DataManager.instance.isRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ())) {
+				if (GameManager.instance.thcReward > 0 && !DataManager.instance.isRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ())) {
 					DataManager.instance.setRewardCollected (DataManager.instance.getCurrentEpisode (), DataManager.instance.getCurrentLevel ());
 					
 					counter = 0;

@@ -288,12 +288,13 @@ namespace UnityEngine
             return default;
         }
 
-        // Calls the method on every MonoBehaviour of this object (private or public), with the value if it takes one.
+        // Calls the method on every MonoBehaviour of this object (private or public), with the value if it takes one;
+        // an inactive object receives nothing.
         public void SendMessage(string methodName, object value = null)
         {
             bool any = false;
             foreach (var c in comps.ToArray())
-                if (c is MonoBehaviour)
+                if (c is MonoBehaviour && activeInHierarchy)
                     any |= value == null ? Engine.Call(c, methodName) || Engine.Call(c, methodName, value)
                                          : Engine.Call(c, methodName, value) || Engine.Call(c, methodName);
             if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");

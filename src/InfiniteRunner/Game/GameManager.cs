@@ -148,6 +148,7 @@ namespace InfiniteRunner.Game
 
 		public void PauseGame(bool pause, bool showMenu)
 		{
+			Time.timeScale = pause ? 0 : 1;
 			if (OnPauseGame != null) OnPauseGame(pause);
 			AudioManagerInGame.instance.PauseMusic(!pause);
 			if (showMenu) GUIManagerInGame.instance.pausePanel.SetActive(pause);
@@ -160,6 +161,7 @@ namespace InfiniteRunner.Game
 		public void RestartGame(bool fromRestart)
 		{
 			PlayerPrefs.SetInt("FromRestart", fromRestart ? 1 : 0);
+			Time.timeScale = 1;
 			int episode = DataManager.instance.getCurrentEpisode();
 			if (gaimAim == GameAim.Endless)
 			{
@@ -179,6 +181,7 @@ namespace InfiniteRunner.Game
 				RestartGame(true);
 				return;
 			}
+			Time.timeScale = 1;
 			Application.LoadLevel("MAIN");
 		}
 

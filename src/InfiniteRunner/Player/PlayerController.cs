@@ -44,7 +44,7 @@ namespace InfiniteRunner.Player
 				Touch touch = Input.GetTouch(i);
 				if (touch.phase == TouchPhase.Began) touchStartX = touch.position.x;
 				else if (touch.phase == TouchPhase.Ended && !turnBlocked && Mathf.Abs(touch.position.x - touchStartX) > swipeLength)
-					lane = (int)Mathf.Clamp(lane + (touch.position.x > touchStartX ? 1 : -1), -1, 1);
+					lane = Mathf.Clamp(lane + (touch.position.x > touchStartX ? 1 : -1), -1, 1);
 			}
 			distance += speed * Time.deltaTime;
 			Vector3 moveDirection = InfiniteObjectGenerator.instance.GetMoveDirection();

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -21,6 +22,31 @@ namespace UnityEngine
         static bool inFrame;
         static int depth; // > 0 while a script runs
         internal static int frame;
+        static readonly MainThread main = new MainThread();
+
+        // Scripts run as tasks of this scheduler, so a task continuation that a script asks for (ContinueWith) is
+        // queued here and runs on the engine's thread at the start of the next frame, as on Unity's main thread.
+        sealed class MainThread : TaskScheduler
+        {
+            readonly Queue<Task> queue = new Queue<Task>();
+            protected override void QueueTask(Task task) { lock (queue) queue.Enqueue(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool queued) => !queued && TryExecuteTask(task);
+            protected override IEnumerable<Task> GetScheduledTasks() { lock (queue) return queue.ToArray(); }
+            public void Run(Action a)
+            {
+                if (Current == this) a();
+                else
+                {
+                    var t = new Task(a);
+                    t.RunSynchronously(this);
+                    if (t.IsFaulted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(t.Exception.InnerException);
+                }
+            }
+            public void Drain()
+            {
+                for (Task t; ; TryExecuteTask(t)) lock (queue) if (!queue.TryDequeue(out t)) return;
+            }
+        }
 
         // A scene's builder: creates the scene's objects (the host's part). Application.LoadLevel and friends call it.
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -59,6 +85,7 @@ namespace UnityEngine
                 Time.now += Time.delta;
                 Input.current = Input.pending ?? new Touch[0];
                 Input.pending = null;
+                main.Drain();
                 foreach (var op in loads.ToArray())
                     if (op.frame < frame)
                     {
@@ -139,10 +166,15 @@ namespace UnityEngine
             }
             if (m == null) return false;
             depth++;
-            try { if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour b) b.StartCoroutine(e); }
-            catch (Exception e) { Debug.LogError((e as TargetInvocationException)?.InnerException ?? e); }
+            try { main.Run(() => Invoke(target, m, args)); }
             finally { depth--; }
             return true;
+        }
+
+        static void Invoke(Object target, MethodInfo m, object[] args)
+        {
+            try { if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour b) b.StartCoroutine(e); }
+            catch (Exception e) { Debug.LogError((e as TargetInvocationException)?.InnerException ?? e); }
         }
 
         // Runs a coroutine up to its next yield; nested IEnumerators run in place.
@@ -155,7 +187,7 @@ namespace UnityEngine
                 {
                     var top = c.stack.Peek();
                     bool more;
-                    try { more = top.MoveNext(); }
+                    try { more = false; main.Run(() => more = top.MoveNext()); }
                     catch (Exception e) { Debug.LogError(e); c.done = true; break; }
                     if (!more) { c.stack.Pop(); c.done = c.stack.Count == 0; continue; }
                     if (top.Current is IEnumerator nested) { c.stack.Push(nested); continue; }

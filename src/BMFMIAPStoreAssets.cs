@@ -276,7 +276,7 @@ public class BMFMIAPStoreAssets : IStoreAssets {
 		"5 Lives",																		// name
 		"Lives Discount Pack",													// description
 		LIFE_DISCOUNT_PACK_ID,										// item id
-		new PurchaseWithVirtualItem(LIFE_DISCOUNT_PACK_ID, 8)										// the way this virtual good is purchased
+		new PurchaseWithVirtualItem(GEM_CURRENCY_ITEM_ID, 8)										// the way this virtual good is purchased
 	);
 	
 	/// <summary>

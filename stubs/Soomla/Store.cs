@@ -4,6 +4,8 @@
 // once after a test's own call to SoomlaStore.PayNextMarketPurchase(). Market prices are those the assets write.
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Globalization;
 using UnityEngine;
 
@@ -155,7 +157,13 @@ namespace Soomla.Store
 
         public string GetPrice() { return price.ToString(CultureInfo.InvariantCulture); }
 
+        // The market's dialog answers later: on the next frame when a script buys.
         internal override void Buy(string payload)
+        {
+            Task.Factory.StartNew(() => Answer(payload), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Current);
+        }
+
+        void Answer(string payload)
         {
             if (!SoomlaStore.payNextMarketPurchase)
             {

@@ -1,8 +1,10 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
+// Stands in for NGUI's BetterList<T>: a growing list that is filled with Add and read with foreach.
 using System.Collections.Generic;
 
-public class BetterList<T>   // NGUI-style list; only Add and foreach (pattern-based GetEnumerator) are used
+public class BetterList<T>
 {
-    public void Add(T item) { }
-    public IEnumerator<T> GetEnumerator() { throw null; }
+    readonly List<T> items = new List<T>();
+
+    public void Add(T item) { items.Add(item); }
+    public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
 }

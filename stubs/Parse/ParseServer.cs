@@ -14,7 +14,6 @@ namespace Parse
     static class ParseServer
     {
         const string FileName = "parse_users.json";
-        static readonly object gate = new object();
         static string folder;
         static Dictionary<string, ParseUser> users;
 
@@ -55,37 +54,28 @@ namespace Parse
         // Writes the table; fields holding files or other objects stay in memory only.
         internal static void Save()
         {
-            lock (gate)
-            {
-                var rows = Users.Values.Select(u => u.fields.Where(f => f.Value is IConvertible).ToDictionary(f => f.Key, f => f.Value));
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, FileName), JsonSerializer.Serialize(rows));
-            }
+            var rows = Users.Values.Select(u => u.fields.Where(f => f.Value is IConvertible).ToDictionary(f => f.Key, f => f.Value));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, FileName), JsonSerializer.Serialize(rows));
         }
 
         internal static Task SignUp(ParseUser user)
         {
-            lock (gate)
-            {
-                if (Users.ContainsKey(user.Username))
-                    return Task.FromException(new ParseException("Username " + user.Username + " already taken"));
-                Users[user.Username] = user;
-                ParseUser.CurrentUser = user;
-                Save();
-                return Task.CompletedTask;
-            }
+            if (Users.ContainsKey(user.Username))
+                return Task.FromException(new ParseException("Username " + user.Username + " already taken"));
+            Users[user.Username] = user;
+            ParseUser.CurrentUser = user;
+            Save();
+            return Task.CompletedTask;
         }
 
         internal static Task<ParseUser> LogIn(string username, string password)
         {
-            lock (gate)
-            {
-                ParseUser user;
-                if (!Users.TryGetValue(username, out user) || !Equals(user.Get("password"), password))
-                    return Task.FromException<ParseUser>(new ParseException("Invalid username/password"));
-                ParseUser.CurrentUser = user;
-                return Task.FromResult(user);
-            }
+            ParseUser user;
+            if (!Users.TryGetValue(username, out user) || !Equals(user.Get("password"), password))
+                return Task.FromException<ParseUser>(new ParseException("Invalid username/password"));
+            ParseUser.CurrentUser = user;
+            return Task.FromResult(user);
         }
 
         static ParseUser Me
@@ -96,34 +86,31 @@ namespace Parse
         // The cloud functions. Scores are kept in the user's fields "score<level>" and "bikerused<level>".
         internal static object Call(string name, IDictionary<string, object> parameters)
         {
-            lock (gate)
+            switch (name)
             {
-                switch (name)
-                {
-                    case "uploadGameScore":
-                        string level = Level(parameters);
-                        long score = Convert.ToInt64(parameters["score"]);
-                        if (!(Me.Get("score" + level) is long best) || score > best)
-                        {
-                            Me["score" + level] = score;
-                            Me["bikerused" + level] = Convert.ToInt64(parameters["bikerused"]);
-                            Save();
-                        }
-                        return null;
-                    case "downloadGameScoresNew":
-                        return Ranked(parameters, user => true);
-                    case "downloadFriendsScores":
-                        var friends = ((IEnumerable)parameters["friends"]).Cast<object>().ToList();
-                        return Ranked(parameters, user => friends.Contains(user.Get("facebookId")));
-                    case "updateFacebookIdNew":
-                    case "bulkStoreNotificationData":
-                        foreach (var parameter in parameters)
-                            Me[parameter.Key] = parameter.Value;
+                case "uploadGameScore":
+                    string level = Level(parameters);
+                    long score = Convert.ToInt64(parameters["score"]);
+                    if (!(Me.Get("score" + level) is long best) || score > best)
+                    {
+                        Me["score" + level] = score;
+                        Me["bikerused" + level] = Convert.ToInt64(parameters["bikerused"]);
                         Save();
-                        return null;
-                    default:
-                        throw new ParseException("Unknown cloud function " + name);
-                }
+                    }
+                    return null;
+                case "downloadGameScoresNew":
+                    return Ranked(parameters, user => true);
+                case "downloadFriendsScores":
+                    var friends = ((IEnumerable)parameters["friends"]).Cast<object>().ToList();
+                    return Ranked(parameters, user => friends.Contains(user.Get("facebookId")));
+                case "updateFacebookIdNew":
+                case "bulkStoreNotificationData":
+                    foreach (var parameter in parameters)
+                        Me[parameter.Key] = parameter.Value;
+                    Save();
+                    return null;
+                default:
+                    throw new ParseException("Unknown cloud function " + name);
             }
         }
 

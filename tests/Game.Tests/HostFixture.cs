@@ -1,6 +1,7 @@
 // Test helper: a fresh engine with its own temporary PlayerPrefs folder, the host's scenes registered.
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +18,7 @@ namespace Game.Tests
             Directory.CreateDirectory(dataPath);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
             UnityEngine.Engine.Reset();
+            ClearStaticEvents();
             Host.Program.Start();
         }
 
@@ -26,6 +28,18 @@ namespace Game.Tests
             string output = "";
             foreach (string line in lines) output += Host.Commands.Execute(line) + "\n";
             return output;
+        }
+
+        // The stand-ins' static events and the push service's events keep the handlers of an earlier test's
+        // (destroyed) objects, and Parse its user: a new process would start without them.
+        static void ClearStaticEvents()
+        {
+            object push = UTNotifications.Manager.Instance;
+            foreach (Type type in typeof(Soomla.Store.StoreEvents).Assembly.GetTypes())
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && (field.IsStatic || type == push.GetType()))
+                        field.SetValue(field.IsStatic ? null : push, null);
+            Parse.ParseUser.LogOut();
         }
 
         public void Dispose()

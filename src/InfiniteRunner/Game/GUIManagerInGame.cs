@@ -29,7 +29,6 @@ namespace InfiniteRunner.Game
 		/// </summary>
 		public void Start()
 		{
-			ReviveGUIController.instance.gameObject.SetActive(false);
 			inGamePanel.SetActive(false);
 			pausePanel.SetActive(false);
 			startPanel.SetActive(false);

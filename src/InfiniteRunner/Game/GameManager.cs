@@ -37,7 +37,8 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// The intro starts a frame after the level starts, once every object of the scene has started.
+		/// A frame after the level starts, once every object of the scene has started, the revive popup
+		/// is put away (its countdown set to 3) and the intro starts.
 		/// </summary>
 		public void Start()
 		{
@@ -47,6 +48,7 @@ namespace InfiniteRunner.Game
 		IEnumerator StartIntro()
 		{
 			yield return null;
+			ReviveGUIController.instance.hidePopup();
 			IntroManager.instance.startIntro();
 		}
 
@@ -97,11 +99,12 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// An obstacle hit the player: the run stops and the revive offer comes up, counting down from
-		/// 3 unless the revive is free.
+		/// An obstacle hit the riding player: the run stops and the revive offer comes up, counting down
+		/// from 3 unless the revive is free.
 		/// </summary>
 		public void PlayerCrashed()
 		{
+			if (!PlayerController.instance.running) return;
 			PlayerController.instance.running = false;
 			if (OnPlayerDeath != null) OnPlayerDeath();
 			AudioManagerInGame.instance.PlaySoundEffect(SoundEffects.CrashCar);

@@ -1,4 +1,5 @@
-// PLACEHOLDER from the gap surface: to be replaced by the real implementation.
+// One step of a level's story intro (set on IntroManager by the level scene): background, speech bubble,
+// characters moving in, and the answers of a question step.
 using UnityEngine;
 
 namespace InfiniteRunner.Game

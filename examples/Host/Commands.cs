@@ -1,14 +1,171 @@
 // The host's commands: load, frames, click, send, touch, trigger, notify, screen.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using InfiniteRunner.Game;
+using UTNotifications;
 
 namespace Host
 {
     public static class Commands
     {
-        // Runs one command line and returns what it prints.
+        const float FrameTime = 1f / 30f;
+        static int notificationId;
+
+        // Runs one command line and returns what it prints, the Debug log lines written meanwhile first.
         public static string Execute(string line)
         {
-            return "";
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                string result = Run(Words(line));
+                if (result.Length > 0) output.WriteLine(result);
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString().TrimEnd('\n');
+        }
+
+        // Loads a scene and runs three frames, so that its objects have woken and started and what they show a frame later shows.
+        public static void Load(string scene)
+        {
+            Application.LoadLevel(scene);
+            Frames(3);
+        }
+
+        static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Engine.Tick(FrameTime);
+        }
+
+        static string Run(string[] w)
+        {
+            if (w.Length == 0 || w[0].StartsWith("#")) return "";
+            switch (w[0])
+            {
+                case "load":
+                    Load(w[1]);
+                    return "scene " + Engine.CurrentScene;
+                case "frames":
+                    Frames(int.Parse(w[1]));
+                    return "";
+                case "click":
+                    return Click(w[1]);
+                case "send":
+                    GameObject target = Find(w[1]);
+                    if (w.Length > 3) target.SendMessage(w[2], Argument(target, w[2], w[3]));
+                    else target.SendMessage(w[2]);
+                    return "";
+                case "touch":
+                    Engine.SetTouches(new Touch { position = new Vector2(float.Parse(w[1]), float.Parse(w[2])), phase = Enum.Parse<TouchPhase>(w[3], true) });
+                    return "";
+                case "trigger":
+                    Engine.SendTrigger(Find(w[1]), Find(w[2]), true);
+                    return "";
+                case "notify":
+                    Dictionary<string, string> data = w.Skip(3).Select(kv => kv.Split('=', 2)).ToDictionary(kv => kv[0], kv => kv.Length > 1 ? kv[1] : "");
+                    // The player opens the app from the notification: it is received and clicked.
+                    Manager.Instance.Deliver(new ReceivedNotification(w[1], w[2], ++notificationId, data, null), true);
+                    return "";
+                case "screen":
+                    return Screen();
+                default:
+                    return "error: unknown command " + w[0];
+            }
+        }
+
+        // The words of a line; "double quotes" keep spaces in one word.
+        static string[] Words(string line)
+        {
+            return Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+        }
+
+        // Taps the active button of the scene with that ClickTypeMainMenu or ClickTypeInGame value.
+        static string Click(string type)
+        {
+            foreach (GameObject go in Live().Where(go => go.activeInHierarchy))
+            {
+                GUIClickEventReceiverMainMenu menu = go.GetComponent<GUIClickEventReceiverMainMenu>();
+                GUIClickEventReceiverInGame inGame = go.GetComponent<GUIClickEventReceiverInGame>();
+                if (menu != null && menu.clickType.ToString() == type) menu.OnClick();
+                else if (inGame != null && inGame.clickType.ToString() == type) inGame.OnClick();
+                else continue;
+                return "";
+            }
+            return "error: no button " + type;
+        }
+
+        static IEnumerable<GameObject> Live()
+        {
+            return Engine.Objects.Where(go => go != null).ToList();
+        }
+
+        // A scene object by name (an active one first); "<prefab><i>" names the i-th instance of a prefab.
+        static GameObject Find(string name)
+        {
+            List<GameObject> named = Live().Where(go => go.name == name).OrderBy(go => go.activeInHierarchy ? 0 : 1).ToList();
+            if (named.Count > 0) return named[0];
+            Match m = Regex.Match(name, @"^(.*?)(\d+)$");
+            List<GameObject> instances = m.Success ? Live().Where(go => go.name == m.Groups[1].Value + "(Clone)").ToList() : new List<GameObject>();
+            int index = m.Success ? int.Parse(m.Groups[2].Value) : 0;
+            if (index < instances.Count) return instances[index];
+            throw new ArgumentException("no object " + name);
+        }
+
+        // The message's argument: the enum value named, when the method takes an enum; else an int, float,
+        // bool or string.
+        static object Argument(GameObject target, string method, string text)
+        {
+            foreach (Component c in target.GetComponents<Component>())
+                foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                {
+                    ParameterInfo[] p = m.GetParameters();
+                    if (m.Name == method && p.Length == 1 && p[0].ParameterType.IsEnum && Enum.TryParse(p[0].ParameterType, text, out object value))
+                        return value;
+                }
+            if (int.TryParse(text, out int i)) return i;
+            if (float.TryParse(text, out float f)) return f;
+            if (bool.TryParse(text, out bool b)) return b;
+            return text;
+        }
+
+        // A panel's name with its top-level object's: "RewardPopUp/panelParent".
+        static string Named(GameObject go)
+        {
+            Transform root = go.transform;
+            while (root.parent != null) root = root.parent;
+            return root == go.transform ? go.name : root.name + "/" + go.name;
+        }
+
+        // What the screen shows: the open panels, every active object's text and sprite, and the audio playing.
+        static string Screen()
+        {
+            List<string> lines = new List<string> { "scene " + Engine.CurrentScene };
+            lines.Add("open: " + string.Join(", ", SceneKit.Panels.Where(go => go != null && go.activeInHierarchy).Select(Named)));
+            foreach (GameObject go in Live().Where(go => go.activeInHierarchy))
+            {
+                tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
+                if (text != null && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text.Replace("\n", "\\n"));
+                UnityEngine.UI.Text uiText = go.GetComponent<UnityEngine.UI.Text>();
+                if (uiText != null && !string.IsNullOrEmpty(uiText.text)) lines.Add(go.name + ": " + uiText.text);
+                tk2dSprite sprite = go.GetComponent<tk2dSprite>();
+                if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite)) lines.Add(go.name + " [" + sprite.CurrentSprite + "]");
+                foreach (AudioSource source in go.GetComponents<AudioSource>())
+                    if (source.isPlaying && source.clip != null) lines.Add("audio " + source.clip.name + " volume " + source.volume);
+            }
+            return string.Join("\n", lines);
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Host
         {
             MainScene.Register();
             LevelScene.Register();
+            Commands.Load("MAIN");
         }
     }
 }

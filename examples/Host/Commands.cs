@@ -1,6 +1,7 @@
 // The host's commands: load, frames, click, send, touch, trigger, notify, screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,7 +39,7 @@ namespace Host
             return output.ToString().TrimEnd('\n');
         }
 
-        // Loads a scene and runs three frames, so that its objects have woken and started and what they show a frame later shows.
+        // Loads a scene and runs three frames: its objects wake and start, and show what they show a frame later.
         public static void Load(string scene)
         {
             Application.LoadLevel(scene);
@@ -69,7 +70,7 @@ namespace Host
                     else target.SendMessage(w[2]);
                     return "";
                 case "touch":
-                    Engine.SetTouches(new Touch { position = new Vector2(float.Parse(w[1]), float.Parse(w[2])), phase = Enum.Parse<TouchPhase>(w[3], true) });
+                    Engine.SetTouches(new Touch { position = new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)), phase = Enum.Parse<TouchPhase>(w[3], true) });
                     return "";
                 case "trigger":
                     Engine.SendTrigger(Find(w[1]), Find(w[2]), true);
@@ -92,36 +93,24 @@ namespace Host
             return Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
         }
 
-        // Taps the active button of the scene with that ClickTypeMainMenu or ClickTypeInGame value.
+        // Taps the active button of the scene with that ClickTypeMainMenu or ClickTypeInGame value (its OnClick message).
         static string Click(string type)
         {
-            foreach (GameObject go in Live().Where(go => go.activeInHierarchy))
-            {
-                GUIClickEventReceiverMainMenu menu = go.GetComponent<GUIClickEventReceiverMainMenu>();
-                GUIClickEventReceiverInGame inGame = go.GetComponent<GUIClickEventReceiverInGame>();
-                if (menu != null && menu.clickType.ToString() == type) menu.OnClick();
-                else if (inGame != null && inGame.clickType.ToString() == type) inGame.OnClick();
-                else continue;
-                return "";
-            }
-            return "error: no button " + type;
-        }
-
-        static IEnumerable<GameObject> Live()
-        {
-            return Engine.Objects.Where(go => go != null).ToList();
+            GameObject button = Engine.Objects.FirstOrDefault(go => go.activeInHierarchy &&
+                (go.GetComponent<GUIClickEventReceiverMainMenu>()?.clickType.ToString() == type || go.GetComponent<GUIClickEventReceiverInGame>()?.clickType.ToString() == type));
+            if (button is null) return "error: no button " + type;
+            button.SendMessage("OnClick");
+            return "";
         }
 
         // A scene object by name (an active one first); "<prefab><i>" names the i-th instance of a prefab.
         static GameObject Find(string name)
         {
-            List<GameObject> named = Live().Where(go => go.name == name).OrderBy(go => go.activeInHierarchy ? 0 : 1).ToList();
-            if (named.Count > 0) return named[0];
+            GameObject go = Engine.Objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
             Match m = Regex.Match(name, @"^(.*?)(\d+)$");
-            List<GameObject> instances = m.Success ? Live().Where(go => go.name == m.Groups[1].Value + "(Clone)").ToList() : new List<GameObject>();
-            int index = m.Success ? int.Parse(m.Groups[2].Value) : 0;
-            if (index < instances.Count) return instances[index];
-            throw new ArgumentException("no object " + name);
+            if (go is null && m.Success)
+                go = Engine.Objects.Where(o => o.name == m.Groups[1].Value + "(Clone)").ElementAtOrDefault(int.Parse(m.Groups[2].Value));
+            return go ?? throw new ArgumentException("no object " + name);
         }
 
         // The message's argument: the enum value named, when the method takes an enum; else an int, float,
@@ -136,7 +125,7 @@ namespace Host
                         return value;
                 }
             if (int.TryParse(text, out int i)) return i;
-            if (float.TryParse(text, out float f)) return f;
+            if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
             if (bool.TryParse(text, out bool b)) return b;
             return text;
         }
@@ -154,7 +143,7 @@ namespace Host
         {
             List<string> lines = new List<string> { "scene " + Engine.CurrentScene };
             lines.Add("open: " + string.Join(", ", SceneKit.Panels.Where(go => go != null && go.activeInHierarchy).Select(Named)));
-            foreach (GameObject go in Live().Where(go => go.activeInHierarchy))
+            foreach (GameObject go in Engine.Objects.Where(go => go.activeInHierarchy))
             {
                 tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text.Replace("\n", "\\n"));

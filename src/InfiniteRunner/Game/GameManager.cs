@@ -135,7 +135,7 @@ namespace InfiniteRunner.Game
 				IAPStore.instance.showTHCReviveStore(false);
 				return;
 			}
-			DataManager.instance.AdjustTotalCoins(-DataManager.instance.GetReviveCost(), false);
+			DataManager.instance.UseRevive();
 			FreeRevive();
 		}
 

@@ -7,7 +7,8 @@ namespace InfiniteRunner.Player
 
 	/// <summary>
 	/// The rider: while running it goes speed units a second along the track's move direction, and a
-	/// horizontal swipe moves it one lane (4.6 units) left or right, except inside a block-turn zone.
+	/// horizontal swipe (not while paused) moves it one lane (4.6 units) left or right, except inside a
+	/// block-turn zone.
 	/// </summary>
 	public class PlayerController : MonoBehaviour
 	{
@@ -38,7 +39,7 @@ namespace InfiniteRunner.Player
 
 		public void Update()
 		{
-			if (!running) return;
+			if (!running || Time.timeScale == 0) return;
 			for (int i = 0; i < Input.touchCount; i++)
 			{
 				Touch touch = Input.GetTouch(i);

@@ -130,7 +130,7 @@ public class DataManager : MonoBehaviour
 	// The metres ridden in this run plus the points for goons defeated.
 	public int GetScore() { return Metres() + goonScore; }
 
-	static int Metres() { return 0; }
+	static int Metres() { return (int)PlayerController.instance.distance; }
 
 	// The bonus is the coin doubler: with it every coin of the run counts twice.
 	public int GetLevelCoins(bool includeBonus)
@@ -147,9 +147,9 @@ public class DataManager : MonoBehaviour
 	{
 		int episode = getCurrentEpisode();
 		int level = getCurrentLevel();
-		int finalScore = (int)(GetScore() * scoreMult);
 		if (GameManager.instance.gaimAim == GameAim.Endless)
 		{
+			int finalScore = (int)(GetScore() * scoreMult);
 			if (finalScore > GetHighScore(episode)) PlayerPrefs.SetInt("highScore" + episode, finalScore);
 			int character = GetSelectedCharacter();
 			PlayerPrefs.SetInt("endlessMeters" + character, getMetersTravelledEndless(character) + Metres());
@@ -232,10 +232,9 @@ public class DataManager : MonoBehaviour
 		return colours[character];
 	}
 
-	public int GetCurrenCharacterPowerUpLevel(PowerUpTypes powerUp)
-	{
-		return PlayerPrefs.GetInt("powerUp" + GetSelectedCharacter() + "_" + powerUp, 0);
-	}
+	string PowerUpKey(PowerUpTypes powerUp) { return "powerUp" + GetSelectedCharacter() + "_" + powerUp; }
+
+	public int GetCurrenCharacterPowerUpLevel(PowerUpTypes powerUp) { return PlayerPrefs.GetInt(PowerUpKey(powerUp), 0); }
 
 	/// <summary>
 	/// Raises the current biker's power-up one level for 200 coins times the new level; false when the
@@ -246,7 +245,7 @@ public class DataManager : MonoBehaviour
 		int newLevel = GetCurrenCharacterPowerUpLevel(powerUp) + 1;
 		if (BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance() < POWERUP_UPGRADE_COST * newLevel) return false;
 		AdjustTotalCoins(-POWERUP_UPGRADE_COST * newLevel, true);
-		PlayerPrefs.SetInt("powerUp" + GetSelectedCharacter() + "_" + powerUp, newLevel);
+		PlayerPrefs.SetInt(PowerUpKey(powerUp), newLevel);
 		return true;
 	}
 

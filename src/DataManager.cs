@@ -139,7 +139,8 @@ public class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Records the finished run: a story success completes the level and unlocks the next one; an endless
+	/// Records the finished run: a story success completes the level, unlocks the next one and pays the
+	/// level's coin and THC reward the first time (the outro then shows the collected reward); an endless
 	/// run keeps the episode's high score (sent to the server from the menu) and the biker's endless totals.
 	/// The run's coins go to the balance, the gallery unlocks are checked and the progress is saved.
 	/// </summary>
@@ -159,6 +160,12 @@ public class DataManager : MonoBehaviour
 		{
 			SetBool(LevelKey("completed", episode, level), true);
 			if (level + 1 < StaticData.instance.episodes[episode].levels.Length) setLevelUnlocked(episode, level + 1, true);
+			if (!isRewardCollected(episode, level))
+			{
+				AdjustTotalCoins(GameManager.instance.coinReward, true);
+				AdjustTotalCoins(GameManager.instance.thcReward, false);
+				setRewardCollected(episode, level);
+			}
 		}
 		AdjustTotalCoins(GetLevelCoins(true), true);
 		Gallery.CheckForGeneralUnlockAfterLevel();

@@ -61,7 +61,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelsOpenInOrderAndEpisodesOnlyByPurchase()
+        public void LevelsOpenInOrderWithTheRewardPaidOnceAndEpisodesOnlyByPurchase()
         {
             Assert.True(Data.isLevelUnlocked(0, 0));
             Assert.False(Data.isLevelUnlocked(0, 1));
@@ -69,7 +69,10 @@ namespace Game.Tests
 
             Run("load level_E1_L1");
             GameManager.instance.gaimAim = GameAim.ReachDistance;
+            GameManager.instance.coinReward = 100;
             Data.GameOver(true);
+            Data.GameOver(true);
+            Assert.Equal(100, BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance());
             Run("load MAIN");
             Assert.True(Data.isLevelCompleted(0, 0));
             Assert.True(Data.isLevelUnlocked(0, 1));

@@ -95,9 +95,10 @@ namespace InfiniteRunner.Game
 		public void showPowerUpRequiredDialog(int episode, int level)
 		{
 			MapLevel mapLevel = StaticData.instance.episodes[episode].levels[level];
-			string text = mapLevel.characterRequired > 1
-				? LanguageManager.Instance.GetTextValue("popup.bikerRequired").Replace("$$$$", LanguageManager.Instance.GetTextValue("bikers.name" + (mapLevel.characterRequired - 1)))
-				: LanguageManager.Instance.GetTextValue("popup.powerupRequired").Replace("$$$$", LanguageManager.Instance.GetTextValue("powerup." + mapLevel.powerupRequired) + " " + mapLevel.powerupLevelRequired);
+			bool powerUpShort = mapLevel.powerupRequired != PowerUpTypes.None && DataManager.instance.GetCurrenCharacterPowerUpLevel(mapLevel.powerupRequired) < mapLevel.powerupLevelRequired;
+			string text = powerUpShort
+				? LanguageManager.Instance.GetTextValue("popup.powerupRequired").Replace("$$$$", LanguageManager.Instance.GetTextValue("powerup." + mapLevel.powerupRequired) + " " + mapLevel.powerupLevelRequired)
+				: LanguageManager.Instance.GetTextValue("popup.bikerRequired").Replace("$$$$", LanguageManager.Instance.GetTextValue("bikers.name" + (mapLevel.characterRequired - 1)));
 			PopUpGUIController.instance.showPopup(PopUpType.infoScreenExplicitText, LanguageManager.Instance.GetTextValue("popup.requirementTitle"), text);
 			if (DataManager.instance.getTutorialIntroState() == TutorialIntroState.level2Completed)
 			{

@@ -35,7 +35,6 @@ namespace InfiniteRunner.Game
 			Content content = JsonSerializer.Deserialize<Content>(json, options);
 			episodes = content.episodes;
 			galleryList = content.galleryList;
-			LoadLanguage();
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Test helper: a fresh engine with its own temporary PlayerPrefs folder, the host's scenes registered.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -35,7 +36,7 @@ namespace Game.Tests
         static void ClearStaticEvents()
         {
             object push = UTNotifications.Manager.Instance;
-            foreach (Type type in typeof(Soomla.Store.StoreEvents).Assembly.GetTypes())
+            foreach (Type type in typeof(Soomla.Store.StoreEvents).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (typeof(Delegate).IsAssignableFrom(field.FieldType) && (field.IsStatic || type == push.GetType()))
                         field.SetValue(field.IsStatic ? null : push, null);

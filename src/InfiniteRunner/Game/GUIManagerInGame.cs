@@ -16,8 +16,9 @@ namespace InfiniteRunner.Game
 		public GameObject pausePanel;
 		public GameObject startPanel;
 		public GameObject missionPanel;
-		// Right, middle and left arm.
-		public tk2dTextMesh[] bossArmTexts;
+		public tk2dTextMesh bossRightArmText;
+		public tk2dTextMesh bossMiddleArmText;
+		public tk2dTextMesh bossLeftArmText;
 
 		public void Awake()
 		{
@@ -78,18 +79,19 @@ namespace InfiniteRunner.Game
 
 		public void showBossGUI(bool right, bool middle, bool left)
 		{
-			bossArmTexts[0].gameObject.SetActive(right);
-			bossArmTexts[1].gameObject.SetActive(middle);
-			bossArmTexts[2].gameObject.SetActive(left);
+			bossRightArmText.gameObject.SetActive(right);
+			bossMiddleArmText.gameObject.SetActive(middle);
+			bossLeftArmText.gameObject.SetActive(left);
 		}
 
+		/// <summary>
+		/// Each arm's health, 0 to 1, shown as a percentage.
+		/// </summary>
 		public void updateBossGUI(float rightArmHealth, float middleArmHealth, float leftArmHealth)
 		{
-			float[] health = { rightArmHealth, middleArmHealth, leftArmHealth };
-			for (int i = 0; i < health.Length; i++)
-			{
-				bossArmTexts[i].text = Mathf.RoundToInt(health[i] * 100) + "%";
-			}
+			bossRightArmText.text = Mathf.RoundToInt(rightArmHealth * 100) + "%";
+			bossMiddleArmText.text = Mathf.RoundToInt(middleArmHealth * 100) + "%";
+			bossLeftArmText.text = Mathf.RoundToInt(leftArmHealth * 100) + "%";
 		}
 	}
 }

@@ -160,11 +160,11 @@ public class DataManager : MonoBehaviour
 		{
 			SetBool(LevelKey("completed", episode, level), true);
 			if (level + 1 < StaticData.instance.episodes[episode].levels.Length) setLevelUnlocked(episode, level + 1, true);
+			// The results screen marks the reward collected when it shows it (IntroManager).
 			if (!isRewardCollected(episode, level))
 			{
 				AdjustTotalCoins(GameManager.instance.coinReward, true);
 				AdjustTotalCoins(GameManager.instance.thcReward, false);
-				setRewardCollected(episode, level);
 			}
 		}
 		AdjustTotalCoins(GetLevelCoins(true), true);

@@ -71,6 +71,7 @@ namespace Game.Tests
             GameManager.instance.gaimAim = GameAim.ReachDistance;
             GameManager.instance.coinReward = 100;
             Data.GameOver(true);
+            Run("send IntroManager startOutroSuccess", "frames 90");
             Data.GameOver(true);
             Assert.Equal(100, BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance());
             Run("load MAIN");

@@ -509,7 +509,7 @@ public class IAPStore : MonoBehaviour
 			{
 				addItem(value, count);
 			}
-			else if(storeType == StoreType.OTHERSFIRST)
+			else if(storeType == StoreType.OTHERSFIRST && !value.ID.Contains("thc") && !value.ID.Contains("coins") && !value.ID.Contains("lives") && !value.ID.Contains("life"))
 			{
 				addItem(value, count);
 			}

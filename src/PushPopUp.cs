@@ -58,10 +58,10 @@ public class PushPopUp : MonoBehaviour
         NotificationsManager.Instance.clearNotifications();
 		
 
+        pkgType = 0;
         if (notification.userData.ContainsKey("pkg"))
         {
-            // Convert.ToInt32 throws if the value is not numeric. Without "pkg", pkgType keeps its
-            // previous value, which is 0 until a package arrives.
+            // Convert.ToInt32 throws if the value is not numeric. Without "pkg", pkgType is 0.
             int pkgIndex = Convert.ToInt32(notification.userData["pkg"]);
             pkgType = pkgIndex;			
             if (Debug.isDebugBuild) Debug.Log("got pkg id : " + pkgType);
@@ -115,8 +115,9 @@ public class PushPopUp : MonoBehaviour
 		
 		Soomla.Store.MarketItem testItem = null;
 		
-		// Reset so only coin gifts fly toward the coins counter.
+		// Reset so only coin gifts fly toward the coins counter, and only gifts show a prefab.
 		bonusIsCoins = false;
+		prefab1ToDisplay = string.Empty;
 		
 		switch(pkgType){
 			case -1:
@@ -188,8 +189,6 @@ public class PushPopUp : MonoBehaviour
 
 
 
-		// prefab1ToDisplay is never cleared, so a deal package shown after a coin or THC gift
-		// still shows the earlier prefab.
 		if(prefab1ToDisplay != string.Empty){
 			GameObject newPrefab = (GameObject)Instantiate(Resources.Load(prefab1ToDisplay, typeof(GameObject)));
 			courantScale = newPrefab.transform.localScale;

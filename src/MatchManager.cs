@@ -38,7 +38,7 @@ public class MatchManager : MonoBehaviour
 		IList<Card.CardType> cardType = new List<Card.CardType>();
 		// One pair per card type, so the game ends when matches equal the enum's value count.
 		numPairs = Enum.GetValues (typeof(Card.CardType)).Length;
-        numMatches = 0;
+        numMatchAttempts = 0;
 		foreach (Card.CardType cardTypeWrapper in Enum.GetValues(typeof(Card.CardType)))
 		{
 

@@ -253,7 +253,7 @@ namespace InfiniteRunner.Game
 					else if (DataManager.instance.GetSelectedCharacter() == 2)
 						newClip = bikeGoing3;
 					break;
-				case MotorBikeSoundState.IncreaseSpeed:
+				case MotorBikeSoundState.SlowDownForBend:
 					if (DataManager.instance.GetSelectedCharacter() == 0)
 						newClip = bikeSlowDownAtBend1;
 					else if (DataManager.instance.GetSelectedCharacter() == 1)
@@ -261,7 +261,7 @@ namespace InfiniteRunner.Game
 					else if (DataManager.instance.GetSelectedCharacter() == 2)
 						newClip = bikeSlowDownAtBend3;
 					break;
-				case MotorBikeSoundState.SlowDownForBend:
+				case MotorBikeSoundState.IncreaseSpeed:
 					if (DataManager.instance.GetSelectedCharacter() == 0)
 						newClip = bikeTakeSpeed1;
 					else if (DataManager.instance.GetSelectedCharacter() == 1)

@@ -1,0 +1,369 @@
+// The main menu's jobs (JOBS.md 1-21, 33) run through the host: commands in, the screen and the game's state out.
+using System.Collections.Generic;
+using System.Linq;
+using GameAnalyticsSDK.Setup;
+using InfiniteRunner.Game;
+using MiniGames;
+using SmartLocalization;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+using StudioGame = GameAnalyticsSDK.Setup.Game;
+
+namespace Game.Tests
+{
+    public class MenuJobTests : HostTest
+    {
+        static DataManager Data => DataManager.instance;
+        static int Coins => BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance();
+        static int Thc => BMFMIAPStoreAssets.GEM_CURRENCY.GetBalance();
+        static string Text(string key) => LanguageManager.Instance.GetTextValue(key);
+
+        static string Label(GameObject go) => go.GetComponent<tk2dTextMesh>().text;
+        static List<GameObject> Instances(string prefab) => Engine.Objects.Where(go => go.name == prefab + "(Clone)" && go.activeInHierarchy).ToList();
+
+        // The names of the open panels, from the screen's "open:" line.
+        static string[] Open() => Run("screen").Split('\n')[1].Substring("open: ".Length).Split(", ");
+
+        static void FinishTutorial() => Data.setTutorialIntroState(TutorialIntroState.tutorialDone);
+
+        [Fact]
+        public void MenuButtonsSaveTheAudioSwitchesAndKeepTheirGates()
+        {
+            Run("click AudioMusicOff", "click AudioSFXOff");
+            Assert.False(Data.getAudioMusicOn() || Data.getAudioSFXOn());
+            Run("click AudioMusicOn");
+            Assert.True(Data.getAudioMusicOn());
+
+            Run("click StartEndlessGame", "frames 150");
+            Assert.Equal("MAIN", Engine.CurrentScene);
+            Run("click HighScoresOpen", "click MenuGallery");
+            Assert.DoesNotContain("HighScorePanel", Open());
+            Assert.DoesNotContain("MenuBarManager/panelGallery", Open());
+
+            Run("click MenuIAPStoreLives");
+            Assert.DoesNotContain("MenuBarManager/panelIAPStore", Open());
+            Data.AdjustLives(-1);
+            Run("click MenuIAPStoreLives");
+            Assert.Contains("MenuBarManager/panelIAPStore", Open());
+
+            Assert.Contains("mainText: " + Text("popup.episodelocked1"), Run("click ShowPopUpEpisodeLocked", "screen"));
+            Run("click DropDownMenuToggle");
+            Assert.Contains("GUIManagerMainMenu/dropDownMenu", Open());
+        }
+
+        [Fact]
+        public void MenuBarKeepsOnePanelOpenAndBackClosesIt()
+        {
+            Run("click MenuSocial");
+            Assert.Contains("MenuBarManager/panelSocial", Open());
+            Run("click MenuMessages");
+            Assert.Contains("MenuBarManager/panelMessages", Open());
+            Assert.DoesNotContain("MenuBarManager/panelSocial", Open());
+            Assert.True(MenuBarManager.instance.IsMenuActive());
+            Run("click MenuBack");
+            Assert.False(MenuBarManager.instance.IsMenuActive());
+            Assert.DoesNotContain("MenuBarManager/panelMessages", Open());
+        }
+
+        [Fact]
+        public void EpisodeMapShowsMarkersAndNavigatesOnceTheTutorialIsDone()
+        {
+            string screen = Run("screen");
+            Assert.Contains("episodeNumberTextObject: " + Text("general.episode") + " 1:", screen);
+            Assert.Contains("image [Marker_E1_L1]", screen);
+            Assert.Single(Instances("LevelMarker"));
+            Assert.Equal(4, Instances("EpisodeListItem").Count);
+
+            Run("send EpisodeManager nextEpisodeScreen");
+            Assert.Equal(0, Data.getCurrentEpisode());
+
+            FinishTutorial();
+            Run("send EpisodeManager nextEpisodeScreen");
+            screen = Run("frames 2", "screen");
+            Assert.Contains("episodeNameTextObject2: " + Text("episode2.name"), screen);
+            Assert.Contains("episodeLockedText: " + Text("episode.unlocktext").Replace("\n", "\\n"), screen);
+            Assert.Contains("episodeUnlockNowObject: " + Text("button.buyepisode") + " $1.99", screen);
+
+            // A swipe to the right goes back to the first episode.
+            Run("touch 100 300 Began", "frames 1", "touch 400 300 Moved", "frames 1", "touch 400 300 Ended", "frames 1");
+            Assert.Equal(0, Data.getCurrentEpisode());
+
+            Run("send EpisodeManager toggleEpisodeList");
+            Assert.Contains("EpisodeManager/episodeListAlpha", Open());
+            Run("send EpisodeListItem1 openEpisode");
+            Assert.Contains("EpisodeManager/episodeListAlpha", Open());
+            Run("send EpisodeListItem0 openEpisode");
+            Assert.DoesNotContain("EpisodeManager/episodeListAlpha", Open());
+        }
+
+        [Fact]
+        public void BuyingALockedEpisodeIsUnpaidAndKeepsItLocked()
+        {
+            FinishTutorial();
+            Run("send EpisodeManager nextEpisodeScreen", "click BuyEpisodeNow", "frames 2");
+            Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), Run("screen"));
+            Assert.False(Data.isEpisodeUnlocked(1));
+        }
+
+        [Fact]
+        public void StartingAStoryLevelSpendsALifeAndLoadsItsScene()
+        {
+            Run("send LevelMarker0 gotoLevel", "frames 10");
+            Assert.Equal(4, Data.GetLives());
+            Assert.Contains("GUIManagerMainMenu/loadingPanel", Open());
+            Run("frames 120");
+            Assert.Equal("level_E1_L1", Engine.CurrentScene);
+        }
+
+        [Fact]
+        public void NoLivesOpensTheOutOfLivesPanelAndRequirementsShowADialog()
+        {
+            Data.AdjustLives(-5);
+            Run("send LevelMarker0 gotoLevel");
+            Assert.Contains("GUIManagerMainMenu/outOfLivesPanel", Open());
+            Run("click CloseOutOfLives");
+            Assert.DoesNotContain("GUIManagerMainMenu/outOfLivesPanel", Open());
+
+            Data.setLevelUnlocked(0, 2, true);
+            Run("load MAIN", "send LevelMarker2 gotoLevel");
+            Assert.Contains("title: " + Text("popup.requirementTitle"), Run("screen"));
+        }
+
+        [Fact]
+        public void EndlessRunLoadsItsSceneAfterTheTutorial()
+        {
+            FinishTutorial();
+            Run("click StartEndlessGame", "frames 150");
+            Assert.Equal("level_endless_E1", Engine.CurrentScene);
+            Assert.Equal(GameAim.Endless, GameManager.instance.gaimAim);
+        }
+
+        [Fact]
+        public void PopupsShowTheirTextsAndButtonsClose()
+        {
+            PopUpGUIController.instance.showPopup(PopUpType.welcomeToGame);
+            string screen = Run("screen");
+            Assert.Contains("characterText: " + Text("popup.welcometext"), screen);
+            Assert.Contains("singleButtonText: " + Text("popup.buttonLetsGo"), screen);
+            Run("send PopUp buttonOKPressed");
+            Assert.DoesNotContain("PopUp", Open());
+
+            Run("click ShowPopUpEpisodeLocked", "send PopUp buttonCancelPressed");
+            Assert.Contains("PopUp", Open());
+            Run("send PopUp buttonOKPressed");
+            Assert.DoesNotContain("PopUp", Open());
+        }
+
+        [Fact]
+        public void StoreListsItemsAndBuysWithCoinsButNotWithMoney()
+        {
+            Run("click MenuIAPStoreCoins", "frames 1");
+            List<GameObject> rows = Instances("IAPStoreItem");
+            Assert.Equal(BMFMIAPStoreAssets.GetAllItemsForIAPStore().Length, rows.Count);
+            Assert.Equal(BMFMIAPStoreAssets.FIVEHUNDCOIN_PACK.Name, rows[0].GetComponentInChildren<tk2dTextMesh>().text);
+
+            Data.AdjustTotalCoins(10, false);
+            Run("send IAPStoreItem0 buyItem");
+            Assert.Equal(500, Coins);
+            Assert.Equal(8, Thc);
+
+            Run("click MenuIAPStoreGems", "frames 1", "send IAPStoreItem0 buyItem", "frames 2");
+            Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), Run("screen"));
+            Assert.Equal(8, Thc);
+
+            Run("send PopUp buttonOKPressed", "click RestorePurchases");
+            Assert.Contains("title: " + Text("popup.restoreCompleteTitle"), Run("screen"));
+        }
+
+        [Fact]
+        public void OffersShowTheirTextsDeclineStartsTheLevelAndAcceptIsUnpaid()
+        {
+            // The menu's offer before a level start (GUIManagerMainMenu.CheckForIAPDisplay) shows it so.
+            AdvertisementPopUp.instance.showDialog(AdvertisementTypes.THCStoryPack);
+            string screen = Run("screen");
+            Assert.Contains("titleText: " + Text("advertisement.THCStoryPackTitle"), screen);
+            Assert.Contains("buttonLeft: " + Text("advertisement.THCStoryPackPass"), screen);
+            Run("send AdvertisementPopUp RightButtonPressed", "frames 2");
+            Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), Run("screen"));
+            Assert.Equal(0, Thc);
+            Run("send AdvertisementPopUp LeftButtonPressed");
+            Assert.DoesNotContain("AdvertisementPopUp/panelParent", Open());
+            Assert.Equal(4, Data.GetLives());
+
+            AdvertisementPopUp.instance.showDialog(AdvertisementTypes.OutOfLives);
+            Run("send AdvertisementPopUp RightButtonPressed");
+            Assert.Contains("MenuBarManager/panelIAPStore", Open());
+        }
+
+        [Fact]
+        public void PushGiftAddsItsCoinsOnce()
+        {
+            Run("notify Gift \"500 coins for you\" pkg=1 p=7", "frames 1");
+            string screen = Run("screen");
+            Assert.Contains("titleText: Here's some coins bro!", screen);
+            Assert.Contains("descriptionText: 500 coins for you", screen);
+            Run("send PushPopUp LeftButtonPressed", "frames 60");
+            Assert.Equal(500, Coins);
+            Assert.DoesNotContain("coins bro", Run("frames 30", "screen"));
+            Assert.Equal(500, Coins);
+        }
+
+        [Fact]
+        public void DailyRewardIsCollectedOnceAndRecorded()
+        {
+            string screen = Run("screen");
+            Assert.Contains("DayText: CLAIM", screen);
+            Assert.Contains("Label: " + Text("button.claim"), screen);
+            Run("send RewardPopUp rewardPressed", "send RewardPopUp rewardPressed");
+            Assert.Equal(100, Coins);
+            Assert.Equal(0, PlayerPrefs.GetInt("DailyRewards_lastRewardWon"));
+            Run("send RewardPopUp LeftButtonPressed", "load MAIN");
+            Assert.DoesNotContain("DayText: CLAIM", Run("screen"));
+        }
+
+        [Fact]
+        public void LeaderboardRanksUploadedScoresAndMarksThePlayer()
+        {
+            Run("frames 2");
+            ParseDataManager.instance.uploadHighScore(1234, 0);
+            FinishTutorial();
+            Run("click HighScoresOpen", "frames 2");
+            GameObject row = Assert.Single(Instances("HighScoreEntry"));
+            HighScoreEntry entry = row.GetComponent<HighScoreEntry>();
+            Assert.Equal("1", Label(entry.rankText));
+            Assert.Equal("1234", Label(entry.scoreText));
+            Assert.Equal(Data.getBikerName(), Label(entry.nameText));
+            Assert.Equal(new Color(0, 1, 0), entry.background.color);
+
+            Run("click HighScoresFriends", "frames 2");
+            Assert.Empty(Instances("HighScoreEntry"));
+            Assert.True(HighScorePanel.instance.FriendsInvitePanel.activeInHierarchy);
+        }
+
+        [Fact]
+        public void FirstStartSignsUpAndTheNextLogsIn()
+        {
+            Assert.NotEmpty(Data.getPassword());
+            Assert.StartsWith("Biker ", Data.getBikerName());
+            Assert.Contains("User Log In Called", Run("load MAIN"));
+        }
+
+        [Fact]
+        public void SocialLoginSavesTheProfileAndInvitesReward()
+        {
+            Run("click FacebookConnect");
+            Assert.Equal("Local Player", Data.getBikerName());
+            Assert.True(SocialManager.instance.IsLoggedIn());
+            Run("click FacebookLoginOrInviteForCoins");
+            Assert.Equal(50, Coins);
+            Run("click RateMe");
+            Assert.StartsWith("market://", Engine.OpenedURL);
+        }
+
+        [Fact]
+        public void NotificationsRegisterQueueAndKeepTheClickedOne()
+        {
+            Assert.True(Data.parseDataStore.GetStoredData.ContainsKey("deviceToken"));
+            Run("notify Hello \"A message\"");
+            Assert.Equal("Hello", NotificationsManager.Instance.EntryNotification.title);
+            Assert.Equal("A message", NotificationsManager.Instance.GetNotification(0).text);
+            Engine.Objects.First(go => go.name == "NotificationsDebug").SetActive(true);
+            Assert.Contains("debugText1: Hello", Run("frames 1", "screen"));
+        }
+
+        [Fact]
+        public void GalleryShowsTwelveItemsLockedUntilUnlocked()
+        {
+            FinishTutorial();
+            Data.setGalleryItemUnlocked(0);
+            Run("click MenuGallery", "frames 1");
+            List<GameObject> items = Instances("GalleryItem");
+            Assert.Equal(12, items.Count);
+            Assert.False(items[0].GetComponent<GalleryItem>().infoButton.activeSelf);
+            Assert.True(items[1].GetComponent<GalleryItem>().infoButton.activeSelf);
+
+            Run("send GalleryItem1 clickItem");
+            Assert.Contains("title: " + Text("gallery.galleryItemTitleLocked"), Run("screen"));
+            Run("send PopUp buttonOKPressed", "send GalleryItem0 clickItem", "frames 20");
+            string screen = Run("screen");
+            Assert.Contains("GalleryPopUp", Open());
+            Assert.Contains("mainText: The leader of the three bikers.", screen);
+        }
+
+        // Opens the gallery's game item with that game id (unlocked first).
+        static void StartGame(int gameId)
+        {
+            GalleryDataItem item = StaticData.instance.galleryList.items.First(i => i.gameID == gameId);
+            FinishTutorial();
+            Data.setGalleryItemUnlocked(item.galleryItemId);
+            Run("click MenuGallery", "frames 1", "send GalleryItem" + item.galleryItemId + " clickItem", "frames 1");
+        }
+
+        [Fact]
+        public void TriviaAsksFiveQuestionsAndCountsTheRightAnswers()
+        {
+            StartGame(1);
+            Assert.Contains("questionTitle: " + Text("trivia1.question0.title"), Run("screen"));
+            Run("send MiniGameManager nextTriviaQuestion");
+            Assert.Contains("questionTitle: " + Text("trivia1.question0.title"), Run("screen"));
+            for (int i = 0; i < 5; i++) Run("send trivia setAnswer0", "send MiniGameManager nextTriviaQuestion");
+            Assert.Contains("mainText: You got 2 out of 5 correct!", Run("screen"));
+        }
+
+        [Fact]
+        public void PhraseMatchScoresRightPairsAndCompletes()
+        {
+            StartGame(3);
+            // Face i's phrase is Phrases/Phrase{3, 0, 4, 1, 5, 2}[i]; the pairs 1-2 and 5-0 are wrong.
+            string log = Run("send Face0 OnClick", "send Phrase3 OnClick", "frames 1", "send Face1 OnClick", "send Phrase2 OnClick", "frames 1");
+            Assert.Contains("Correct Match", log);
+            Assert.Contains("Incorrect Match", log);
+            foreach (int[] pair in new[] { new[] { 2, 4 }, new[] { 3, 1 }, new[] { 4, 5 }, new[] { 5, 0 } })
+                Run("send Face" + pair[0] + " OnClick", "send Phrase" + pair[1] + " OnClick", "frames 1");
+            Assert.Contains("mainText: You got 4 phrases right!", Run("screen"));
+        }
+
+        [Fact]
+        public void MemoryMatchFlipsPairsCountsAttemptsAndCompletes()
+        {
+            StartGame(4);
+            List<Card> cards = Engine.Objects.Select(go => go.GetComponent<Card>()).Where(c => c != null).ToList();
+            string Face(Card c) => c.cardFace.CurrentSprite;
+            Card first = cards[0], other = cards.First(c => Face(c) != Face(first));
+            Run("send " + first.name + " OnClick", "frames 15", "send " + other.name + " OnClick", "frames 30");
+            Assert.False(first.cardFace.gameObject.activeSelf);
+            foreach (var pair in cards.GroupBy(Face))
+                Run("send " + pair.First().name + " OnClick", "frames 15", "send " + pair.Last().name + " OnClick", "frames 15");
+            Assert.Equal(9, MiniGameManager.instance.matchManager.GetTotalNumMatchAttempts());
+            Assert.Matches("mainText: You took \\d+ seconds and 9 matches!", Run("screen"));
+        }
+
+        [Fact]
+        public void MenuMusicPlaysPerScreenAndIsSilentWhenSwitchedOff()
+        {
+            Assert.Contains("audio backgroundMusicAhChicago volume 1", Run("screen"));
+            Assert.Contains("audio backgroundMusicEpisode volume 1", Run("frames 110", "screen"));
+            Run("click AudioMusicOff");
+            Assert.Contains("audio backgroundMusicEpisode volume 0", Run("screen"));
+            FinishTutorial();
+            Assert.Contains("audio backgroundMusicGarage volume 0", Run("click Store", "screen"));
+        }
+
+        [Fact]
+        public void LabelsTakeTheirTextFromTheLanguageFile()
+        {
+            Assert.Contains("Title: " + Text("episode.episode"), Run("screen"));
+        }
+
+        [Fact]
+        public void AnalyticsSetupListsStartWithADashAndMakeNamesDistinct()
+        {
+            List<Studio> studios = new List<Studio> { new Studio("A", "1", new List<StudioGame> { new StudioGame("G", 1, "k", "s"), new StudioGame("G", 2, "k", "s") }), new Studio("A", "2", null) };
+            Assert.Equal(new[] { "-", "A", "A " }, Studio.GetStudioNames(studios));
+            Assert.Equal(new[] { "A", "A " }, Studio.GetStudioNames(studios, false));
+            Assert.Equal(new[] { "-", "G", "G " }, Studio.GetGameNames(0, studios));
+            Assert.Equal(new[] { "-" }, Studio.GetGameNames(1, studios));
+        }
+    }
+}

@@ -113,16 +113,19 @@ namespace Host
             return go ?? throw new ArgumentException("no object " + name);
         }
 
-        // The message's argument: the enum value named, when the method takes an enum; else an int, float,
-        // bool or string.
+        // The message's argument: of the method's parameter type (an enum value by name, a number, a bool);
+        // else an int, float, bool or string.
         static object Argument(GameObject target, string method, string text)
         {
             foreach (Component c in target.GetComponents<Component>())
                 foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
                 {
                     ParameterInfo[] p = m.GetParameters();
-                    if (m.Name == method && p.Length == 1 && p[0].ParameterType.IsEnum && Enum.TryParse(p[0].ParameterType, text, out object value))
-                        return value;
+                    if (m.Name != method || p.Length != 1) continue;
+                    Type type = p[0].ParameterType;
+                    if (type.IsEnum && Enum.TryParse(type, text, out object value)) return value;
+                    if (type.IsPrimitive)
+                        try { return Convert.ChangeType(text, type, CultureInfo.InvariantCulture); } catch (FormatException) { }
                 }
             if (int.TryParse(text, out int i)) return i;
             if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;

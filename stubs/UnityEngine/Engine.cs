@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string, string), MethodInfo> methods = new Dictionary<(Type, string, string), MethodInfo>();
         static string pendingLoad;
         static bool inFrame;
         static int depth; // > 0 while a script runs
@@ -156,12 +156,12 @@ namespace UnityEngine
         // does; an exception is logged and does not stop the frame. Returns whether the method exists.
         internal static bool Call(Object target, string name, params object[] args)
         {
-            var key = (target.GetType(), name, args.Length);
+            var key = (target.GetType(), name, args.Length + ":" + string.Join(",", args.Select(a => a?.GetType().FullName)));
             if (!methods.TryGetValue(key, out var m))
             {
                 for (var t = key.Item1; t != null && m == null; t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length && !x.ContainsGenericParameters);
+                        .FirstOrDefault(x => x.Name == name && !x.ContainsGenericParameters && Accepts(x.GetParameters(), args));
                 methods[key] = m;
             }
             if (m == null) return false;
@@ -176,6 +176,10 @@ namespace UnityEngine
             try { if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour b) b.StartCoroutine(e); }
             catch (Exception e) { Debug.LogError((e as TargetInvocationException)?.InnerException ?? e); }
         }
+
+        // Whether a method's parameters take these arguments (a null fits a class parameter or an optional one).
+        static bool Accepts(ParameterInfo[] ps, object[] args) =>
+            ps.Length == args.Length && ps.Zip(args, (p, a) => a == null ? !p.ParameterType.IsValueType || p.HasDefaultValue : p.ParameterType.IsInstanceOfType(a)).All(x => x);
 
         // Runs a coroutine up to its next yield; nested IEnumerators run in place.
         internal static void Step(Coroutine c)

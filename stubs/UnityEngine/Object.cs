@@ -295,7 +295,7 @@ namespace UnityEngine
             bool any = false;
             foreach (var c in comps.ToArray())
                 if (c is MonoBehaviour && activeInHierarchy)
-                    any |= value == null ? Engine.Call(c, methodName) || Engine.Call(c, methodName, value)
+                    any |= value == null ? Engine.Call(c, methodName) || Engine.Call(c, methodName, new object[] { null })
                                          : Engine.Call(c, methodName, value) || Engine.Call(c, methodName);
             if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
             Engine.AfterHostCall();

@@ -180,7 +180,7 @@ namespace Game.Tests
         public void OffersShowTheirTextsDeclineStartsTheLevelAndAcceptIsUnpaid()
         {
             // The menu's offer before a level start (GUIManagerMainMenu.CheckForIAPDisplay) shows it so.
-            AdvertisementPopUp.instance.showDialog(AdvertisementTypes.THCStoryPack);
+            Run("send AdvertisementPopUp showDialog THCStoryPack");
             string screen = Run("screen");
             Assert.Contains("titleText: " + Text("advertisement.THCStoryPackTitle"), screen);
             Assert.Contains("buttonLeft: " + Text("advertisement.THCStoryPackPass"), screen);
@@ -191,7 +191,7 @@ namespace Game.Tests
             Assert.DoesNotContain("AdvertisementPopUp/panelParent", Open());
             Assert.Equal(4, Data.GetLives());
 
-            AdvertisementPopUp.instance.showDialog(AdvertisementTypes.OutOfLives);
+            Run("send AdvertisementPopUp showDialog OutOfLives");
             Run("send AdvertisementPopUp RightButtonPressed");
             Assert.Contains("MenuBarManager/panelIAPStore", Open());
         }

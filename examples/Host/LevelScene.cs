@@ -17,10 +17,10 @@ namespace Host
         static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>
         {
             { typeof(KillText), new[] { typeof(tk2dTextMesh) } },
-            { typeof(EnemyObstacleObject), new[] { typeof(BoxCollider), typeof(Rigidbody), typeof(Animation) } },
-            { typeof(EnemyObstacleObjectBossRunner), new[] { typeof(BoxCollider), typeof(Rigidbody), typeof(Animation) } },
+            { typeof(EnemyObstacleObject), new[] { typeof(BoxCollider) } },
+            { typeof(EnemyObstacleObjectBossRunner), new[] { typeof(BoxCollider) } },
             { typeof(SpiderDiggerObstacleObject), new[] { typeof(BoxCollider), typeof(Rigidbody) } },
-            { typeof(OutroSequencePlayerControl), new[] { typeof(Animation) } },
+            { typeof(OutroSequencePlayerControl), new[] { typeof(Animation), typeof(PlayerController), typeof(PlayerAnimation) } },
             { typeof(PlayerAnimation), new[] { typeof(Animation) } },
             { typeof(ConeCollision), new[] { typeof(BoxCollider) } },
             { typeof(BlockTurnTrigger), new[] { typeof(BoxCollider) } },
@@ -44,15 +44,15 @@ namespace Host
             typeof(EnemyObstacleObject), "botPrefab",
             typeof(IAPStoreItem), "storeItemsPrefab",
             typeof(CrackedRoad), "crack",
+            typeof(OutroSequencePlayerControl), "characterPrefabs",
             typeof(SelfDestruct), "explosion explosionArms oilPrefab");
 
-        // Fields holding a prefab: an asset, kept under an inactive holder so that only its instances run.
+        // Fields holding a prefab (an asset: only its instances run), besides those named ...Prefab.
         static readonly HashSet<string> prefabFields = new HashSet<string> { "crack", "explosion", "explosionArms", "dropGameObject" };
 
         // Each level's aim by its place in the episode (0: the endless run).
-        static readonly GameAim[] aims = { GameAim.Endless, GameAim.Endless, GameAim.Endless, GameAim.Endless };
+        static readonly GameAim[] aims = { GameAim.Endless, GameAim.ReachDistance, GameAim.DefeatGoons, GameAim.DefeatBoss };
 
-        static Transform prefabHolder;
         static Camera mainCamera;
 
         static Dictionary<string, Type> Table(params object[] pairs)
@@ -77,16 +77,7 @@ namespace Host
             }
         }
 
-        // A new object under parent (inactive if it is a root, so Awake runs once the scene's fields are set).
-        static GameObject Make(string name, Transform parent, params Type[] parts)
-        {
-            GameObject go = new GameObject(name);
-            if (parent == null) go.SetActive(false);
-            else go.transform.parent = parent;
-            foreach (Type t in parts) Add(go, t);
-            return go;
-        }
-
+        // Adds t (after the components the code fetches beside it) and fills its inspector fields.
         static Component Add(GameObject go, Type t)
         {
             if (companions.TryGetValue(t, out Type[] more))
@@ -109,7 +100,7 @@ namespace Host
                 if (t.IsArray)
                 {
                     Type e = t.GetElementType();
-                    Array a = Array.CreateInstance(e, typeof(UnityEngine.Object).IsAssignableFrom(e) ? 2 : 0);
+                    Array a = Array.CreateInstance(e, typeof(UnityEngine.Object).IsAssignableFrom(e) ? 3 : 0);
                     for (int i = 0; i < a.Length; i++) a.SetValue(Value(e, f.Name + i, f.Name, c.transform), i);
                     f.SetValue(c, a);
                 }
@@ -128,65 +119,72 @@ namespace Host
             bool prefab = key.Contains("Prefab") || prefabFields.Contains(key);
             fieldParts.TryGetValue(key, out Type part);
             if (t != typeof(GameObject)) part = t == typeof(Renderer) ? typeof(MeshRenderer) : t == typeof(Collider) ? typeof(BoxCollider) : t;
-            GameObject go = Make(name, prefab ? prefabHolder : owner);
+            GameObject go = prefab ? Engine.NewPrefab(name) : SceneKit.Child(owner.gameObject, name);
             Component c = part == null || part == typeof(Transform) ? go.transform : Add(go, part);
             return t == typeof(GameObject) ? (object)go : c;
         }
 
-        // A root object of the scene carrying the component t (after the others in more).
-        static Component Put(List<GameObject> roots, string name, Type t, params Type[] more)
+        // A top-level object of the scene carrying the component t (after the others in more).
+        static Component Put(string name, Type t, params Type[] more)
         {
-            GameObject go = Make(name, null, more);
-            roots.Add(go);
+            GameObject go = SceneKit.Root(name);
+            foreach (Type m in more) Add(go, m);
             return Add(go, t);
         }
 
-        static T Put<T>(List<GameObject> roots, string name, params Type[] more) where T : Component
+        static T Put<T>(string name, params Type[] more) where T : Component
         {
-            return (T)Put(roots, name, typeof(T), more);
+            return (T)Put(name, typeof(T), more);
         }
 
-        // One level's scene. level 0 is the episode's endless run; the spider digger comes in an episode's
-        // second level, the boss in its third, goons everywhere.
+        // One level's scene. level 0 is the episode's endless run; a goon everywhere (its type by episode), the
+        // spider digger in an episode's second level, the boss in its third (its behaviour by episode).
         static void Build(int episode, int level)
         {
-            var roots = new List<GameObject>();
-            prefabHolder = Make("Prefabs", null).transform;
-            mainCamera = Put<CameraController>(roots, "Main Camera", typeof(Camera)).GetComponent<Camera>();
+            SceneKit.Begin();
+            mainCamera = Put<CameraController>("Main Camera", typeof(Camera)).GetComponent<Camera>();
             mainCamera.tag = "MainCamera";
-            Put<tk2dCamera>(roots, "tk2dCamera", typeof(Camera));
-            if (StaticData.instance == null) Put<StaticData>(roots, "StaticData");
-            if (DataManager.instance == null) Put<DataManager>(roots, "DataManager");
+            Put<tk2dCamera>("tk2dCamera", typeof(Camera));
+            Put<StaticData>("StaticData");
+            Put<DataManager>("DataManager");
 
-            GameManager game = Put<GameManager>(roots, "GameManager");
+            GameManager game = Put<GameManager>("GameManager");
             game.gaimAim = aims[level];
+            game.aimDistance = level == 3 ? 3000 : 1000;
+            game.aimGoons = 1;
             game.coinReward = 100 * level;
             game.thcReward = level == 3 ? 5 : 0;
             game.galleryUnlockID = level == 0 ? -1 : (episode - 1) * 3 + level - 1;
-            foreach (Type t in new[] { typeof(MissionManager), typeof(InfiniteObjectGenerator),
-                typeof(GUIManagerInGame), typeof(ReviveGUIController), typeof(PopUpGUIController), typeof(IAPStore), typeof(SocialManager) })
-                Put(roots, t.Name, t);
+            foreach (Type t in new[] { typeof(MissionManager), typeof(InfiniteObjectGenerator), typeof(SocialManager) }) Put(t.Name, t);
+            // The revive popup starts (hiding its countdown) before the in-game GUI hides the popup.
+            ReviveGUIController revive = Put<ReviveGUIController>("ReviveGUIController");
+            revive.countDownText.GetComponent<tk2dTextMesh>().text = "3";
+            GUIManagerInGame gui = Put<GUIManagerInGame>("GUIManagerInGame");
+            GameObject popup = Put<PopUpGUIController>("PopUpGUIController").gameObject, store = Put<IAPStore>("IAPStore").gameObject;
+            SceneKit.Panels.AddRange(new[] { gui.inGamePanel, gui.pausePanel, gui.startPanel, gui.missionPanel, revive.gameObject, popup, store });
 
-            AudioManagerInGame audio = Put<AudioManagerInGame>(roots, "AudioManagerInGame",
+            AudioManagerInGame audio = Put<AudioManagerInGame>("AudioManagerInGame",
                 typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource));
             audio.backgroundMusicVolume = audio.soundEffectsVolume = 1f;
-            Put<KillScoreGUI>(roots, "KillScoreGUI").killTextMeshPrefab.fadeSpeed = 1f;
+            Put<KillScoreGUI>("KillScoreGUI").killTextMeshPrefab.fadeSpeed = 1f;
 
-            IntroManager intro = Put<IntroManager>(roots, "IntroManager");
+            IntroManager intro = Put<IntroManager>("IntroManager");
             intro.failureString = "message.levelfailed";
             intro.introSteps = Intro(episode, level);
             intro.outroSuccessOptions = new IntroStep[0];
             intro.outroFailureOptions = new IntroStep[0];
 
             foreach (ClickTypeInGame click in Enum.GetValues(typeof(ClickTypeInGame)))
-                Put<GUIClickEventReceiverInGame>(roots, "Button" + click).clickType = click;
+                Put<GUIClickEventReceiverInGame>("Button" + click).clickType = click;
 
-            GameObject player = Put<PlayerController>(roots, "Player", typeof(PlayerAnimation), typeof(BoxCollider)).gameObject;
+            GameObject player = Put<PlayerController>("Player", typeof(PlayerAnimation), typeof(BoxCollider)).gameObject;
             player.layer = LayerMask.NameToLayer("Player");
-            Put<ConeCollision>(roots, "Cone").transform.position = new Vector3(0, 0, 30);
-            Put<BlockTurnTrigger>(roots, "BlockTurnTrigger");
+            Put<ConeCollision>("Cone").transform.position = new Vector3(0, 0, 30);
+            Put<BlockTurnTrigger>("BlockTurnTrigger");
 
-            EnemyObstacleObject goon = Put<EnemyObstacleObject>(roots, "Goon");
+            EnemyObstacleObject goon = Put<EnemyObstacleObject>("Goon");
+            goon.goonType = (GoonType)(episode - 1);
+            goon.health = goon.goonType == GoonType.YellowFat ? 2 : 1;
             goon.transform.position = new Vector3(0, 0, 60);
             goon.startMoveSquaredDistance = 900;
             goon.forwardSpeed = 5;
@@ -194,44 +192,45 @@ namespace Host
             goon.lastSquareMagnitudeShoot = 625;
             if (level == 2)
             {
-                SpiderDiggerObstacleObject spider = Put<SpiderDiggerObstacleObject>(roots, "SpiderDigger");
+                SpiderDiggerObstacleObject spider = Put<SpiderDiggerObstacleObject>("SpiderDigger");
                 spider.transform.position = new Vector3(0, 0, 40);
                 spider.startMoveSquaredDistance = 2500;
             }
             if (level == 3)
             {
-                EnemyObstacleObjectBossRunner boss = Put<EnemyObstacleObjectBossRunner>(roots, "Boss");
+                EnemyObstacleObjectBossRunner boss = Put<EnemyObstacleObjectBossRunner>("Boss");
                 boss.transform.position = new Vector3(0, 0, 40);
                 boss.startMoveSquaredDistance = 2500;
                 boss.behaviour = (BossBehaviour)(episode % 4);
                 boss.lastSquareMagnitudeShoot = 2500;
             }
-            Transform history = Put<InfiniteObjectHistory>(roots, "InfiniteObjectHistory").transform;
-            foreach (ObjectLocation location in Enum.GetValues(typeof(ObjectLocation))) Make(location.ToString(), history);
-            oldScenarioObject platform = (oldScenarioObject)Add(Make("oldScenarioObject", history.GetChild(0)), typeof(oldScenarioObject));
-            Make("Prop0", platform.transform).transform.localPosition = new Vector3(1, 0, 0);
-            Make("Prop1", platform.transform).transform.localPosition = new Vector3(-1, 0, 0);
-            Put<OutroSequenceControl>(roots, "OutroSequenceControl").length = 2f;
-            Scenery(roots);
-            foreach (GameObject go in roots) go.SetActive(true);
+            // The track spawned so far: an old scenario platform in the centre, with two props on it.
+            GameObject history = Put<InfiniteObjectHistory>("InfiniteObjectHistory").gameObject;
+            SceneKit.Children(history, "Center/oldScenarioObject/Prop0 Center/oldScenarioObject/Prop1 Left Right");
+            Add(SceneKit.Child(history, "Center/oldScenarioObject"), typeof(oldScenarioObject));
+            SceneKit.Child(history, "Center/oldScenarioObject/Prop0").transform.localPosition = new Vector3(1, 0, 0);
+            Put<OutroSequenceControl>("OutroSequenceControl").length = 2f;
+            Scenery();
+            // The dialogs wait hidden, awake, until the run calls them up.
+            SceneKit.Activate(popup, store);
         }
 
         // The scenery scripts, one object each, with the settings that make them move.
-        static void Scenery(List<GameObject> roots)
+        static void Scenery()
         {
             foreach (Type t in new[] { typeof(CameraFacingBillboard), typeof(DishTurn), typeof(AmbulanceLightController), typeof(SelfDestruct),
                 typeof(ShaderManager), typeof(InfiniteRunner.Game.AnimationEvent), typeof(perfCounter), typeof(RampScript) })
-                Put(roots, t.Name, t);
-            TestCameraController testCamera = Put<TestCameraController>(roots, "TestCameraController");
-            testCamera.leftJoyStick.GetComponent<VirtualJoystickRegion>().x = 0;
-            testCamera.rightJoyStick.GetComponent<VirtualJoystickRegion>().x = 0;
-            Put<CameraFacingBillboardTurning>(roots, "CameraFacingBillboardTurning").turnSpeed = 90f;
-            hoverUpDown hover = Put<hoverUpDown>(roots, "RoadCracker", typeof(RoadCracker));
+                Put(t.Name, t);
+            TestCameraController testCamera = Put<TestCameraController>("TestCameraController");
+            testCamera.leftJoyStick.GetComponent<VirtualJoystickRegion>().center = new Vector2(100, 100);
+            testCamera.rightJoyStick.GetComponent<VirtualJoystickRegion>().center = new Vector2(380, 100);
+            Put<CameraFacingBillboardTurning>("CameraFacingBillboardTurning").turnSpeed = 90f;
+            hoverUpDown hover = Put<hoverUpDown>("RoadCracker", typeof(RoadCracker));
             hover.timeScale = 10f;
             hover.amplitude = new Vector3(0, 0.5f, 0);
-            Put<MaterialRandomiser>(roots, "MaterialRandomiser").probability = new[] { 1f, 1f };
-            Put<LightIndexApplier>(roots, "LightIndexApplier").lightmapIndex = 1;
-            Put<SetSpriteImage>(roots, "SetSpriteImage").spriteName = "road_sign";
+            Put<MaterialRandomiser>("MaterialRandomiser").probability = new[] { 1f, 1f, 1f };
+            Put<LightIndexApplier>("LightIndexApplier").lightmapIndex = 1;
+            Put<SetSpriteImage>("SetSpriteImage").spriteName = "road_sign";
         }
     
         // A level's story before the run (the endless runs have none): text keys from the language file,

@@ -1,0 +1,291 @@
+// The level jobs (22-32, 34 of JOBS.md) run through the host: a level scene loaded, frames, clicks, messages,
+// triggers and touches, then what the screen and the game's state show.
+using System;
+using System.Linq;
+using InfiniteRunner.Game;
+using InfiniteRunner.InfiniteObjects;
+using InfiniteRunner.Player;
+using SmartLocalization;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelJobTests : HostTest
+    {
+        // A scene object by name, or by "parent/name".
+        static GameObject Find(string path)
+        {
+            string[] names = path.Split('/');
+            return Engine.Objects.FirstOrDefault(o => o && o.name == names[^1] && (names.Length == 1 || o.transform.parent?.name == names[0]));
+        }
+
+        static T Find<T>(string name) where T : Component
+        {
+            return Find(name).GetComponent<T>();
+        }
+
+        static string Text(string name)
+        {
+            return Find<tk2dTextMesh>(name).text;
+        }
+
+        static string Lang(string key)
+        {
+            return LanguageManager.Instance.GetTextValue(key);
+        }
+
+        static bool Active(string name)
+        {
+            GameObject go = Find(name);
+            return go != null && go.activeSelf;
+        }
+
+        // Loads a level and rides past its intro into the run.
+        static void StartRun(string scene)
+        {
+            Run("load " + scene, "frames 30", "send IntroManager skip", "frames 2");
+            Assert.True(PlayerController.instance.running);
+        }
+
+        [Fact]
+        public void Job22_StoryIntroStepsAnswersAndSkipAfterRestart()
+        {
+            string screen = Run("load level_E1_L1", "frames 20", "screen");
+            Assert.Contains("backgroundObject2 [intro_garage]", screen);
+            Assert.Contains("textObject: " + Lang("intro.e1l1.1"), screen);
+            Assert.Equal(1, Find("centerCharacterObject").transform.childCount);
+            Assert.False(PlayerController.instance.running);
+            Run("send IntroManager next", "frames 40");
+            Assert.Equal(Lang("intro.e1l1.2"), Text("textObject"));
+            Assert.Equal(2, Find("centerCharacterObject").transform.childCount);
+            Run("send IntroManager next", "frames 40");
+            Assert.Equal("1. " + Lang("intro.e1l1.answer1"), Text("textObjectAnswer1"));
+            Assert.False(Active("nextButtonObject"));
+            Run("send IntroManager option1Touched", "frames 2");
+            Assert.False(PlayerController.instance.running);
+            Run("send IntroManager option2Touched", "frames 2");
+            Assert.True(PlayerController.instance.running);
+            Assert.False(Active("textObject"));
+
+            Run("click RestartNow", "frames 5");
+            Assert.True(PlayerController.instance.running);
+            Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
+        }
+
+        [Fact]
+        public void Job23_InGameButtons()
+        {
+            StartRun("level_E1_L1");
+            Run("click Pause");
+            Assert.True(Active("pausePanel"));
+            Run("click Resume");
+            Assert.False(Active("pausePanel"));
+            Run("click Restart");
+            Assert.Equal(Lang("popup.restartTitle"), Text("title"));
+            Run("send PopUpGUIController buttonCancelPressed");
+            Assert.False(Active("PopUpGUIController"));
+            string screen = Run("click EndGame", "screen");
+            Assert.Contains(Lang("popup.exitTitle"), screen);
+            Run("send PopUpGUIController buttonOKPressed", "frames 60");
+            Assert.False(PlayerController.instance.running);
+            Assert.Equal("LEVEL FAILED", Text("successFailImage"));
+
+            Run("click ShareFacebook", "frames 2");
+            Assert.True(Soomla.Profile.SoomlaProfile.IsLoggedIn(Soomla.Profile.Provider.FACEBOOK));
+        }
+
+        [Fact]
+        public void Job24_GoonDrivesShootsOnceIsKilledOrCrashesTheRun()
+        {
+            StartRun("level_E1_L1");
+            EnemyObstacleObject goon = Find<EnemyObstacleObject>("Goon");
+            float z = goon.transform.position.z;
+            Run("frames 60");
+            Assert.True(goon.transform.position.z > z);
+            Assert.Single(Engine.Objects, o => o && o.GetComponent<laserBulletScript>() != null && o.transform.parent == null);
+            Assert.Contains("killTextMeshPrefab(Clone): +1000", Run("send Goon ObstacleAttacked 1", "screen"));
+            Run("frames 60");
+            Assert.False(goon.gameObject.activeSelf);
+
+            StartRun("level_E2_L1");
+            Run("frames 60");
+            Assert.DoesNotContain("+2000", Run("send Goon ObstacleAttacked 1", "screen"));
+            Assert.Contains("+2000", Run("send Goon ObstacleAttacked 1", "screen"));
+            StartRun("level_E2_L1");
+            Run("trigger Goon Player", "frames 1");
+            Assert.False(PlayerController.instance.running);
+            Assert.True(ReviveGUIController.instance.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void Job25_SpiderDiggerArmsHitInTurnUntilDefeated()
+        {
+            StartRun("level_E1_L2");
+            Run("frames 60");
+            SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
+            int[] arms = { 0, 1, -1 };
+            Assert.All(arms, arm => Assert.True(spider.isArmTargettable(arm)));
+            foreach (int arm in arms) spider.armHit(arm, 1f);
+            Assert.All(arms, arm => Assert.False(spider.isArmTargettable(arm)));
+            Assert.Equal("0%", Text("bossArmTexts0"));
+            Assert.False(Active("middleArm"));
+            Assert.True(Active("middleArmDestroyed"));
+            Run("frames 120");
+            Assert.True(spider.IsAboutToBeDefeated);
+        }
+
+        [Fact]
+        public void Job26_BossKeepsItsDistanceDropsOilAndIsDefeated()
+        {
+            StartRun("level_E1_L3");
+            EnemyObstacleObjectBossRunner boss = EnemyObstacleObjectBossRunner.instance;
+            Run("frames 200");
+            float gap = boss.transform.position.z - PlayerController.instance.transform.position.z;
+            Assert.InRange(gap, 10f, 30f);
+            Assert.Contains(Engine.Objects, o => o && o.name.StartsWith("oilPrefab"));
+            Run("send Boss ObstacleAttacked 1", "frames 450");
+            Assert.True(boss.isDeafeated);
+        }
+
+        [Fact]
+        public void Job27_BulletFliesToItsTargetAndRetargets()
+        {
+            StartRun("level_E1_L1");
+            Run("frames 60");
+            laserBulletScript bullet = Engine.Objects.Where(o => o && o.transform.parent == null)
+                .Select(o => o.GetComponent<laserBulletScript>()).First(b => b != null);
+            float z = bullet.transform.position.z;
+            Run("frames 1");
+            Assert.True(bullet.transform.position.z < z);
+            Transform target = Find("Cone").transform;
+            bullet.speed = 15;
+            bullet.reTarget(target);
+            float before = Vector3.Distance(bullet.transform.position, target.position);
+            Run("frames 5");
+            Assert.Equal(before - 15 * 5 / 30f, Vector3.Distance(bullet.transform.position, target.position), 2);
+            Assert.Equal(1f, Vector3.Dot(bullet.transform.forward, (target.position - bullet.transform.position).normalized), 3);
+            Run("trigger Goon Player", "frames 2");
+            Assert.True(bullet == null);
+        }
+
+        [Fact]
+        public void Job28_ConeKnockedAndTurnsBlockedInTheBlockTrigger()
+        {
+            StartRun("level_E1_L1");
+            Vector3 cone = Find("Cone").transform.position;
+            Run("trigger Cone Player", "frames 10");
+            Assert.NotEqual(cone, Find("Cone").transform.position);
+
+            Run("trigger BlockTurnTrigger Player", "touch 100 100 Began", "frames 1", "touch 300 100 Ended", "frames 1");
+            Assert.Equal(SlotPosition.Center, PlayerController.instance.GetCurrentSlotPosition());
+            Engine.SendTrigger(Find("BlockTurnTrigger"), Find("Player"), false);
+            Run("touch 100 100 Began", "frames 1", "touch 300 100 Ended", "frames 1");
+            Assert.Equal(SlotPosition.Right, PlayerController.instance.GetCurrentSlotPosition());
+        }
+
+        [Fact]
+        public void Job29_ReviveCountdownGiveUpAndReviveStore()
+        {
+            StartRun("level_E1_L1");
+            Run("trigger Goon Player", "frames 1");
+            Assert.Equal("Revive 1 of 3", Text("ReviveGUIController/characterText"));
+            Assert.Equal("3", Text("countDownText"));
+            Assert.Contains("countDownText: 2", Run("frames 31", "screen"));
+            Run("frames 70");
+            Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
+            Run("frames 60");
+            Assert.Equal("LEVEL FAILED", Text("successFailImage"));
+
+            StartRun("level_E1_L1");
+            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Assert.False(PlayerController.instance.running);
+            Assert.True(Active("successFailImage"));
+
+            StartRun("level_E1_L1");
+            Run("trigger Goon Player", "frames 1", "send ReviveGUIController buttonRevivePressed");
+            Assert.True(IAPStore.instance.gameObject.activeSelf);
+            Run("click EndGameFromRevive", "frames 60");
+            Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
+
+            StartRun("level_E1_L1");
+            DataManager.instance.AdjustTotalCoins(10, false);
+            Run("trigger Goon Player", "frames 1", "click Revive", "frames 1");
+            Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
+            Assert.True(Active("startPanel"));
+            Run("click StartGame", "frames 1");
+            Assert.True(PlayerController.instance.running);
+        }
+
+        [Fact]
+        public void Job30And31_LevelSuccessResultsAndOutroCutscene()
+        {
+            StartRun("level_E1_L1");
+            GameManager.instance.aimDistance = 10;
+            Run("frames 20");
+            Assert.True(GameManager.instance.GameOverSuccess);
+            Assert.Equal(3, Engine.Objects.Count(o => o && o.GetComponent<OutroSequencePlayerControl>() != null && o.transform.parent != null));
+            Run("send OutroSequenceControl PlayTurnAndStop 1");
+            Assert.True(Find("biker1Object").GetComponentInChildren<Animation>().IsPlaying("stopturnandlook"));
+            Run("frames 150");
+            Assert.Equal("LEVEL SUCCESS", Text("successFailImage"));
+            Assert.True(Active("panelCoinsBackground"));
+            Assert.True(DataManager.instance.isGalleryItemUnlocked(0));
+            Run("send IntroManager next", "frames 2");
+            Assert.Equal("MAIN", Engine.CurrentScene);
+            Assert.True(DataManager.instance.isLevelCompleted(0, 0));
+
+            StartRun("level_endless_E1");
+            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Assert.Equal("NEW HIGHSCORE", Text("successFailImage"));
+        }
+
+        [Fact]
+        public void Job32_InGameAudioFollowsTheRun()
+        {
+            StartRun("level_E1_L1");
+            AudioSource[] sources = Find("AudioManagerInGame").GetComponents<AudioSource>();
+            Run("frames 10");
+            Assert.True(sources[0].isPlaying);
+            Assert.True(sources[1].isPlaying);
+            Run("trigger Goon Player", "frames 1");
+            Assert.Equal("backgroundMusicRevive", sources[0].clip.name);
+            Run("send ReviveGUIController GiveUp", "frames 60");
+            Assert.Equal("backgroundMusicOutroFail", sources[0].clip.name);
+
+            DataManager.instance.setAudioMusicOn(false);
+            DataManager.instance.setAudioSFXOn(false);
+            StartRun("level_E1_L1");
+            string screen = Run("frames 10", "screen");
+            Assert.DoesNotContain("audio", screen);
+        }
+
+        [Fact]
+        public void Job34_SceneryScriptsChangeTheirObjects()
+        {
+            Run("load level_E1_L1", "frames 2");
+            Transform hover = Find("RoadCracker").transform, dish = Find("DishTurn").transform, camera = Find("TestCameraController").transform;
+            Vector3 hoverAt = hover.localPosition, dishAngles = dish.localEulerAngles, cameraAngles = camera.eulerAngles;
+            Find("Prop0").transform.localPosition = Vector3.zero;
+            Run("touch 100 150 Began", "frames 20", "send AnimationEvent AnimationComplete", "send oldScenarioObject resetScenario", "frames 1");
+            Assert.NotEqual(hoverAt, hover.localPosition);
+            Assert.NotEqual(dishAngles, dish.localEulerAngles);
+            Assert.NotEqual(cameraAngles, camera.eulerAngles);
+            Assert.Equal(new Vector3(1, 0, 0), Find("Prop0").transform.localPosition);
+            Assert.Equal(-1f, Vector3.Dot(Find("CameraFacingBillboard").transform.forward, Camera.main.transform.forward), 3);
+            Assert.NotEqual(0f, Find("rotObject").transform.localEulerAngles.z);
+            Assert.Single(new[] { "redLight0", "redLight1", "blueLight0", "blueLight1" }, Active);
+            Assert.StartsWith(DateTime.Now.Month == 12 ? "holidayMaterials" : "materials", Find<MeshRenderer>("MaterialRandomiser").material.name);
+            Assert.Equal(1, Find<LightIndexApplier>("LightIndexApplier").target.lightmapIndex);
+            Assert.Equal(0.0003f, Shader.GetGlobalFloat("_Curvature"));
+            Assert.Equal("road_sign", Find<tk2dSprite>("SetSpriteImage").CurrentSprite);
+            Assert.Contains(" : L", Text("fpsTextObject"));
+            Assert.False(Active("missionPanel"));
+            Assert.True(Find<RampScript>("RampScript").isRamp);
+            GameObject crack = Engine.Objects.First(o => o.GetComponent<CrackedRoad>() != null);
+            Run("frames 65");
+            Assert.True(crack == null);
+            Assert.Null(Find("SelfDestruct"));
+        }
+    }
+}

@@ -282,6 +282,8 @@ namespace Game.Tests
             Assert.Contains(" : L", Text("fpsTextObject"));
             Assert.False(Active("missionPanel"));
             Assert.True(Find<RampScript>("RampScript").isRamp);
+            SectionList sections = new SectionList(new System.Collections.Generic.List<int> { 3, 5, 3 });
+            Assert.True(sections.Count() == 2 && sections.ContainsSection(5) && !sections.ContainsSection(4));
             GameObject crack = Engine.Objects.First(o => o.GetComponent<CrackedRoad>() != null);
             Run("frames 65");
             Assert.True(crack == null);

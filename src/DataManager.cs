@@ -130,7 +130,7 @@ public class DataManager : MonoBehaviour
 	// The metres ridden in this run plus the points for goons defeated.
 	public int GetScore() { return Metres() + goonScore; }
 
-	static int Metres() { return 0; }
+	static int Metres() { return (int)PlayerController.instance.distance; }
 
 	// The bonus is the coin doubler: with it every coin of the run counts twice.
 	public int GetLevelCoins(bool includeBonus)
@@ -139,7 +139,8 @@ public class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Records the finished run: a story success completes the level and unlocks the next one; an endless
+	/// Records the finished run: a story success completes the level, unlocks the next one and pays the
+	/// level's coin and THC reward the first time (the outro then shows the collected reward); an endless
 	/// run keeps the episode's high score (sent to the server from the menu) and the biker's endless totals.
 	/// The run's coins go to the balance, the gallery unlocks are checked and the progress is saved.
 	/// </summary>
@@ -147,9 +148,9 @@ public class DataManager : MonoBehaviour
 	{
 		int episode = getCurrentEpisode();
 		int level = getCurrentLevel();
-		int finalScore = (int)(GetScore() * scoreMult);
 		if (GameManager.instance.gaimAim == GameAim.Endless)
 		{
+			int finalScore = (int)(GetScore() * scoreMult);
 			if (finalScore > GetHighScore(episode)) PlayerPrefs.SetInt("highScore" + episode, finalScore);
 			int character = GetSelectedCharacter();
 			PlayerPrefs.SetInt("endlessMeters" + character, getMetersTravelledEndless(character) + Metres());
@@ -159,6 +160,12 @@ public class DataManager : MonoBehaviour
 		{
 			SetBool(LevelKey("completed", episode, level), true);
 			if (level + 1 < StaticData.instance.episodes[episode].levels.Length) setLevelUnlocked(episode, level + 1, true);
+			// The results screen marks the reward collected when it shows it (IntroManager).
+			if (!isRewardCollected(episode, level))
+			{
+				AdjustTotalCoins(GameManager.instance.coinReward, true);
+				AdjustTotalCoins(GameManager.instance.thcReward, false);
+			}
 		}
 		AdjustTotalCoins(GetLevelCoins(true), true);
 		Gallery.CheckForGeneralUnlockAfterLevel();
@@ -232,10 +239,9 @@ public class DataManager : MonoBehaviour
 		return colours[character];
 	}
 
-	public int GetCurrenCharacterPowerUpLevel(PowerUpTypes powerUp)
-	{
-		return PlayerPrefs.GetInt("powerUp" + GetSelectedCharacter() + "_" + powerUp, 0);
-	}
+	string PowerUpKey(PowerUpTypes powerUp) { return "powerUp" + GetSelectedCharacter() + "_" + powerUp; }
+
+	public int GetCurrenCharacterPowerUpLevel(PowerUpTypes powerUp) { return PlayerPrefs.GetInt(PowerUpKey(powerUp), 0); }
 
 	/// <summary>
 	/// Raises the current biker's power-up one level for 200 coins times the new level; false when the
@@ -246,7 +252,7 @@ public class DataManager : MonoBehaviour
 		int newLevel = GetCurrenCharacterPowerUpLevel(powerUp) + 1;
 		if (BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance() < POWERUP_UPGRADE_COST * newLevel) return false;
 		AdjustTotalCoins(-POWERUP_UPGRADE_COST * newLevel, true);
-		PlayerPrefs.SetInt("powerUp" + GetSelectedCharacter() + "_" + powerUp, newLevel);
+		PlayerPrefs.SetInt(PowerUpKey(powerUp), newLevel);
 		return true;
 	}
 

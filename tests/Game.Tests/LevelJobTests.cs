@@ -128,7 +128,7 @@ namespace Game.Tests
             Assert.All(arms, arm => Assert.True(spider.isArmTargettable(arm)));
             foreach (int arm in arms) spider.armHit(arm, 1f);
             Assert.All(arms, arm => Assert.False(spider.isArmTargettable(arm)));
-            Assert.Equal("0%", Text("bossArmTexts0"));
+            Assert.Equal("0%", Text("bossMiddleArmText"));
             Assert.False(Active("middleArm"));
             Assert.True(Active("middleArmDestroyed"));
             Run("frames 120");

@@ -45,7 +45,7 @@ namespace Host
             typeof(IAPStoreItem), "storeItemsPrefab",
             typeof(CrackedRoad), "crack",
             typeof(OutroSequencePlayerControl), "characterPrefabs",
-            typeof(SelfDestruct), "explosion explosionArms oilPrefab");
+            typeof(SelfDestruct), "explosion explosionArms");
 
         // Fields holding a prefab (an asset: only its instances run), besides those named ...Prefab.
         static readonly HashSet<string> prefabFields = new HashSet<string> { "crack", "explosion", "explosionArms", "dropGameObject" };

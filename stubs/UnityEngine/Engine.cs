@@ -95,8 +95,12 @@ namespace UnityEngine
                         op.progress = 1;
                         op.isDone = true;
                     }
-                foreach (var b in behaviours.ToArray())
-                    if (b.live && !b.started) { b.started = true; Call(b, "Start"); }
+                // Scripts that a Start creates start in the same pass, before the frame's first Update.
+                for (Behaviour next; (next = behaviours.FirstOrDefault(b => b.live && !b.started)) != null; )
+                {
+                    next.started = true;
+                    Call(next, "Start");
+                }
                 Time.inFixed = true;
                 while (Time.fixedNow + Time.fixedDeltaTime <= Time.now)
                 {

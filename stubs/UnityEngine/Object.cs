@@ -34,6 +34,7 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Kill(obj); }
         public static void DontDestroyOnLoad(Object target) { var g = target as GameObject ?? (target as Component)?.gameObject; if (g is object) g.keep = true; }
         public static T FindObjectOfType<T>() where T : Object => Engine.Live<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<T>().ToArray();
 
         public static Object Instantiate(Object original) => Clone(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>

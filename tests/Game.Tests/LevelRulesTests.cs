@@ -1,5 +1,6 @@
 // The level's rules (jobs 22-32) through the host: intro, run, aims, crash and revive, pause, restart, lanes.
 using InfiniteRunner.Game;
+using InfiniteRunner.InfiniteObjects;
 using InfiniteRunner.Player;
 using UnityEngine;
 using Xunit;
@@ -83,6 +84,24 @@ namespace Game.Tests
             Assert.False(PlayerController.instance.running);
             Assert.Equal(1, GameManager.instance.getLevelProgressCount());
             Assert.True(GameManager.instance.GameOverSuccess);
+        }
+
+        [Fact]
+        public void LaserShotsKillTheGoonAndTakeTheSpiderArmsInTurn()
+        {
+            DataManager.instance.AdjustTotalCoins(200, true);
+            DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
+            Ride("level_E1_L2");
+            SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
+            Run("frames 60");
+            Assert.Contains("laser1", Run("screen"));
+            Assert.True(spider.middleArmHealth < 0.99f);
+            Assert.Equal(0.99f, spider.rightArmHealth);
+            Run("frames 100");
+            Assert.Equal(1000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
+            Run("frames 300");
+            Assert.True(spider.leftArmHealth <= 0 && spider.middleArmHealth <= 0 && spider.rightArmHealth <= 0);
+            Assert.True(spider.IsAboutToBeDefeated);
         }
     }
 }

@@ -140,8 +140,8 @@ namespace InfiniteRunner.InfiniteObjects
         }
 
         /// <summary>
-        /// The lane mapping here differs from isArmTargettable: 1 damages the right arm and -1 the
-        /// left arm.
+        /// Uses the same lane mapping as isArmTargettable (-1 the right arm); explodeArm names the
+        /// arms the other way round.
         /// </summary>
         public void armHit(int pos, float attackPower)
         {
@@ -155,7 +155,7 @@ namespace InfiniteRunner.InfiniteObjects
                     middleArmAnimation[attackAnimationName].speed = -2;
                 }
             }
-            if (pos == 1)
+            if (pos == -1)
             {
                 rightArmHealth -= attackPower;
                 if (rightArmAnimation.IsPlaying(attackAnimationName) && rightArmAnimation[attackAnimationName].time < 0.7f * rightArmAnimation[attackAnimationName].length)
@@ -163,7 +163,7 @@ namespace InfiniteRunner.InfiniteObjects
                     rightArmAnimation[attackAnimationName].speed = -2;
                 }
             }
-            if (pos == -1)
+            if (pos == 1)
             {
                 leftArmHealth -= attackPower;
                 if (leftArmAnimation.IsPlaying(attackAnimationName) && leftArmAnimation[attackAnimationName].time < 0.7f * leftArmAnimation[attackAnimationName].length)
@@ -182,11 +182,11 @@ namespace InfiniteRunner.InfiniteObjects
             {
                 explodeArm(0);
             }
-            if (pos == -1 && leftArmHealth <= 0)
+            if (pos == 1 && leftArmHealth <= 0)
             {
                 explodeArm(-1);
             }
-            if (pos == 1 && rightArmHealth <= 0)
+            if (pos == -1 && rightArmHealth <= 0)
             {
                 explodeArm(1);
             }

@@ -11,7 +11,7 @@ namespace InfiniteRunner.Player
 	/// <summary>
 	/// The rider: while running it goes speed units a second along the track's move direction, and a
 	/// horizontal swipe (not while paused) moves it one lane (4.6 units) left or right, except inside a
-	/// block-turn zone. Its weapon (the power-up it owns: the laser, else the magnetron's missile) fires
+	/// block-turn zone. Its weapon (the power-up it owns: the laser, else the rocket's missile) fires
 	/// once a second at the nearest enemy ahead while one is in range.
 	/// </summary>
 	public class PlayerController : MonoBehaviour
@@ -84,7 +84,7 @@ namespace InfiniteRunner.Player
 		{
 			int power = DataManager.instance.GetCurrenCharacterPowerUpLevel(PowerUpTypes.Laser);
 			bool laser = power > 0;
-			if (!laser) power = DataManager.instance.GetCurrenCharacterPowerUpLevel(PowerUpTypes.Magnetron);
+			if (!laser) power = DataManager.instance.GetCurrenCharacterPowerUpLevel(PowerUpTypes.Rocket);
 			fireTimer -= Time.deltaTime;
 			Shot shot = new Shot { power = power };
 			if (power > 0 && fireTimer <= 0 && FindTarget(shot))

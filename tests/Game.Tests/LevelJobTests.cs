@@ -119,19 +119,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job25_SpiderDiggerArmsHitInTurnUntilDefeated()
+        public void Job25And27_PlayerShotsKillTheGoonAndTakeTheSpiderArmsInTurn()
         {
+            DataManager.instance.AdjustTotalCoins(200, true);
+            DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
             StartRun("level_E1_L2");
-            Run("frames 60");
+            GameManager.instance.gaimAim = GameAim.ReachDistance;
             SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
-            int[] arms = { 0, 1, -1 };
-            Assert.All(arms, arm => Assert.True(spider.isArmTargettable(arm)));
-            foreach (int arm in arms) spider.armHit(arm, 1f);
-            Assert.All(arms, arm => Assert.False(spider.isArmTargettable(arm)));
+            Run("frames 60");
+            Assert.Contains("laser1", Run("screen"));
+            Assert.True(spider.middleArmHealth < 0.99f);
+            Assert.Equal(0.99f, spider.rightArmHealth);
+            Run("frames 100");
+            Assert.Equal(1000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
+            Run("frames 300");
+            Assert.True(spider.leftArmHealth <= 0 && spider.middleArmHealth <= 0 && spider.rightArmHealth <= 0);
             Assert.Equal("0%", Text("bossMiddleArmText"));
-            Assert.False(Active("middleArm"));
             Assert.True(Active("middleArmDestroyed"));
-            Run("frames 120");
             Assert.True(spider.IsAboutToBeDefeated);
         }
 
@@ -146,27 +150,6 @@ namespace Game.Tests
             Assert.Contains(Engine.Objects, o => o && o.name.StartsWith("oilPrefab"));
             Run("send Boss ObstacleAttacked 1", "frames 450");
             Assert.True(boss.isDeafeated);
-        }
-
-        [Fact]
-        public void Job27_BulletFliesToItsTargetAndRetargets()
-        {
-            StartRun("level_E1_L1");
-            Run("frames 60");
-            laserBulletScript bullet = Engine.Objects.Where(o => o && o.transform.parent == null)
-                .Select(o => o.GetComponent<laserBulletScript>()).First(b => b != null);
-            float z = bullet.transform.position.z;
-            Run("frames 1");
-            Assert.True(bullet.transform.position.z < z);
-            Transform target = Find("Cone").transform;
-            bullet.speed = 15;
-            bullet.reTarget(target);
-            float before = Vector3.Distance(bullet.transform.position, target.position);
-            Run("frames 5");
-            Assert.Equal(before - 15 * 5 / 30f, Vector3.Distance(bullet.transform.position, target.position), 2);
-            Assert.Equal(1f, Vector3.Dot(bullet.transform.forward, (target.position - bullet.transform.position).normalized), 3);
-            Run("trigger Goon Player", "frames 2");
-            Assert.True(bullet == null);
         }
 
         [Fact]

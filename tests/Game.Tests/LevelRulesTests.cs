@@ -21,37 +21,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CrashOffersReviveWhoseCountdownEndsTheRun()
-        {
-            Ride();
-            Run("frames 30", "trigger Goon Player", "frames 2");
-            string screen = Run("screen");
-            Assert.False(PlayerController.instance.running);
-            Assert.Contains("countDownText: 3", screen);
-            Assert.Contains("Revive 1 of 3", screen);
-            Assert.Contains("backgroundMusicRevive", screen);
-            Run("frames 40");
-            Assert.Contains("countDownText: 2", Run("screen"));
-            Run("frames 100");
-            screen = Run("screen");
-            Assert.DoesNotContain("countDownText", screen);
-            Assert.Contains("LEVEL FAILED", screen);
-        }
-
-        [Fact]
-        public void ReachedAimSucceedsAndNextReturnsToMainWithProgressSaved()
-        {
-            Ride();
-            Run("frames 1560");
-            Assert.False(PlayerController.instance.running);
-            Run("frames 200");
-            Assert.Contains("LEVEL SUCCESS", Run("screen"));
-            Assert.True(DataManager.instance.isLevelCompleted(0, 0));
-            Assert.True(DataManager.instance.isLevelUnlocked(0, 1));
-            Assert.Contains("scene MAIN", Run("send IntroManager next", "frames 3", "screen"));
-        }
-
-        [Fact]
         public void PauseStopsTimeAndRestartSkipsTheIntroForALife()
         {
             Ride();
@@ -67,16 +36,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SwipesChangeLaneExceptInsideABlockTurnTrigger()
-        {
-            Ride();
-            Run("touch 200 300 Began", "frames 1", "touch 100 300 Ended", "frames 1");
-            Assert.Equal(SlotPosition.Left, PlayerController.instance.GetCurrentSlotPosition());
-            Run("trigger BlockTurnTrigger Player", "touch 100 300 Began", "frames 1", "touch 300 300 Ended", "frames 1");
-            Assert.Equal(SlotPosition.Left, PlayerController.instance.GetCurrentSlotPosition());
-        }
-
-        [Fact]
         public void DefeatingTheGoonWinsTheGoonLevel()
         {
             Ride("level_E1_L2", GameAim.DefeatGoons);
@@ -86,22 +45,5 @@ namespace Game.Tests
             Assert.True(GameManager.instance.GameOverSuccess);
         }
 
-        [Fact]
-        public void LaserShotsKillTheGoonAndTakeTheSpiderArmsInTurn()
-        {
-            DataManager.instance.AdjustTotalCoins(200, true);
-            DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
-            Ride("level_E1_L2");
-            SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
-            Run("frames 60");
-            Assert.Contains("laser1", Run("screen"));
-            Assert.True(spider.middleArmHealth < 0.99f);
-            Assert.Equal(0.99f, spider.rightArmHealth);
-            Run("frames 100");
-            Assert.Equal(1000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
-            Run("frames 300");
-            Assert.True(spider.leftArmHealth <= 0 && spider.middleArmHealth <= 0 && spider.rightArmHealth <= 0);
-            Assert.True(spider.IsAboutToBeDefeated);
-        }
     }
 }

@@ -62,11 +62,14 @@ namespace UnityEngine
         public static void SetTouches(params Touch[] touches) => Input.pending = touches;
 
         // Delivers OnTriggerEnter (enter) or OnTriggerExit to the scripts of target, with other's collider
-        // (a BoxCollider is added to other if it has none).
+        // (a BoxCollider is added to other if it has none); nothing when either collider is disabled.
         public static void SendTrigger(GameObject target, GameObject other, bool enter)
         {
             if (!target.activeInHierarchy) return;
             Collider collider = other.GetComponent<Collider>() ?? other.AddComponent<BoxCollider>();
+            // A disabled collider meets nothing.
+            Collider[] own = target.GetComponents<Collider>();
+            if (!collider.enabled || own.Length > 0 && own.All(c => !c.enabled)) return;
             foreach (var c in target.comps.ToArray())
                 if (c is MonoBehaviour) Call(c, enter ? "OnTriggerEnter" : "OnTriggerExit", collider);
             AfterHostCall();

@@ -39,7 +39,7 @@ public class IAPStoreItem : MonoBehaviour
 		}
 		catch (InsufficientFundsException)
 		{
-			InfiniteRunner.Game.PopUpGUIController.instance.showPopup(InfiniteRunner.Game.PopUpType.purchaseFailed);
+			AdvertisementPopUp.instance.showDialog(AdvertisementTypes.NotEnoughCoinsForUpgrade);
 		}
 	}
 }

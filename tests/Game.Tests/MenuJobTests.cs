@@ -163,6 +163,11 @@ namespace Game.Tests
             Assert.Equal(BMFMIAPStoreAssets.GetAllItemsForIAPStore().Length, rows.Count);
             Assert.Equal(BMFMIAPStoreAssets.FIVEHUNDCOIN_PACK.Name, rows[0].GetComponentInChildren<tk2dTextMesh>().text);
 
+            Run("send IAPStoreItem0 buyItem");
+            Assert.Contains("titleText: " + Text("advertisement.NotEnoughCoinsForUpgradeTitle"), Run("screen"));
+            Assert.Equal(0, Coins);
+            Run("send AdvertisementPopUp LeftButtonPressed");
+
             Data.AdjustTotalCoins(10, false);
             Run("send IAPStoreItem0 buyItem");
             Assert.Equal(500, Coins);

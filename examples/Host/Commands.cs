@@ -141,17 +141,21 @@ namespace Host
             return root == go.transform ? go.name : root.name + "/" + go.name;
         }
 
-        // What the screen shows: the open panels, every active object's text and sprite, and the audio playing.
+        // What the screen shows: the open panels, the URL last opened, every active object's text, sprite and art, and the
+        // audio playing.
         static string Screen()
         {
             List<string> lines = new List<string> { "scene " + Engine.CurrentScene };
             lines.Add("open: " + string.Join(", ", SceneKit.Panels.Where(go => go != null && go.activeInHierarchy).Select(Named)));
+            if (Engine.OpenedURL != null) lines.Add("opened url: " + Engine.OpenedURL);
             foreach (GameObject go in Engine.Objects.Where(go => go.activeInHierarchy))
             {
                 tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text.Replace("\n", "\\n"));
                 UnityEngine.UI.Text uiText = go.GetComponent<UnityEngine.UI.Text>();
                 if (uiText != null && !string.IsNullOrEmpty(uiText.text)) lines.Add(go.name + ": " + uiText.text);
+                // A piece of art (a placeholder from Resources, no components, no children) shows by its name.
+                if (go.name.EndsWith("(Clone)") && go.transform.childCount == 0 && go.GetComponents<Component>().Length == 1) lines.Add(go.transform.parent?.name + " [" + go.name[..^7] + "]");
                 tk2dSprite sprite = go.GetComponent<tk2dSprite>();
                 if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite)) lines.Add(go.name + " [" + sprite.CurrentSprite + "]");
                 foreach (AudioSource source in go.GetComponents<AudioSource>())

@@ -45,7 +45,7 @@ namespace Host
                 "episodeListPanel/episodeList/episodeListParent episodeListPanel/episodeListHandle:S episodeListAlpha " +
                 "episodeNumberTextObject:T episodeNameTextObject:T episodeNameTextObject2:T episodeTransitionObject " +
                 "episodeLockedObject episodeLockedObject/episodeLockedText:T episodeLockedObject/episodeUnlockNowObject:T");
-            Panel(map.gameObject, "levelPanel episodeListAlpha episodeLockedObject");
+            Panel(map.gameObject, "levelPanel episodeListAlpha episodeLockedObject nextButton prevButton");
             for (int e = 1; e <= 4; e++)
             {
                 Child(map.mapBackParent, "Map" + e, "S");
@@ -83,6 +83,9 @@ namespace Host
             Fill(reward, "titleText:T descriptionText:T rewardsParent", "panelParent");
             Label(reward.panelParent, "ClaimButton/Label", "button.claim");
             foreach (Component dialogs in new Component[] { offer, push, reward }) Panel(dialogs.gameObject, "panelParent");
+            // The offers' price picture: its text takes the store price.
+            GameObject cost = (GameObject)Resources.Load("CostMoney", typeof(GameObject));
+            if (cost.transform.childCount == 0) Child(cost, "costText", "T");
             for (int day = 1; day <= 30; day++)
                 Children(Child(reward.rewardsParent, "Reward" + day), "Tick DayText:T CoinTHC:S AmountText:T");
 

@@ -1,5 +1,7 @@
 // The main menu's jobs (JOBS.md 1-21, 33) run through the host: commands in, the screen and the game's state out.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GameAnalyticsSDK.Setup;
 using InfiniteRunner.Game;
@@ -84,6 +86,7 @@ namespace Game.Tests
             Assert.Contains("episodeNameTextObject2: " + Text("episode2.name"), screen);
             Assert.Contains("episodeLockedText: " + Text("episode.unlocktext").Replace("\n", "\\n"), screen);
             Assert.Contains("episodeUnlockNowObject: " + Text("button.buyepisode") + " $1.99", screen);
+            Assert.Contains("EpisodeManager/prevButton", Open());
 
             // A swipe to the right goes back to the first episode.
             Run("touch 100 300 Began", "frames 1", "touch 400 300 Moved", "frames 1", "touch 400 300 Ended", "frames 1");
@@ -189,6 +192,7 @@ namespace Game.Tests
             string screen = Run("screen");
             Assert.Contains("titleText: " + Text("advertisement.THCStoryPackTitle"), screen);
             Assert.Contains("buttonLeft: " + Text("advertisement.THCStoryPackPass"), screen);
+            Assert.Contains("costText: $1.99", screen);
             Run("send AdvertisementPopUp RightButtonPressed", "frames 2");
             Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), Run("screen"));
             Assert.Equal(0, Thc);
@@ -244,6 +248,12 @@ namespace Game.Tests
             Run("click HighScoresFriends", "frames 2");
             Assert.Empty(Instances("HighScoreEntry"));
             Assert.True(HighScorePanel.instance.FriendsInvitePanel.activeInHierarchy);
+
+            // After a social login the contacts' Facebook ids pick the rows: the player's own id brings its row.
+            Environment.SetEnvironmentVariable("PROFILE_CONTACTS", "friend,local-user");
+            Run("click FacebookConnect", "click HighScoresFriends", "frames 2");
+            Environment.SetEnvironmentVariable("PROFILE_CONTACTS", null);
+            Assert.Equal("1234", Label(Assert.Single(Instances("HighScoreEntry")).GetComponent<HighScoreEntry>().scoreText));
         }
 
         [Fact]
@@ -259,6 +269,7 @@ namespace Game.Tests
         {
             Run("click FacebookConnect");
             Assert.Equal("Local Player", Data.getBikerName());
+            Assert.Equal("local-user", PlayerPrefs.GetString("fbProfileId"));
             Assert.True(SocialManager.instance.IsLoggedIn());
             Run("click FacebookLoginOrInviteForCoins");
             Assert.Equal(50, Coins);
@@ -269,7 +280,7 @@ namespace Game.Tests
         [Fact]
         public void NotificationsRegisterQueueAndKeepTheClickedOne()
         {
-            Assert.True(Data.parseDataStore.GetStoredData.ContainsKey("deviceToken"));
+            Assert.Contains((string)Data.parseDataStore.GetStoredData["deviceToken"], File.ReadAllText(Path.Combine(dataPath, "parse_users.json")));
             Run("notify Hello \"A message\"");
             Assert.Equal("Hello", NotificationsManager.Instance.EntryNotification.title);
             Assert.Equal("A message", NotificationsManager.Instance.GetNotification(0).text);
@@ -294,6 +305,7 @@ namespace Game.Tests
             string screen = Run("screen");
             Assert.Contains("GalleryPopUp", Open());
             Assert.Contains("mainText: The leader of the three bikers.", screen);
+            Assert.Contains("character [Gallery/Item0]", screen);
         }
 
         // Opens the gallery's game item with that game id (unlocked first).

@@ -98,6 +98,12 @@ namespace Game.Tests
             Assert.Contains("EpisodeManager/episodeListAlpha", Open());
             Run("send EpisodeListItem0 openEpisode");
             Assert.DoesNotContain("EpisodeManager/episodeListAlpha", Open());
+
+            // A completed level's marker is shrunk, an unlocked one keeps its size.
+            PlayerPrefs.SetInt("completed_E0_L0", 1);
+            Data.setLevelUnlocked(0, 1, true);
+            Run("load MAIN");
+            Assert.Equal(new[] { 0.6f, 1f }, Instances("LevelMarker").Select(m => m.GetComponent<LevelMarker>().imageParent.transform.localScale.x));
         }
 
         [Fact]
@@ -177,7 +183,9 @@ namespace Game.Tests
             Assert.Equal(8, Thc);
 
             Run("click MenuIAPStoreGems", "frames 1", "send IAPStoreItem0 buyItem", "frames 2");
-            Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), Run("screen"));
+            string screen = Run("screen");
+            Assert.Contains("title: " + Text("popup.purchaseFailedTitle"), screen);
+            Assert.Contains("priceText: $0.99", screen);
             Assert.Equal(8, Thc);
 
             Run("send PopUp buttonOKPressed", "click RestorePurchases");
@@ -363,6 +371,7 @@ namespace Game.Tests
             Assert.Contains("audio backgroundMusicEpisode volume 1", Run("frames 110", "screen"));
             Run("click AudioMusicOff");
             Assert.Contains("audio backgroundMusicEpisode volume 0", Run("screen"));
+            Assert.Contains("audio clickSFX volume 1", Run("click SelectCurrentBiker", "screen"));
             FinishTutorial();
             Assert.Contains("audio backgroundMusicGarage volume 0", Run("click Store", "screen"));
         }

@@ -126,13 +126,18 @@ namespace Game.Tests
             StartRun("level_E1_L2");
             GameManager.instance.gaimAim = GameAim.ReachDistance;
             SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
+            Assert.Contains("bossMiddleArmText: 99%", Run("screen"));
             Run("frames 60");
             Assert.Contains("laser1", Run("screen"));
             Assert.True(spider.middleArmHealth < 0.99f);
             Assert.Equal(0.99f, spider.rightArmHealth);
+            Assert.Equal("99% 66% 99%", Text("bossRightArmText") + " " + Text("bossMiddleArmText") + " " + Text("bossLeftArmText"));
             Run("frames 100");
             Assert.Equal(1000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
-            Run("frames 300");
+            Run("frames 60");
+            Assert.True(spider.rightArmHealth < 0.99f && spider.leftArmHealth == 0.99f);
+            Assert.Equal("99%", Text("bossLeftArmText"));
+            Run("frames 240");
             Assert.True(spider.leftArmHealth <= 0 && spider.middleArmHealth <= 0 && spider.rightArmHealth <= 0);
             Assert.Equal("0%", Text("bossMiddleArmText"));
             Assert.True(Active("middleArmDestroyed"));
@@ -191,19 +196,23 @@ namespace Game.Tests
             Run("click EndGameFromRevive", "frames 60");
             Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
 
-            StartRun("level_E1_L1");
+            StartRun("level_E1_L3");
             DataManager.instance.AdjustTotalCoins(10, false);
             Run("trigger Goon Player", "frames 1", "click Revive", "frames 1");
             Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
             Assert.True(Active("startPanel"));
             Run("click StartGame", "frames 1");
             Assert.True(PlayerController.instance.running);
+            Run("trigger Boss Player", "frames 1");
+            Assert.Equal("Revive 2 of 3", Text("ReviveGUIController/characterText"));
+            Assert.Equal("4 x ", Text("costText"));
         }
 
         [Fact]
         public void Job30And31_LevelSuccessResultsAndOutroCutscene()
         {
             StartRun("level_E1_L1");
+            int coins = BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance();
             GameManager.instance.aimDistance = 10;
             Run("frames 20");
             Assert.True(GameManager.instance.GameOverSuccess);
@@ -213,10 +222,19 @@ namespace Game.Tests
             Run("frames 150");
             Assert.Equal("LEVEL SUCCESS", Text("successFailImage"));
             Assert.True(Active("panelCoinsBackground"));
+            Assert.Equal(DataManager.instance.GetScore().ToString(), Text("panelScoreText"));
+            Assert.Equal(coins + GameManager.instance.coinReward, BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance());
             Assert.True(DataManager.instance.isGalleryItemUnlocked(0));
             Run("send IntroManager next", "frames 2");
             Assert.Equal("MAIN", Engine.CurrentScene);
             Assert.True(DataManager.instance.isLevelCompleted(0, 0));
+
+            // A crash in the laser's level: with this seed the tip comes up.
+            DataManager.instance.setCurrentLevel(2);
+            StartRun("level_E1_L3");
+            UnityEngine.Random.InitState(1);
+            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Assert.Equal("PowerUp_Laser", Find<tk2dSprite>("failureSuggestionImage").CurrentSprite);
 
             StartRun("level_endless_E1");
             Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
@@ -228,11 +246,14 @@ namespace Game.Tests
         {
             StartRun("level_E1_L1");
             AudioSource[] sources = Find("AudioManagerInGame").GetComponents<AudioSource>();
-            Run("frames 10");
+            Assert.Equal("bikeStartEngine1", sources[1].clip.name);
+            Run("frames 40");
             Assert.True(sources[0].isPlaying);
             Assert.True(sources[1].isPlaying);
+            Assert.Equal("bikeGoing1", sources[1].clip.name);
             Run("trigger Goon Player", "frames 1");
             Assert.Equal("backgroundMusicRevive", sources[0].clip.name);
+            Assert.False(sources[1].isPlaying);
             Run("send ReviveGUIController GiveUp", "frames 60");
             Assert.Equal("backgroundMusicOutroFail", sources[0].clip.name);
 

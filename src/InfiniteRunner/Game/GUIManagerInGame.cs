@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using InfiniteRunner.InfiniteObjects;
 using InfiniteRunner.Player;
 
 namespace InfiniteRunner.Game
@@ -26,7 +27,8 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// The level opens on the intro: the run's screens stay hidden until the run starts.
+		/// The level opens on the intro: the run's screens stay hidden until the run starts. The boss
+		/// GUI holds the spider digger's starting arm health until a hit updates it.
 		/// </summary>
 		public void Start()
 		{
@@ -34,6 +36,8 @@ namespace InfiniteRunner.Game
 			pausePanel.SetActive(false);
 			startPanel.SetActive(false);
 			showBossGUI(false, false, false);
+			SpiderDiggerObstacleObject spider = FindObjectOfType<SpiderDiggerObstacleObject>();
+			if (spider != null) updateBossGUI(spider.rightArmHealth, spider.middleArmHealth, spider.leftArmHealth);
 		}
 
 		/// <summary>

@@ -203,6 +203,8 @@ namespace Host
                 boss.startMoveSquaredDistance = 2500;
                 boss.behaviour = (BossBehaviour)(episode % 4);
                 boss.lastSquareMagnitudeShoot = 2500;
+                // Its lane by the run's distance: the centre, then the lane to its side from 100 m on.
+                boss.bossZPositionByDistance.points = new[] { new Vector2(0, 0), new Vector2(100, 4.6f) };
             }
             // The track spawned so far: an old scenario platform in the centre, with two props on it.
             GameObject history = Put<InfiniteObjectHistory>("InfiniteObjectHistory").gameObject;

@@ -145,16 +145,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_BossKeepsItsDistanceDropsOilAndIsDefeated()
+        public void Job26_BossKeepsItsDistanceDropsOilSendsBotsShootsAndIsDefeated()
         {
             StartRun("level_E1_L3");
             EnemyObstacleObjectBossRunner boss = EnemyObstacleObjectBossRunner.instance;
             Run("frames 200");
             float gap = boss.transform.position.z - PlayerController.instance.transform.position.z;
             Assert.InRange(gap, 10f, 30f);
+            Assert.Equal(4.6f, boss.transform.position.x, 1);
             Assert.Contains(Engine.Objects, o => o && o.name.StartsWith("oilPrefab"));
             Run("send Boss ObstacleAttacked 1", "frames 450");
             Assert.True(boss.isDeafeated);
+
+            // The second episode's boss sends bots, the third's shoots back.
+            StartRun("level_E2_L3");
+            Run("frames 180");
+            Assert.Contains(Engine.Objects, o => o && o.activeInHierarchy && o.name.StartsWith("botPrefab"));
+            StartRun("level_E3_L3");
+            Run("frames 180");
+            Assert.Contains(Engine.Objects, o => o && o.GetComponent<laserBulletScript>()?.speed == -30);
         }
 
         [Fact]

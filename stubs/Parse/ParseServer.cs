@@ -51,10 +51,11 @@ namespace Parse
             }
         }
 
-        // Writes the table; fields holding files or other objects stay in memory only.
+        // Writes the table, a file's data as base64 text; fields holding other objects stay in memory only.
         internal static void Save()
         {
-            var rows = Users.Values.Select(u => u.fields.Where(f => f.Value is IConvertible).ToDictionary(f => f.Key, f => f.Value));
+            var rows = Users.Values.Select(u => u.fields.Where(f => f.Value is IConvertible || f.Value is ParseFile)
+                .ToDictionary(f => f.Key, f => f.Value is ParseFile file ? Convert.ToBase64String(file.Data) : f.Value));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, FileName), JsonSerializer.Serialize(rows));
         }
@@ -107,6 +108,8 @@ namespace Parse
                 case "bulkStoreNotificationData":
                     foreach (var parameter in parameters)
                         Me[parameter.Key] = parameter.Value;
+                    // The game names its biker after the Facebook user on connection; the boards follow.
+                    if (parameters.ContainsKey("facebookName")) Me["bikername"] = parameters["facebookName"];
                     Save();
                     return null;
                 default:

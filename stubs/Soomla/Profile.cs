@@ -1,9 +1,11 @@
 // Stands in for the Soomla Profile SDK (social sign-in): one local user, no network. The user's id and name come from
 // the environment variables PROFILE_USER_ID (default "local-user") and PROFILE_USER_NAME (default "Local Player"),
 // the contacts' ids from PROFILE_CONTACTS (comma-separated, none by default). Not logged in until Login; the login is
-// kept in PlayerPrefs. Dialogs finish at once; an invite gives its reward.
+// kept in PlayerPrefs. The login finishes on the next frame, the other dialogs at once; an invite gives its reward.
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Soomla;
 
@@ -53,10 +55,14 @@ namespace Soomla.Profile
 
         public static bool IsLoggedIn(Provider provider) { return PlayerPrefs.GetInt(LoggedInKey, 0) == 1; }
 
+        // The sign-in dialog answers later: on the next frame when a script logs in.
         public static void Login(Provider provider)
         {
-            PlayerPrefs.SetInt(LoggedInKey, 1);
-            ProfileEvents.OnLoginFinished?.Invoke(GetStoredUserProfile(provider), false, "");
+            Task.Factory.StartNew(() =>
+            {
+                PlayerPrefs.SetInt(LoggedInKey, 1);
+                ProfileEvents.OnLoginFinished?.Invoke(GetStoredUserProfile(provider), false, "");
+            }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Current);
         }
 
         public static UserProfile GetStoredUserProfile(Provider provider)

@@ -38,10 +38,11 @@ namespace UnityEngine
             Load();
         }
 
-        // The file holds a JSON object: key -> "i:<int>", "f:<float>" or "s:<string>".
+        // The file holds a JSON object: key -> "i:<int>", "f:<float>" or "s:<string>". It is the game's save
+        // data, which ParseDataManager uploads by this name.
         static void Load()
         {
-            file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+            file = Path.Combine(Application.persistentDataPath, "userdata.dat");
             prefs = new Dictionary<string, object>();
             dirty = false;
             if (!File.Exists(file)) return;

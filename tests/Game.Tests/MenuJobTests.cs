@@ -259,9 +259,11 @@ namespace Game.Tests
 
             // After a social login the contacts' Facebook ids pick the rows: the player's own id brings its row.
             Environment.SetEnvironmentVariable("PROFILE_CONTACTS", "friend,local-user");
-            Run("click FacebookConnect", "click HighScoresFriends", "frames 2");
+            Run("click FacebookConnect", "frames 1", "click HighScoresFriends", "frames 2");
             Environment.SetEnvironmentVariable("PROFILE_CONTACTS", null);
-            Assert.Equal("1234", Label(Assert.Single(Instances("HighScoreEntry")).GetComponent<HighScoreEntry>().scoreText));
+            entry = Assert.Single(Instances("HighScoreEntry")).GetComponent<HighScoreEntry>();
+            Assert.Equal("1234", Label(entry.scoreText));
+            Assert.Equal(new Color(0, 1, 0), entry.background.color);
         }
 
         [Fact]
@@ -270,12 +272,15 @@ namespace Game.Tests
             Assert.NotEmpty(Data.getPassword());
             Assert.StartsWith("Biker ", Data.getBikerName());
             Assert.Contains("User Log In Called", Run("load MAIN"));
+            // Back in the menu after more than 10 s, the save file goes up with the account.
+            Run("frames 310", "load MAIN");
+            Assert.Contains("newSaveData", File.ReadAllText(Path.Combine(dataPath, "parse_users.json")));
         }
 
         [Fact]
         public void SocialLoginSavesTheProfileAndInvitesReward()
         {
-            Run("click FacebookConnect");
+            Run("click FacebookConnect", "frames 1");
             Assert.Equal("Local Player", Data.getBikerName());
             Assert.Equal("local-user", PlayerPrefs.GetString("fbProfileId"));
             Assert.True(SocialManager.instance.IsLoggedIn());

@@ -90,19 +90,10 @@ namespace Soomla.Store
         public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType) { }
     }
 
-    // Giving a pack gives its amount of its good.
+    // Only its type is asked for (IAPStore lists it among the goods); the game's assets hold none.
     public class SingleUsePackVG : VirtualGood
     {
-        readonly string goodItemId;
-        readonly int goodAmount;
-
-        public SingleUsePackVG(string goodItemId, int amount, string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType)
-        {
-            this.goodItemId = goodItemId;
-            goodAmount = amount;
-        }
-
-        public override void Give(int amount) { StoreInfo.GetItemByItemId(goodItemId).Give(amount * goodAmount); }
+        public SingleUsePackVG(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType) { }
     }
 
     // Owned once: giving it sets the balance to 1.

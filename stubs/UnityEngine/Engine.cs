@@ -99,11 +99,9 @@ namespace UnityEngine
                         op.isDone = true;
                     }
                 // Scripts that a Start creates start in the same pass, before the frame's first Update.
-                for (Behaviour next; (next = behaviours.FirstOrDefault(b => b.live && !b.started)) != null; )
-                {
-                    next.started = true;
-                    Call(next, "Start");
-                }
+                for (var due = Unstarted(); due.Count > 0; due = Unstarted())
+                    foreach (var b in due)
+                        if (b.live && !b.started) { b.started = true; Call(b, "Start"); }
                 Time.inFixed = true;
                 while (Time.fixedNow + Time.fixedDeltaTime <= Time.now)
                 {
@@ -144,6 +142,8 @@ namespace UnityEngine
             Resources.cache.Clear();
             PlayerPrefs.Reload();
         }
+
+        static List<Behaviour> Unstarted() => behaviours.Where(b => b.live && !b.started).ToList();
 
         static void Pass(string method)
         {

@@ -50,8 +50,12 @@ namespace Host
         // Fields holding a prefab (an asset: only its instances run), besides those named ...Prefab.
         static readonly HashSet<string> prefabFields = new HashSet<string> { "crack", "explosion", "explosionArms", "dropGameObject" };
 
-        // Each level's aim by its place in the episode (0: the endless run).
-        static readonly GameAim[] aims = { GameAim.Endless, GameAim.ReachDistance, GameAim.DefeatGoons, GameAim.DefeatBoss };
+        // Each level's aim by its place in the episode (0: the endless run; 2: the spider's, see Build).
+        static readonly GameAim[] aims = { GameAim.Endless, GameAim.ReachDistance, GameAim.DefeatBoss, GameAim.DefeatBoss };
+
+        // The gallery items that story levels unlock (their locked text asks for more levels), by episode and level
+        // 1 or 2; a boss's level pays THC instead, and the other items have their own unlocks (Gallery).
+        static readonly int[] galleryUnlocks = { 0, 1, 4, 5, 6, 8, 10, -1 };
 
         static Camera mainCamera;
 
@@ -138,9 +142,11 @@ namespace Host
         }
 
         // One level's scene. level 0 is the episode's endless run; a goon everywhere (its type by episode), the
-        // spider digger in an episode's second level, the boss in its third (its behaviour by episode).
+        // spider digger in an episode's second level from the second episode on, the boss in its third (its
+        // behaviour by episode). The tutorial's first two levels come before the garage sells a weapon: rides.
         static void Build(int episode, int level)
         {
+            bool spiderLevel = level == 2 && episode > 1;
             SceneKit.Begin();
             mainCamera = Put<CameraController>("Main Camera", typeof(Camera)).GetComponent<Camera>();
             mainCamera.tag = "MainCamera";
@@ -149,12 +155,12 @@ namespace Host
             Put<DataManager>("DataManager");
 
             GameManager game = Put<GameManager>("GameManager");
-            game.gaimAim = aims[level];
+            game.gaimAim = level == 2 && !spiderLevel ? GameAim.ReachDistance : aims[level];
             game.aimDistance = level == 3 ? 3000 : 1000;
-            game.aimGoons = 1;
-            game.coinReward = 100 * level;
+            // The results show one reward after the other in one panel: coins then a gallery item, or THC alone.
+            game.coinReward = level == 3 ? 0 : 100 * level;
             game.thcReward = level == 3 ? 5 : 0;
-            game.galleryUnlockID = level == 0 ? -1 : (episode - 1) * 3 + level - 1;
+            game.galleryUnlockID = level == 0 || level == 3 ? -1 : galleryUnlocks[(episode - 1) * 2 + level - 1];
             foreach (Type t in new[] { typeof(MissionManager), typeof(InfiniteObjectGenerator), typeof(SocialManager) }) Put(t.Name, t);
             // The revive popup starts (hiding its countdown) before the in-game GUI hides the popup.
             ReviveGUIController revive = Put<ReviveGUIController>("ReviveGUIController");
@@ -190,7 +196,7 @@ namespace Host
             goon.forwardSpeed = 5;
             goon.behaviour = GoonBehaviour.driveStraightAndShoot;
             goon.lastSquareMagnitudeShoot = 625;
-            if (level == 2)
+            if (spiderLevel)
             {
                 SpiderDiggerObstacleObject spider = Put<SpiderDiggerObstacleObject>("SpiderDigger");
                 spider.transform.position = new Vector3(0, 0, 40);

@@ -123,8 +123,7 @@ namespace Game.Tests
         {
             DataManager.instance.AdjustTotalCoins(200, true);
             DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
-            StartRun("level_E1_L2");
-            GameManager.instance.gaimAim = GameAim.ReachDistance;
+            StartRun("level_E2_L2");
             SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
             Assert.Contains("bossMiddleArmText: 99%", Run("screen"));
             Run("frames 60");
@@ -133,7 +132,7 @@ namespace Game.Tests
             Assert.Equal(0.99f, spider.rightArmHealth);
             Assert.Equal("99% 66% 99%", Text("bossRightArmText") + " " + Text("bossMiddleArmText") + " " + Text("bossLeftArmText"));
             Run("frames 100");
-            Assert.Equal(1000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
+            Assert.Equal(2000, DataManager.instance.GetScore() - (int)PlayerController.instance.distance);
             Run("frames 60");
             Assert.True(spider.rightArmHealth < 0.99f && spider.leftArmHealth == 0.99f);
             Assert.Equal("99%", Text("bossLeftArmText"));
@@ -142,6 +141,11 @@ namespace Game.Tests
             Assert.Equal("0%", Text("bossMiddleArmText"));
             Assert.True(Active("middleArmDestroyed"));
             Assert.True(spider.IsAboutToBeDefeated);
+            Assert.True(PlayerController.instance.running);
+            // It runs off and is defeated, which wins the level; its arm texts go with the run.
+            string screen = Run("frames 900", "screen");
+            Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
+            Assert.DoesNotContain("ArmText", screen);
         }
 
         [Fact]
@@ -184,6 +188,7 @@ namespace Game.Tests
         [Fact]
         public void Job29_ReviveCountdownGiveUpAndReviveStore()
         {
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L1");
             Run("trigger Goon Player", "frames 1");
             Assert.Equal("Revive 1 of 3", Text("ReviveGUIController/characterText"));

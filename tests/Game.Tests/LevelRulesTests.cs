@@ -9,14 +9,10 @@ namespace Game.Tests
 {
     public class LevelRulesTests : HostTest
     {
-        // A story level with the given aim (a 1000 m run; one goon for DefeatGoons), past its intro, riding.
-        static void Ride(string level = "level_E1_L1", GameAim aim = GameAim.ReachDistance)
+        // A story level past its intro, riding.
+        static void Ride(string level = "level_E1_L1")
         {
-            Run("load " + level);
-            GameManager.instance.gaimAim = aim;
-            GameManager.instance.aimDistance = 1000;
-            GameManager.instance.aimGoons = 1;
-            Run("frames 30", "send IntroManager skip", "frames 2");
+            Run("load " + level, "frames 30", "send IntroManager skip", "frames 2");
             Assert.True(PlayerController.instance.running);
         }
 
@@ -35,15 +31,29 @@ namespace Game.Tests
             Assert.Equal(lives - 1, DataManager.instance.GetLives());
         }
 
+        // A new player's first session by play alone: the tutorial's two rides (a crash gives the free revive),
+        // the garage's laser for the third level, whose boss the laser defeats; then the menu opens up.
         [Fact]
-        public void DefeatingTheGoonWinsTheGoonLevel()
+        public void TheTutorialIsWonByPlayAndOpensTheMenu()
         {
-            Ride("level_E1_L2", GameAim.DefeatGoons);
-            Run("send Goon ObstacleAttacked 1", "frames 2");
-            Assert.False(PlayerController.instance.running);
-            Assert.Equal(1, GameManager.instance.getLevelProgressCount());
-            Assert.True(GameManager.instance.GameOverSuccess);
-        }
+            Run("send LevelMarker0 gotoLevel", "frames 130", "send IntroManager skip", "frames 1800", "send IntroManager next", "frames 30");
+            Run("send LevelMarker1 gotoLevel", "frames 130", "send IntroManager skip", "frames 60", "trigger Goon Player", "frames 2");
+            string screen = Run("screen");
+            Assert.Contains("characterText: Free revive! Tap to ride on.", screen);
+            Assert.DoesNotContain("countDownText", screen);
+            Run("click Revive", "frames 2", "click StartGame", "frames 1800");
+            Assert.Contains("successFailImage: LEVEL SUCCESS", Run("screen"));
 
+            Run("send IntroManager next", "frames 30", "send LevelMarker2 gotoLevel", "click Store", "click StorePurchase", "click OpenEpisodes",
+                "send LevelMarker2 gotoLevel", "frames 130", "send IntroManager skip", "frames 1500");
+            screen = Run("screen");
+            Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
+            Assert.Contains("panelRewardBackground [LevelSuccess_tab_Bonus_Thc]\npanelRewardCostText: 5", screen);
+            Run("send IntroManager next", "frames 30");
+            Assert.Equal(TutorialIntroState.tutorialDone, DataManager.instance.getTutorialIntroState());
+            Assert.Equal(5, BMFMIAPStoreAssets.GEM_CURRENCY.GetBalance());
+            Run("click StartEndlessGame", "frames 200");
+            Assert.Equal("level_endless_E1", Engine.CurrentScene);
+        }
     }
 }

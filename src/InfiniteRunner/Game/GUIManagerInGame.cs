@@ -42,7 +42,7 @@ namespace InfiniteRunner.Game
 
 		/// <summary>
 		/// IntroFadeToGame leaves the intro for the run; EndGame closes the run's screens, stops the
-		/// rider and unpauses so the outro can play, with its music.
+		/// rider and the spider digger and unpauses so the outro can play, with its music.
 		/// </summary>
 		public void ShowGUI(GUIState state)
 		{
@@ -59,6 +59,8 @@ namespace InfiniteRunner.Game
 					ReviveGUIController.instance.gameObject.SetActive(false);
 					inGamePanel.SetActive(false);
 					startPanel.SetActive(false);
+					// The spider digger would show its arms again each physics tick: it stops with the run.
+					if (SpiderDiggerObstacleObject.instance != null) SpiderDiggerObstacleObject.instance.enabled = false;
 					showBossGUI(false, false, false);
 					AudioManagerInGame.instance.SetMotorbikeState(MotorBikeSoundState.Off);
 					AudioManagerInGame.instance.StartOutroMusic(GameManager.instance.GameOverSuccess || GameManager.instance.gaimAim == GameAim.Endless);

@@ -19,7 +19,6 @@ namespace InfiniteRunner.Game
 
 		public GameAim gaimAim;
 		public int aimDistance;
-		public int aimGoons;
 		public bool showTutorial;
 		public bool FreeRevives;
 		public int coinReward;
@@ -28,7 +27,6 @@ namespace InfiniteRunner.Game
 		[HideInInspector]
 		public bool GameOverSuccess;
 
-		private int goonsDefeated;
 		private bool ended;
 
 		public void Awake()
@@ -37,11 +35,13 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// A frame after the level starts, once every object of the scene has started, the revive popup
-		/// is put away (its countdown set to 3) and the intro starts.
+		/// The levels played before the tutorial is done give free revives. A frame after the level starts,
+		/// once every object of the scene has started, the revive popup is put away (its countdown set to 3)
+		/// and the intro starts.
 		/// </summary>
 		public void Start()
 		{
+			showTutorial = showTutorial || DataManager.instance.getTutorialIntroState() != TutorialIntroState.tutorialDone;
 			StartCoroutine(StartIntro());
 		}
 
@@ -62,7 +62,6 @@ namespace InfiniteRunner.Game
 			if (ended || gaimAim == GameAim.Endless || !PlayerController.instance.running) return;
 			float distance = PlayerController.instance.distance;
 			bool aimReached = gaimAim == GameAim.ReachDistance ? distance >= aimDistance
-				: gaimAim == GameAim.DefeatGoons ? goonsDefeated >= aimGoons
 				: (SpiderDiggerObstacleObject.instance != null && SpiderDiggerObstacleObject.instance.IsDefeated)
 					|| (EnemyObstacleObjectBossRunner.instance != null && EnemyObstacleObjectBossRunner.instance.isDeafeated);
 			if (aimReached || distance >= aimDistance)
@@ -195,16 +194,18 @@ namespace InfiniteRunner.Game
 		}
 
 		/// <summary>
-		/// How far the run got toward its aim: goons defeated, or metres run.
+		/// How far the run got toward its aim: the metres run.
 		/// </summary>
 		public int getLevelProgressCount()
 		{
-			return gaimAim == GameAim.DefeatGoons ? goonsDefeated : (int)PlayerController.instance.distance;
+			return (int)PlayerController.instance.distance;
 		}
 
+		/// <summary>
+		/// No level's aim counts goons: DataManager keeps the run's goons with their score.
+		/// </summary>
 		public void OpponentDefeated(GoonType goonType)
 		{
-			goonsDefeated++;
 		}
 	}
 }

@@ -4,9 +4,9 @@ namespace InfiniteRunner.Game
 	public enum MotorBikeSoundState { Starting, Going, IncreaseSpeed, SlowDownForBend, Off }
 	/// <summary>
 	/// What a level asks of the run: Endless runs until a crash; a story level ends at its
-	/// aimDistance, won by reaching it, by defeating aimGoons goons on the way, or by defeating its boss.
+	/// aimDistance, won by reaching it, or by defeating its boss (the spider digger or the boss runner) first.
 	/// </summary>
-	public enum GameAim { Endless, ReachDistance, DefeatGoons, DefeatBoss }
+	public enum GameAim { Endless, ReachDistance, DefeatBoss }
 	public enum Theme { None, Xmas }
 	/// <summary>
 	/// The expert missions sit at multiples of 3, the only ones SocialManager records.

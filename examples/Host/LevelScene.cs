@@ -174,8 +174,13 @@ namespace Host
             intro.outroSuccessOptions = new IntroStep[0];
             intro.outroFailureOptions = new IntroStep[0];
 
+            // One button per in-game action: in the panel that shows it (the results' share and restart), the rest at the top.
+            var places = SceneKit.Places(gui.inGamePanel, "Pause", gui.pausePanel, "Resume Restart EndGame", gui.startPanel, "StartGame",
+                revive.gameObject, "Revive EndGameFromRevive", intro.facebookShareLevelCompleted, "ShareFacebook",
+                intro.facebookShareEndlessHighScore, "ShareFacebookHighScore", intro.restartButton, "RestartNow");
             foreach (ClickTypeInGame click in Enum.GetValues(typeof(ClickTypeInGame)))
-                Put<GUIClickEventReceiverInGame>("Button" + click).clickType = click;
+                (places.TryGetValue(click.ToString(), out GameObject panel) ? SceneKit.Child(panel, "Button" + click) : SceneKit.Root("Button" + click))
+                    .AddComponent<GUIClickEventReceiverInGame>().clickType = click;
 
             GameObject player = Put<PlayerController>("Player", typeof(PlayerAnimation), typeof(BoxCollider)).gameObject;
             player.layer = LayerMask.NameToLayer("Player");

@@ -1,5 +1,6 @@
 // The MAIN scene's builder: the objects and inspector fields that the scene holds (the menu side).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using InfiniteRunner.Game;
 using MiniGames;
@@ -124,10 +125,13 @@ namespace Host
                     button.matchingIndex = face ? phraseOfFace[i] : Array.IndexOf(phraseOfFace, i);
                 }
 
-            // One button per menu action.
+            // One button per menu action: in the screen or panel that shows it; the rest (menu bars, switches) always there.
             GameObject buttons = Root("Buttons");
+            var places = Places(gui.storePanel, "StorePurchase StoreNext StorePrevious StoreTogglePowerUps SelectCurrentBiker ShowCurrentBikeInfo " +
+                "MainMenuFromStore EndGameFromStore", gui.outOfLivesPanel, "OutOfLivesClose CloseOutOfLives CloseOutOfLivesAndBuyLives",
+                gui.menuBarBottom, "MenuBack", scores.gameObject, "HighScoresClose HighScoresGlobal HighScoresFriends", map.episodeUnlockNowObject, "BuyEpisodeNow");
             foreach (ClickTypeMainMenu type in Enum.GetValues(typeof(ClickTypeMainMenu)))
-                Add<GUIClickEventReceiverMainMenu>(buttons, type.ToString()).clickType = type;
+                Add<GUIClickEventReceiverMainMenu>(places.GetValueOrDefault(type.ToString(), buttons), type.ToString()).clickType = type;
 
             Panels.AddRange(new[] { popup.gameObject, scores.gameObject, galleryPopup.gameObject, games.trivia, games.match, games.sayingsGameManager.gameObject });
             Activate(popup.gameObject, galleryPopup.gameObject, scores.gameObject, notificationsDebug.gameObject);

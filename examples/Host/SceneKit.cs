@@ -102,6 +102,15 @@ namespace Host
             foreach (string name in names.Split(' ')) Panels.Add(Child(root, name));
         }
 
+        // Where each button goes: pairs of a parent (the panel showing it) and the names (space-separated) it holds.
+        public static Dictionary<string, GameObject> Places(params object[] pairs)
+        {
+            var places = new Dictionary<string, GameObject>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                foreach (string name in ((string)pairs[i + 1]).Split(' ')) places[name] = (GameObject)pairs[i];
+            return places;
+        }
+
         // A text whose words come from the language file (LocalisationText with the key).
         public static void Label(GameObject parent, string path, string key)
         {

@@ -68,7 +68,8 @@ namespace Game.Tests
             Assert.True(PlayerController.instance.running);
             Assert.False(Active("textObject"));
 
-            Run("click RestartNow", "frames 5");
+            // The results' restart after a crash rides again at once.
+            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60", "click RestartNow", "frames 5");
             Assert.True(PlayerController.instance.running);
             Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
         }
@@ -77,22 +78,23 @@ namespace Game.Tests
         public void Job23_InGameButtons()
         {
             StartRun("level_E1_L1");
+            // A button answers only in its panel: the pause menu's, the revive popup's, the start panel's, the results'.
+            Assert.Equal("error: no button Resume\nerror: no button Revive\nerror: no button StartGame\nerror: no button RestartNow\n",
+                Run("click Resume", "click Revive", "click StartGame", "click RestartNow"));
             Run("click Pause");
             Assert.True(Active("pausePanel"));
             Run("click Resume");
             Assert.False(Active("pausePanel"));
-            Run("click Restart");
+            Run("click Pause", "click Restart");
             Assert.Equal(Lang("popup.restartTitle"), Text("title"));
             Run("send PopUpGUIController buttonCancelPressed");
             Assert.False(Active("PopUpGUIController"));
-            string screen = Run("click EndGame", "screen");
+            string screen = Run("click Pause", "click EndGame", "screen");
             Assert.Contains(Lang("popup.exitTitle"), screen);
             Run("send PopUpGUIController buttonOKPressed", "frames 60");
             Assert.False(PlayerController.instance.running);
             Assert.Equal("LEVEL FAILED", Text("successFailImage"));
-
-            Run("click ShareFacebook", "frames 2");
-            Assert.True(Soomla.Profile.SoomlaProfile.IsLoggedIn(Soomla.Profile.Provider.FACEBOOK));
+            Assert.Equal("error: no button ShareFacebook\n", Run("click ShareFacebook"));
         }
 
         [Fact]
@@ -234,6 +236,8 @@ namespace Game.Tests
             Assert.Equal(DataManager.instance.GetScore().ToString(), Text("panelScoreText"));
             Assert.Equal(coins + GameManager.instance.coinReward, BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance());
             Assert.True(DataManager.instance.isGalleryItemUnlocked(0));
+            Run("click ShareFacebook", "frames 2");
+            Assert.True(Soomla.Profile.SoomlaProfile.IsLoggedIn(Soomla.Profile.Provider.FACEBOOK));
             Run("send IntroManager next", "frames 2");
             Assert.Equal("MAIN", Engine.CurrentScene);
             Assert.True(DataManager.instance.isLevelCompleted(0, 0));

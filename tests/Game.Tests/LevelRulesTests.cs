@@ -29,7 +29,7 @@ namespace Game.Tests
             Run("click Resume", "frames 1");
             Assert.Equal(1f, Time.timeScale);
             int lives = DataManager.instance.GetLives();
-            Run("click RestartNow", "frames 3");
+            Run("click Pause", "click Restart", "send PopUpGUIController buttonOKPressed", "frames 3");
             Assert.True(PlayerController.instance.running);
             Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
             Assert.Equal(lives - 1, DataManager.instance.GetLives());

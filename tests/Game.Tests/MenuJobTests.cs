@@ -36,6 +36,9 @@ namespace Game.Tests
             Assert.False(Data.getAudioMusicOn() || Data.getAudioSFXOn());
             Run("click AudioMusicOn");
             Assert.True(Data.getAudioMusicOn());
+            // The garage's, the leaderboard's and a locked episode's buttons are not there on the open episode 1's map.
+            Assert.Equal("error: no button StorePurchase\nerror: no button HighScoresFriends\nerror: no button BuyEpisodeNow\n",
+                Run("click StorePurchase", "click HighScoresFriends", "click BuyEpisodeNow"));
 
             Run("click StartEndlessGame", "frames 150");
             Assert.Equal("MAIN", Engine.CurrentScene);
@@ -376,9 +379,9 @@ namespace Game.Tests
             Assert.Contains("audio backgroundMusicEpisode volume 1", Run("frames 110", "screen"));
             Run("click AudioMusicOff");
             Assert.Contains("audio backgroundMusicEpisode volume 0", Run("screen"));
-            Assert.Contains("audio clickSFX volume 1", Run("click SelectCurrentBiker", "screen"));
             FinishTutorial();
             Assert.Contains("audio backgroundMusicGarage volume 0", Run("click Store", "screen"));
+            Assert.Contains("audio clickSFX volume 1", Run("click SelectCurrentBiker", "screen"));
         }
 
         [Fact]

@@ -145,7 +145,8 @@ namespace Game.Tests
         public void ProgressIsKeptAcrossARestart()
         {
             GUIManagerMainMenu.instance.selectedCharacterIndex = 2;
-            Run("click AudioMusicOff", "click SelectCurrentBiker", "send LevelMarker0 gotoLevel");
+            Data.setTutorialIntroState(TutorialIntroState.tutorialDone);
+            Run("click AudioMusicOff", "click Store", "click SelectCurrentBiker", "click OpenEpisodes", "send LevelMarker0 gotoLevel");
             Data.setEpisodeUnlocked(3);
 
             Engine.Reset();

@@ -26,8 +26,8 @@ public class DataManager : MonoBehaviour
 	// The menu screen to open when MAIN loads next.
 	static int guiStateReturn = (int)GUIState.Episodes;
 
-	// The current run: goon points, goons defeated, coins picked up, revives.
-	int goonScore, goonsDefeated, levelCoins, reviveCount;
+	// The current run: goon points, goons defeated, revives.
+	int goonScore, goonsDefeated, reviveCount;
 
 	void Awake()
 	{
@@ -119,8 +119,6 @@ public class DataManager : MonoBehaviour
 
 	// ---- the run ----
 
-	public void AddToCoins(int amount) { levelCoins += amount; }
-
 	public void AddToGoonScore(int points)
 	{
 		goonScore += points;
@@ -132,17 +130,14 @@ public class DataManager : MonoBehaviour
 
 	static int Metres() { return (int)PlayerController.instance.distance; }
 
-	// The bonus is the coin doubler: with it every coin of the run counts twice.
-	public int GetLevelCoins(bool includeBonus)
-	{
-		return (includeBonus && BMFMIAPStoreAssets.COIN_DOUBLER.GetBalance() > 0) ? levelCoins * 2 : levelCoins;
-	}
+	// Nothing in a run picks up coins, so there are none to count (nor to double with the coin doubler).
+	public int GetLevelCoins(bool includeBonus) { return 0; }
 
 	/// <summary>
 	/// Records the finished run: a story success completes the level, unlocks the next one and pays the
 	/// level's coin and THC reward the first time (the outro then shows the collected reward); an endless
 	/// run keeps the episode's high score (sent to the server from the menu) and the biker's endless totals.
-	/// The run's coins go to the balance, the gallery unlocks are checked and the progress is saved.
+	/// The gallery unlocks are checked and the progress is saved.
 	/// </summary>
 	public void GameOver(bool success)
 	{
@@ -167,7 +162,6 @@ public class DataManager : MonoBehaviour
 				AdjustTotalCoins(GameManager.instance.thcReward, false);
 			}
 		}
-		AdjustTotalCoins(GetLevelCoins(true), true);
 		Gallery.CheckForGeneralUnlockAfterLevel();
 		PlayerPrefs.Save();
 	}

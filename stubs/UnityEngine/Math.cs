@@ -8,13 +8,7 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => new Vector2(0, 0);
-        public float magnitude => Mathf.Sqrt(x * x + y * y);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1})");
     }
 
@@ -29,7 +23,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
 
@@ -151,30 +144,6 @@ namespace UnityEngine
             return AngleAxis(angle, axis);
         }
 
-        static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        static Quaternion Normalize(Quaternion q)
-        {
-            float m = Mathf.Sqrt(Dot(q, q));
-            return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float s = Dot(a, b) < 0 ? -1 : 1;
-            return Normalize(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b), s = 1;
-            if (d < 0) { d = -d; s = -1; }
-            if (d > 0.9995f) return Lerp(a, b, t);
-            float th = (float)Math.Acos(d), wa = Mathf.Sin((1 - t) * th) / Mathf.Sin(th), wb = s * Mathf.Sin(t * th) / Mathf.Sin(th);
-            return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
-        }
-
         public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1}, {w:F1})");
     }
 
@@ -190,7 +159,6 @@ namespace UnityEngine
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color black => new Color(0, 0, 0);
         public static Color white => new Color(1, 1, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
         public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
     }
 
@@ -215,18 +183,10 @@ namespace UnityEngine
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -74,16 +73,11 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => dirty |= prefs.Remove(key);
-        public static void DeleteAll() { prefs.Clear(); dirty = true; }
     }
 
     public sealed class Resources
     {
         internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         // A TextAsset reads the data file Resources/<path>.<any extension> beside the program (null if none);
         // any other type is a blank placeholder named after the path (the same one on each load).
@@ -119,7 +113,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string propertyName, float value) => globals[propertyName] = value;
         public static void SetGlobalVector(string propertyName, Vector4 vec) => globals[propertyName] = vec;
         public static float GetGlobalFloat(string propertyName) => globals.TryGetValue(propertyName, out var v) && v is float f ? f : 0;
-        public static Vector4 GetGlobalVector(string propertyName) => globals.TryGetValue(propertyName, out var v) && v is Vector4 f ? f : default;
     }
 
     public sealed class QualitySettings : Object
@@ -155,21 +148,12 @@ namespace UnityEngine
         }
     }
 
-    // No network: a file: URL is read from disk, any other fails.
+    // No network: a download is done at once, and its texture is a placeholder named after the URL.
     public sealed class WWW
     {
         readonly string url;
-        public WWW(string url)
-        {
-            this.url = url;
-            if (!url.StartsWith("file:")) { error = "Could not resolve host: no network"; return; }
-            try { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
-            catch (Exception e) { error = e.Message; }
-        }
+        public WWW(string url) { this.url = url; }
         public bool isDone => true;
-        public string error { get; }
-        public byte[] bytes { get; }
-        public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
         public Texture2D texture => new Texture2D { name = url };
     }
 
@@ -184,7 +168,6 @@ namespace UnityEngine
 
         sealed class LocalUser : SocialPlatforms.ILocalUser
         {
-            public bool authenticated => false;
             public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         }
     }
@@ -202,7 +185,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public WrapMode wrapMode;
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
-        public bool isPlaying => states.Values.Any(s => s.enabled);
         public bool IsPlaying(string name) => states.TryGetValue(name, out var s) && s.enabled;
         // Plays the first clip the animation holds (its default clip).
         public bool Play() => states.Count > 0 && Play(states.Keys.First());
@@ -95,12 +94,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed = 1;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+        // No state machine runs here and nothing reads the parameters back: they are not kept.
+        public void SetFloat(string name, float value) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public sealed class ParticleSystem : Component

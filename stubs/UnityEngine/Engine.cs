@@ -255,7 +255,7 @@ namespace UnityEngine
 
         static void LoadNow(string name)
         {
-            foreach (var g in all.ToArray()) if (g.transform._parent is null && !g.asset && !g.keep) Object.Kill(g);
+            foreach (var g in all.ToArray()) if (g.transform._parent is null && !g.asset) Object.Kill(g);
             CurrentScene = name;
             scenes[name]();
         }

@@ -16,7 +16,6 @@ namespace UnityEngine
         // Unscaled: the sum of the frames' dt (the stand-in's clock), not the wall clock.
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount => Engine.frame;
     }
 
     public sealed class Coroutine
@@ -51,7 +50,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -61,6 +59,5 @@ namespace UnityEngine
         internal static Touch[] current = new Touch[0], pending;
         public static int touchCount => current.Length;
         public static Touch GetTouch(int index) => current[index];
-        public static Touch[] touches => (Touch[])current.Clone();
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) { if (!Dead(obj)) Engine.destroys.Add((obj, Time.now + t)); }
         public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Kill(obj); }
-        public static void DontDestroyOnLoad(Object target) { var g = target as GameObject ?? (target as Component)?.gameObject; if (g is object) g.keep = true; }
         public static T FindObjectOfType<T>() where T : Object => Engine.Live<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<T>().ToArray();
 
@@ -149,10 +148,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
         internal virtual bool Enabled => true;
@@ -219,7 +215,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool asset, keep; // asset: a prefab outside the scene (its scripts do not run); keep: DontDestroyOnLoad
+        internal bool asset; // a prefab outside the scene (its scripts do not run)
         public int layer;
         public string tag = "Untagged";
 

@@ -36,7 +36,6 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public Transform root => _parent is null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => _parent is null ? 0 : _parent.children.IndexOf(this);

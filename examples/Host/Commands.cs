@@ -141,8 +141,8 @@ namespace Host
             return root == go.transform ? go.name : root.name + "/" + go.name;
         }
 
-        // What the screen shows: the open panels, the URL last opened, every active object's text, sprite and art, and the
-        // audio playing.
+        // What the screen shows: the open panels, the URL last opened, every active object's text, sprite and art, the
+        // audio playing and each source's last one-shot.
         static string Screen()
         {
             List<string> lines = new List<string> { "scene " + Engine.CurrentScene };
@@ -160,6 +160,8 @@ namespace Host
                 if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite)) lines.Add(go.name + " [" + sprite.CurrentSprite + "]");
                 foreach (AudioSource source in go.GetComponents<AudioSource>())
                     if (source.isPlaying && source.clip != null) lines.Add("audio " + source.clip.name + " volume " + source.volume);
+                foreach (AudioSource source in go.GetComponents<AudioSource>())
+                    if (source.lastOneShot != null) lines.Add("audio oneshot " + source.lastOneShot.name + " volume " + source.volume);
             }
             return string.Join("\n", lines);
         }

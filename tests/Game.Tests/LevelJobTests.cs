@@ -105,7 +105,7 @@ namespace Game.Tests
             Assert.True(goon.transform.position.z > z);
             Assert.Single(Engine.Objects, o => o && o.GetComponent<laserBulletScript>() != null && o.transform.parent == null);
             Assert.Contains("killTextMeshPrefab(Clone): +1000", Run("send Goon ObstacleAttacked 1", "screen"));
-            Run("frames 60");
+            Assert.Contains("audio oneshot explosionGoonsSFX", Run("frames 60", "screen"));
             Assert.False(goon.gameObject.activeSelf);
 
             StartRun("level_E2_L1");

@@ -73,7 +73,7 @@ namespace Host
                     Engine.SetTouches(new Touch { position = new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)), phase = Enum.Parse<TouchPhase>(w[3], true) });
                     return "";
                 case "trigger":
-                    Engine.SendTrigger(Find(w[1]), Find(w[2]), true);
+                    Engine.SendTrigger(Find(w[1]), Find(w[2]), w.Length < 4 || w[3] != "exit");
                     return "";
                 case "notify":
                     Dictionary<string, string> data = w.Skip(3).Select(kv => kv.Split('=', 2)).ToDictionary(kv => kv[0], kv => kv.Length > 1 ? kv[1] : "");

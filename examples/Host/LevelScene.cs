@@ -239,6 +239,8 @@ namespace Host
             testCamera.rightJoyStick.GetComponent<VirtualJoystickRegion>().center = new Vector2(380, 100);
             Put<CameraFacingBillboardTurning>("CameraFacingBillboardTurning").turnSpeed = 90f;
             hoverUpDown hover = Put<hoverUpDown>("RoadCracker", typeof(RoadCracker));
+            // The cracks are left beside topLevel, in the world, not on the moving cracker.
+            hover.GetComponent<RoadCracker>().topLevel = SceneKit.Child(SceneKit.Root("Road"), "CracksTopLevel");
             hover.timeScale = 10f;
             hover.amplitude = new Vector3(0, 0.5f, 0);
             Put<MaterialRandomiser>("MaterialRandomiser").probability = new[] { 1f, 1f, 1f };

@@ -182,8 +182,7 @@ namespace Game.Tests
 
             Run("trigger BlockTurnTrigger Player", "touch 100 100 Began", "frames 1", "touch 300 100 Ended", "frames 1");
             Assert.Equal(SlotPosition.Center, PlayerController.instance.GetCurrentSlotPosition());
-            Engine.SendTrigger(Find("BlockTurnTrigger"), Find("Player"), false);
-            Run("touch 100 100 Began", "frames 1", "touch 300 100 Ended", "frames 1");
+            Run("trigger BlockTurnTrigger Player exit", "touch 100 100 Began", "frames 1", "touch 300 100 Ended", "frames 1");
             Assert.Equal(SlotPosition.Right, PlayerController.instance.GetCurrentSlotPosition());
         }
 
@@ -201,20 +200,21 @@ namespace Game.Tests
             Run("frames 60");
             Assert.Equal("LEVEL FAILED", Text("successFailImage"));
 
+            // Ending from the popup brings up the results, and next leads back to the menu.
             StartRun("level_E1_L1");
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 120");
             Assert.False(PlayerController.instance.running);
-            Assert.True(Active("successFailImage"));
+            Assert.Equal("LEVEL FAILED", Text("successFailImage"));
+            Run("send IntroManager next", "frames 2");
+            Assert.Equal("MAIN", Engine.CurrentScene);
 
-            StartRun("level_E1_L1");
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController buttonRevivePressed");
-            Assert.True(IAPStore.instance.gameObject.activeSelf);
-            Run("click EndGameFromRevive", "frames 60");
-            Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
-
+            // Short of THC the revive opens the THC store and holds the countdown; THC bought there revives.
             StartRun("level_E1_L3");
-            DataManager.instance.AdjustTotalCoins(10, false);
-            Run("trigger Goon Player", "frames 1", "click Revive", "frames 1");
+            Run("trigger Goon Player", "frames 1", "click Revive", "frames 60");
+            Assert.True(IAPStore.instance.gameObject.activeSelf);
+            Assert.Equal("3", Text("countDownText"));
+            Soomla.Store.SoomlaStore.PayNextMarketPurchase();
+            Run("send storeItemsPrefab0 buyItem", "frames 2");
             Assert.False(ReviveGUIController.instance.gameObject.activeSelf);
             Assert.True(Active("startPanel"));
             Run("click StartGame", "frames 1");
@@ -307,7 +307,10 @@ namespace Game.Tests
             SectionList sections = new SectionList(new System.Collections.Generic.List<int> { 3, 5, 3 });
             Assert.True(sections.Count() == 2 && sections.ContainsSection(5) && !sections.ContainsSection(4));
             GameObject crack = Engine.Objects.First(o => o.GetComponent<CrackedRoad>() != null);
-            Run("frames 65");
+            Vector3 crackAt = crack.transform.position;
+            Run("frames 5");
+            Assert.Equal(crackAt, crack.transform.position);
+            Run("frames 60");
             Assert.True(crack == null);
             Assert.Null(Find("SelfDestruct"));
         }

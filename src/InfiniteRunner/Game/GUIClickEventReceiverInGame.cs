@@ -60,8 +60,7 @@ namespace InfiniteRunner.Game
 					break;
 
 				case ClickTypeInGame.EndGameFromRevive:
-					DataManager.instance.GameOver(false);
-					GUIManagerInGame.instance.ShowGUI(GUIState.EndGame);
+					ReviveGUIController.instance.GiveUp();
 					break;
 
 				case ClickTypeInGame.ToggleShadows:					

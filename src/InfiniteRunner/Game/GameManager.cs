@@ -120,7 +120,8 @@ namespace InfiniteRunner.Game
 
 		/// <summary>
 		/// The tutorial's revive is free (its popup offers it free, with no way to give up); otherwise the
-		/// revive is paid in THC when the player can, else the THC store opens.
+		/// revive is paid in THC when the player can, else the popup's revive button opens the THC store and
+		/// holds the countdown.
 		/// </summary>
 		public void TryRevive()
 		{
@@ -131,7 +132,7 @@ namespace InfiniteRunner.Game
 			}
 			if (!DataManager.instance.CanPurchaseRevive())
 			{
-				IAPStore.instance.showTHCReviveStore(false);
+				ReviveGUIController.instance.buttonRevivePressed();
 				return;
 			}
 			DataManager.instance.UseRevive();

@@ -29,7 +29,7 @@ namespace Host
         };
 
         // What the child object made for an inspector GameObject field carries, by field name.
-        static readonly Dictionary<string, Type> fieldParts = Table(
+        static readonly Dictionary<string, Type> fieldParts = SceneKit.Table<Type>(
             typeof(tk2dTextMesh), "textObject textObjectTall textObjectAnswer1 textObjectAnswer2 textObjectAnswer3 successFailImage " +
                 "successFailImage2 countDownText characterText singleButtonText costText fpsTextObject title mainText leftButtonText rightButtonText",
             typeof(tk2dSprite), "backgroundObject backgroundObject2 textBoxBack textBoxBackBlackBar textBoxBackTall",
@@ -58,14 +58,6 @@ namespace Host
         static readonly int[] galleryUnlocks = { 0, 1, 4, 5, 6, 8, 10, -1 };
 
         static Camera mainCamera;
-
-        static Dictionary<string, Type> Table(params object[] pairs)
-        {
-            var table = new Dictionary<string, Type>();
-            for (int i = 0; i < pairs.Length; i += 2)
-                foreach (string name in ((string)pairs[i + 1]).Split(' ')) table[name] = (Type)pairs[i];
-            return table;
-        }
 
         public static void Register()
         {
@@ -181,7 +173,7 @@ namespace Host
             intro.outroFailureOptions = new IntroStep[0];
 
             // One button per in-game action: in the panel that shows it (the results' share and restart), the rest at the top.
-            var places = SceneKit.Places(gui.inGamePanel, "Pause", gui.pausePanel, "Resume Restart EndGame", gui.startPanel, "StartGame",
+            var places = SceneKit.Table<GameObject>(gui.inGamePanel, "Pause", gui.pausePanel, "Resume Restart EndGame", gui.startPanel, "StartGame",
                 revive.gameObject, "Revive EndGameFromRevive", intro.facebookShareLevelCompleted, "ShareFacebook",
                 intro.facebookShareEndlessHighScore, "ShareFacebookHighScore", intro.restartButton, "RestartNow");
             foreach (ClickTypeInGame click in Enum.GetValues(typeof(ClickTypeInGame)))

@@ -127,7 +127,7 @@ namespace Host
 
             // One button per menu action: in the screen or panel that shows it; the rest (menu bars, switches) always there.
             GameObject buttons = Root("Buttons");
-            var places = Places(gui.storePanel, "StorePurchase StoreNext StorePrevious StoreTogglePowerUps SelectCurrentBiker ShowCurrentBikeInfo " +
+            var places = Table<GameObject>(gui.storePanel, "StorePurchase StoreNext StorePrevious StoreTogglePowerUps SelectCurrentBiker ShowCurrentBikeInfo " +
                 "MainMenuFromStore EndGameFromStore", gui.outOfLivesPanel, "OutOfLivesClose CloseOutOfLives CloseOutOfLivesAndBuyLives",
                 gui.menuBarBottom, "MenuBack", scores.gameObject, "HighScoresClose HighScoresGlobal HighScoresFriends", map.episodeUnlockNowObject, "BuyEpisodeNow");
             foreach (ClickTypeMainMenu type in Enum.GetValues(typeof(ClickTypeMainMenu)))

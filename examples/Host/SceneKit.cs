@@ -102,13 +102,13 @@ namespace Host
             foreach (string name in names.Split(' ')) Panels.Add(Child(root, name));
         }
 
-        // Where each button goes: pairs of a parent (the panel showing it) and the names (space-separated) it holds.
-        public static Dictionary<string, GameObject> Places(params object[] pairs)
+        // A lookup by name from pairs of a value and the names (space-separated) that take it.
+        public static Dictionary<string, T> Table<T>(params object[] pairs)
         {
-            var places = new Dictionary<string, GameObject>();
+            var table = new Dictionary<string, T>();
             for (int i = 0; i < pairs.Length; i += 2)
-                foreach (string name in ((string)pairs[i + 1]).Split(' ')) places[name] = (GameObject)pairs[i];
-            return places;
+                foreach (string name in ((string)pairs[i + 1]).Split(' ')) table[name] = (T)pairs[i];
+            return table;
         }
 
         // A text whose words come from the language file (LocalisationText with the key).

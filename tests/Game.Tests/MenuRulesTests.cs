@@ -68,8 +68,6 @@ namespace Game.Tests
             Assert.False(Data.isEpisodeUnlocked(1));
 
             Run("load level_E1_L1");
-            GameManager.instance.gaimAim = GameAim.ReachDistance;
-            GameManager.instance.coinReward = 100;
             Data.GameOver(true);
             Run("send IntroManager startOutroSuccess", "frames 90");
             Data.GameOver(true);

@@ -2,6 +2,7 @@
 using InfiniteRunner.Game;
 using InfiniteRunner.InfiniteObjects;
 using InfiniteRunner.Player;
+using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,17 @@ namespace Game.Tests
             Assert.True(PlayerController.instance.running);
             Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
             Assert.Equal(lives - 1, DataManager.instance.GetLives());
+        }
+
+        // Without a weapon the spider digger keeps its arms up: its level is lost at the aim distance.
+        [Fact]
+        public void TheSpiderLevelIsLostAtItsAimDistanceWhileItsArmsStand()
+        {
+            Ride("level_E2_L2");
+            string screen = Run("frames 1560", "screen");
+            Assert.Contains("successFailImage: LEVEL FAILED", screen);
+            Assert.Contains("failureText: " + LanguageManager.Instance.GetTextValue("message.levelfailed").Replace("$$$$", "1000"), screen);
+            Assert.DoesNotContain("ArmText", screen);
         }
 
         // A new player's first session by play alone: the tutorial's two rides (a crash gives the free revive),

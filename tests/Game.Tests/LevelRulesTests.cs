@@ -1,6 +1,5 @@
 // The level's rules (jobs 22-32) through the host: intro, run, aims, crash and revive, pause, restart, lanes.
 using InfiniteRunner.Game;
-using InfiniteRunner.InfiniteObjects;
 using InfiniteRunner.Player;
 using SmartLocalization;
 using UnityEngine;

@@ -35,7 +35,7 @@ namespace Host
 
             // The menu manager, with the screens and panels it switches and the coin, THC and lives counters.
             GUIManagerMainMenu gui = Root<GUIManagerMainMenu>("GUIManagerMainMenu");
-            Fill(gui, "loadingPanel storePanel storeItemPreview:S buyingLoadingPanel menuBar/coinsText:T menuBar/thcText:T " +
+            Fill(gui, "loadingPanel storePanel/storePowerUpImage:S storeItemPreview:S buyingLoadingPanel menuBar/coinsText:T menuBar/thcText:T " +
                 "menuBar/livesText:T menuBarBottom dropDownMenu outOfLivesPanel");
             Panel(gui.gameObject, "loadingPanel storePanel buyingLoadingPanel menuBarBottom dropDownMenu outOfLivesPanel");
 

@@ -57,6 +57,32 @@ namespace Game.Tests
             Assert.Contains("GUIManagerMainMenu/dropDownMenu", Open());
         }
 
+        // The garage's biker steps round the three; its info and choice follow. The rocket, bought for the chosen
+        // biker, fires at a goon on its ride, a level won as that biker unlocks gallery item 2, and its own level starts.
+        [Fact]
+        public void GarageChoosesTheBikerAndBuysTheRocket()
+        {
+            FinishTutorial();
+            Data.AdjustTotalCoins(200, true);
+            Data.setEpisodeUnlocked(2);
+            Data.setLevelUnlocked(2, 2, true);
+            string screen = Run("click Store", "click StorePrevious", "click StoreNext", "click StoreNext", "click ShowCurrentBikeInfo", "screen");
+            Assert.Contains("storeItemPreview [Garage_Biker1]", screen);
+            Assert.Contains("title: " + Text("bikers.modoTitle"), screen);
+            screen = Run("click SelectCurrentBiker", "click StoreTogglePowerUps", "click StorePurchase", "click StorePurchase", "screen");
+            Assert.Contains("storePowerUpImage [PowerUp_Rocket]", screen);
+            Assert.Contains("titleText: " + Text("advertisement.NotEnoughCoinsForUpgradeTitle"), screen);
+            Assert.Equal(1, Data.GetCurrenCharacterPowerUpLevel(PowerUpTypes.Rocket));
+
+            screen = Run("click OpenEpisodes", "send LevelMarker0 gotoLevel", "frames 130", "send IntroManager skip", "frames 60", "screen");
+            Assert.Contains("audio rocketLaunchSFX", screen);
+            Assert.Contains("killTextMeshPrefab(Clone): +1000", screen);
+            Run("frames 1800", "send IntroManager next", "frames 30");
+            Assert.True(Data.isGalleryItemUnlocked(2));
+            Run("send EpisodeManager nextEpisodeScreen", "send EpisodeManager nextEpisodeScreen", "send LevelMarker2 gotoLevel", "frames 130");
+            Assert.Equal("level_E3_L3", Engine.CurrentScene);
+        }
+
         [Fact]
         public void MenuBarKeepsOnePanelOpenAndBackClosesIt()
         {

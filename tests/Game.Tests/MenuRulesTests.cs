@@ -142,9 +142,8 @@ namespace Game.Tests
         [Fact]
         public void ProgressIsKeptAcrossARestart()
         {
-            GUIManagerMainMenu.instance.selectedCharacterIndex = 2;
             Data.setTutorialIntroState(TutorialIntroState.tutorialDone);
-            Run("click AudioMusicOff", "click Store", "click SelectCurrentBiker", "click OpenEpisodes", "send LevelMarker0 gotoLevel");
+            Run("click AudioMusicOff", "click Store", "click StorePrevious", "click SelectCurrentBiker", "click OpenEpisodes", "send LevelMarker0 gotoLevel");
             Data.setEpisodeUnlocked(3);
 
             Engine.Reset();

@@ -106,7 +106,7 @@ namespace InfiniteRunner.Game {
 				GUIManagerMainMenu.instance.ShowGUI(GUIState.Stats);
 				break;
 				
-			// This type and the other empty cases below are accepted with no action, so such
+			// MainMenu, ToggleTutorial, Facebook and Twitter are accepted with no action, so such
 			// buttons do nothing.
 			case ClickTypeMainMenu.MainMenu:
 
@@ -124,9 +124,11 @@ namespace InfiniteRunner.Game {
 				break;
 				
 			case ClickTypeMainMenu.StoreNext:
+				GUIManagerMainMenu.instance.StepStoreBiker(1);
 				break;
 				
 			case ClickTypeMainMenu.StorePrevious:
+				GUIManagerMainMenu.instance.StepStoreBiker(-1);
 				break;
 				
 			case ClickTypeMainMenu.StorePurchase:
@@ -134,6 +136,7 @@ namespace InfiniteRunner.Game {
 				break;
 				
 			case ClickTypeMainMenu.StoreTogglePowerUps:
+				GUIManagerMainMenu.instance.ToggleStorePowerUp();
 				break;
 				
 			case ClickTypeMainMenu.MainMenuFromStore:

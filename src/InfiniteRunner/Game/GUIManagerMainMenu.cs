@@ -23,6 +23,7 @@ namespace InfiniteRunner.Game
 		public GameObject dropDownMenu;
 		public GameObject outOfLivesPanel;
 		public tk2dSprite storeItemPreview;
+		public tk2dSprite storePowerUpImage;
 		public tk2dTextMesh coinsText;
 		public tk2dTextMesh thcText;
 		public tk2dTextMesh livesText;
@@ -71,7 +72,11 @@ namespace InfiniteRunner.Game
 			loadingPanel.SetActive(state == GUIState.Loading);
 			storePanel.SetActive(state == GUIState.Store);
 			storeItemPreview.gameObject.SetActive(state == GUIState.Store);
-			if (state == GUIState.Store) storeItemPreview.SetSprite("Garage_Biker" + selectedCharacterIndex);
+			if (state == GUIState.Store)
+			{
+				storeItemPreview.SetSprite("Garage_Biker" + selectedCharacterIndex);
+				storePowerUpImage.SetSprite(DataManager.instance.getPowerUpImageNameInGame((int)selectedPowerUp));
+			}
 
 			if (state == GUIState.Episodes) EpisodeManager.instance.showEpisodeScreen();
 			else EpisodeManager.instance.hideEpisodeScreen();
@@ -178,6 +183,21 @@ namespace InfiniteRunner.Game
 		public void closeOutOfLivesPanel()
 		{
 			hideOutOfLives();
+		}
+
+		// StoreNext and StorePrevious step the garage's biker round the three bikers, the preview following.
+		public void StepStoreBiker(int step)
+		{
+			int bikers = System.Enum.GetValues(typeof(BikerIndex)).Length;
+			selectedCharacterIndex = (selectedCharacterIndex + step + bikers) % bikers;
+			storeItemPreview.SetSprite("Garage_Biker" + selectedCharacterIndex);
+		}
+
+		// Switches the power-up that StorePurchase upgrades between the laser and the rocket.
+		public void ToggleStorePowerUp()
+		{
+			selectedPowerUp = selectedPowerUp == PowerUpTypes.Laser ? PowerUpTypes.Rocket : PowerUpTypes.Laser;
+			storePowerUpImage.SetSprite(DataManager.instance.getPowerUpImageNameInGame((int)selectedPowerUp));
 		}
 
 		public void SelectCurrentBiker()

@@ -44,7 +44,12 @@ namespace UnityEngine
             }
             public void Drain()
             {
-                for (Task t; ; TryExecuteTask(t)) lock (queue) if (!queue.TryDequeue(out t)) return;
+                for (Task t; ; )
+                {
+                    lock (queue) if (!queue.TryDequeue(out t)) return;
+                    // A task's exception is logged as a script's is, as Unity logs one thrown in a callback.
+                    if (TryExecuteTask(t) && t.IsFaulted) Debug.LogError(t.Exception.InnerException);
+                }
             }
         }
 

@@ -293,6 +293,14 @@ namespace Game.Tests
             Assert.StartsWith("market://", Engine.OpenedURL);
         }
 
+        // The sign-in answers in a task on the engine's thread: an exception there (invite for coins before the
+        // leaderboard ever opened) is logged as a script's is.
+        [Fact]
+        public void AnExceptionInAnAnswerIsLogged()
+        {
+            Assert.Contains("Error: System.IndexOutOfRangeException", Run("send SocialManager inviteFriendsForCoins", "frames 1"));
+        }
+
         [Fact]
         public void NotificationsRegisterQueueAndKeepTheClickedOne()
         {

@@ -174,7 +174,7 @@ namespace Host
 
             // One button per in-game action: in the panel that shows it (the results' share and restart), the rest at the top.
             var places = SceneKit.Table<GameObject>(gui.inGamePanel, "Pause", gui.pausePanel, "Resume Restart EndGame", gui.startPanel, "StartGame",
-                revive.gameObject, "Revive EndGameFromRevive", intro.facebookShareLevelCompleted, "ShareFacebook",
+                revive.gameObject, "Revive", revive.giveUpButton, "EndGameFromRevive", intro.facebookShareLevelCompleted, "ShareFacebook",
                 intro.facebookShareEndlessHighScore, "ShareFacebookHighScore", intro.restartButton, "RestartNow");
             foreach (ClickTypeInGame click in Enum.GetValues(typeof(ClickTypeInGame)))
                 (places.TryGetValue(click.ToString(), out GameObject panel) ? SceneKit.Child(panel, "Button" + click) : SceneKit.Root("Button" + click))

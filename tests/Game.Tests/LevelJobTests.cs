@@ -51,6 +51,7 @@ namespace Game.Tests
         [Fact]
         public void Job22_StoryIntroStepsAnswersAndSkipAfterRestart()
         {
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             string screen = Run("load level_E1_L1", "frames 20", "screen");
             Assert.Contains("backgroundObject2 [intro_garage]", screen);
             Assert.Contains("textObject: " + Lang("intro.e1l1.1"), screen);
@@ -69,7 +70,7 @@ namespace Game.Tests
             Assert.False(Active("textObject"));
 
             // The results' restart after a crash rides again at once.
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60", "click RestartNow", "frames 5");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60", "click RestartNow", "frames 5");
             Assert.True(PlayerController.instance.running);
             Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
         }
@@ -249,19 +250,21 @@ namespace Game.Tests
 
             // A crash in the laser's level: with this seed the tip comes up.
             DataManager.instance.setCurrentLevel(2);
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L3");
             UnityEngine.Random.InitState(1);
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60");
             Assert.Equal("PowerUp_Laser", Find<tk2dSprite>("failureSuggestionImage").CurrentSprite);
 
             StartRun("level_endless_E1");
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60");
             Assert.Equal("NEW HIGHSCORE", Text("successFailImage"));
         }
 
         [Fact]
         public void Job32_InGameAudioFollowsTheRun()
         {
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L1");
             AudioSource[] sources = Find("AudioManagerInGame").GetComponents<AudioSource>();
             Assert.Equal("bikeStartEngine1", sources[1].clip.name);
@@ -272,7 +275,7 @@ namespace Game.Tests
             Run("trigger Goon Player", "frames 1");
             Assert.Equal("backgroundMusicRevive", sources[0].clip.name);
             Assert.False(sources[1].isPlaying);
-            Run("send ReviveGUIController GiveUp", "frames 60");
+            Run("click EndGameFromRevive", "frames 60");
             Assert.Equal("backgroundMusicOutroFail", sources[0].clip.name);
 
             DataManager.instance.setAudioMusicOn(false);

@@ -52,6 +52,7 @@ namespace Game.Tests
             string screen = Run("screen");
             Assert.Contains("characterText: Free revive! Tap to ride on.", screen);
             Assert.DoesNotContain("countDownText", screen);
+            Assert.Equal("error: no button EndGameFromRevive\n", Run("click EndGameFromRevive"));
             Run("click Revive", "frames 2", "click StartGame", "frames 1800");
             Assert.Contains("successFailImage: LEVEL SUCCESS", Run("screen"));
 

@@ -126,12 +126,15 @@ namespace Host
                 }
 
             // One button per menu action: in the screen or panel that shows it; the rest (menu bars, switches) always there.
+            // None for the actions whose cases call GameManager, which only a level scene holds (null: no place).
             GameObject buttons = Root("Buttons");
-            var places = Table<GameObject>(gui.storePanel, "StorePurchase StoreNext StorePrevious StoreTogglePowerUps SelectCurrentBiker ShowCurrentBikeInfo " +
-                "MainMenuFromStore EndGameFromStore", gui.outOfLivesPanel, "OutOfLivesClose CloseOutOfLives CloseOutOfLivesAndBuyLives",
-                gui.menuBarBottom, "MenuBack", scores.gameObject, "HighScoresClose HighScoresGlobal HighScoresFriends", map.episodeUnlockNowObject, "BuyEpisodeNow");
+            var places = Table<GameObject>(gui.storePanel, "StorePurchase StoreNext StorePrevious StoreTogglePowerUps SelectCurrentBiker ShowCurrentBikeInfo",
+                null, "MainMenuFromStore EndGameFromStore MainMenuRestart", gui.outOfLivesPanel, "OutOfLivesClose CloseOutOfLives CloseOutOfLivesAndBuyLives",
+                gui.menuBarBottom, "MenuBack", scores.gameObject, "HighScoresClose HighScoresGlobal HighScoresFriends", map.episodeUnlockNowObject, "BuyEpisodeNow",
+                scores.FriendsInvitePanel, "FacebookLoginOrInviteForCoins");
             foreach (ClickTypeMainMenu type in Enum.GetValues(typeof(ClickTypeMainMenu)))
-                Add<GUIClickEventReceiverMainMenu>(places.GetValueOrDefault(type.ToString(), buttons), type.ToString()).clickType = type;
+                if (places.GetValueOrDefault(type.ToString(), buttons) is GameObject at) Add<GUIClickEventReceiverMainMenu>(at, type.ToString()).clickType = type;
+            Add<GUIClickEventReceiverMainMenu>(scores.FriendsInvitePanel2, "FacebookLoginOrInviteForCoins").clickType = ClickTypeMainMenu.FacebookLoginOrInviteForCoins;
 
             Panels.AddRange(new[] { popup.gameObject, scores.gameObject, galleryPopup.gameObject, games.trivia, games.match, games.sayingsGameManager.gameObject });
             Activate(popup.gameObject, galleryPopup.gameObject, scores.gameObject, notificationsDebug.gameObject);

@@ -36,9 +36,11 @@ namespace Game.Tests
             Assert.False(Data.getAudioMusicOn() || Data.getAudioSFXOn());
             Run("click AudioMusicOn");
             Assert.True(Data.getAudioMusicOn());
-            // The garage's, the leaderboard's and a locked episode's buttons are not there on the open episode 1's map.
-            Assert.Equal("error: no button StorePurchase\nerror: no button HighScoresFriends\nerror: no button BuyEpisodeNow\n",
-                Run("click StorePurchase", "click HighScoresFriends", "click BuyEpisodeNow"));
+            // The garage's, the leaderboard's (its friends invite too) and a locked episode's buttons are not there on the open
+            // episode 1's map, nor a level's way back to the menu.
+            Assert.Equal("error: no button StorePurchase\nerror: no button HighScoresFriends\nerror: no button BuyEpisodeNow\n" +
+                "error: no button FacebookLoginOrInviteForCoins\nerror: no button MainMenuRestart\n", Run("click StorePurchase",
+                "click HighScoresFriends", "click BuyEpisodeNow", "click FacebookLoginOrInviteForCoins", "click MainMenuRestart"));
 
             Run("click StartEndlessGame", "frames 150");
             Assert.Equal("MAIN", Engine.CurrentScene);
@@ -260,11 +262,14 @@ namespace Game.Tests
             Assert.Empty(Instances("HighScoreEntry"));
             Assert.True(HighScorePanel.instance.FriendsInvitePanel.activeInHierarchy);
 
-            // After a social login the contacts' Facebook ids pick the rows: the player's own id brings its row.
+            // Invite for coins on the tab's invite panel logs in first (name and Facebook id saved); then the contacts'
+            // Facebook ids pick the rows: the player's own id brings its row.
             Environment.SetEnvironmentVariable("PROFILE_CONTACTS", "friend,local-user");
-            Run("click FacebookConnect", "frames 1", "click HighScoresFriends", "frames 2");
+            Run("click FacebookLoginOrInviteForCoins", "frames 1", "click HighScoresFriends", "frames 2");
             Environment.SetEnvironmentVariable("PROFILE_CONTACTS", null);
+            Assert.Equal("local-user", PlayerPrefs.GetString("fbProfileId"));
             entry = Assert.Single(Instances("HighScoreEntry")).GetComponent<HighScoreEntry>();
+            Assert.Equal("Local Player", Label(entry.nameText));
             Assert.Equal("1234", Label(entry.scoreText));
             Assert.Equal(new Color(0, 1, 0), entry.background.color);
         }
@@ -287,7 +292,8 @@ namespace Game.Tests
             Assert.Equal("Local Player", Data.getBikerName());
             Assert.Equal("local-user", PlayerPrefs.GetString("fbProfileId"));
             Assert.True(SocialManager.instance.IsLoggedIn());
-            Run("click FacebookLoginOrInviteForCoins");
+            FinishTutorial();
+            Run("click HighScoresOpen", "click HighScoresFriends", "frames 2", "click FacebookLoginOrInviteForCoins");
             Assert.Equal(50, Coins);
             Run("click RateMe");
             Assert.StartsWith("market://", Engine.OpenedURL);

@@ -48,6 +48,8 @@ namespace Game.Tests
 
             Run("click Store", "click StorePurchase");
             Assert.Equal(GUIState.Store, GUIManagerMainMenu.instance.getGuiState());
+            // Nor does the garage show the ways back that need a level's GameManager.
+            Assert.Equal("error: no button MainMenuFromStore\nerror: no button EndGameFromStore\n", Run("click MainMenuFromStore", "click EndGameFromStore"));
             Assert.Equal(0, Data.GetCurrenCharacterPowerUpLevel(PowerUpTypes.Laser));
             Data.AdjustTotalCoins(200, true);
             Run("click StorePurchase", "click OpenEpisodes", "send LevelMarker2 gotoLevel");

@@ -67,7 +67,7 @@ namespace Host
             Gallery gallery = Add<Gallery>(bar.panelGallery, "Gallery");
             Fill(gallery, "scrollView:A scrollView/galleryItemsParent");
             gallery.galleryItemsPrefab = Prefab<GalleryItem>("GalleryItem",
-                "galleryImage galleryImageSurround:S galleryImageLocked:S titleText:T galleryImageLockChain infoButton").gameObject;
+                "galleryImage galleryImageSurround:S galleryImageLockChain/galleryImageLocked:S titleText:T infoButton").gameObject;
 
             // Offer, push-gift and daily-reward dialogs: each shows its panelParent.
             const string dialog = "characterParent titleText:T descriptionText:T buttonLeft:T buttonRight:T item1Parent item2Parent item3Parent backgroundSprite:S";

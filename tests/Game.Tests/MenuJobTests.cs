@@ -328,6 +328,7 @@ namespace Game.Tests
             Assert.Equal(12, items.Count);
             Assert.False(items[0].GetComponent<GalleryItem>().infoButton.activeSelf);
             Assert.True(items[1].GetComponent<GalleryItem>().infoButton.activeSelf);
+            Assert.Equal(11, Run("screen").Split("galleryImageLocked [").Length - 1);
 
             Run("send GalleryItem1 clickItem");
             Assert.Contains("title: " + Text("gallery.galleryItemTitleLocked"), Run("screen"));

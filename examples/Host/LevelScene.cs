@@ -188,23 +188,28 @@ namespace Host
             EnemyObstacleObject goon = Put<EnemyObstacleObject>("Goon");
             goon.goonType = (GoonType)(episode - 1);
             goon.health = goon.goonType == GoonType.YellowFat ? 2 : 1;
-            goon.transform.position = new Vector3(0, 0, 60);
+            // It starts 30 m ahead of the rider, inside the 60 m from the origin where its engine sound plays.
+            goon.transform.position = new Vector3(0, 0, 55);
             goon.startMoveSquaredDistance = 900;
             goon.forwardSpeed = 5;
             goon.behaviour = GoonBehaviour.driveStraightAndShoot;
             goon.lastSquareMagnitudeShoot = 625;
+            // The digger and the boss wait out of their 30 m start distance while the rider stands at 0 in the intro.
             if (spiderLevel)
             {
                 SpiderDiggerObstacleObject spider = Put<SpiderDiggerObstacleObject>("SpiderDigger");
                 spider.transform.position = new Vector3(0, 0, 40);
-                spider.startMoveSquaredDistance = 2500;
+                spider.startMoveSquaredDistance = 900;
             }
             if (level == 3)
             {
                 EnemyObstacleObjectBossRunner boss = Put<EnemyObstacleObjectBossRunner>("Boss");
                 boss.transform.position = new Vector3(0, 0, 40);
-                boss.startMoveSquaredDistance = 2500;
+                boss.startMoveSquaredDistance = 900;
                 boss.behaviour = (BossBehaviour)(episode % 4);
+                // Hits count from a score of 100 and its attacks from 200: 20 hits leave time to see them.
+                boss.health = 20;
+                boss.minDistToShoot = 200;
                 boss.lastSquareMagnitudeShoot = 2500;
                 // Its lane by the run's distance: the centre, then the lane to its side from 100 m on.
                 boss.bossZPositionByDistance.points = new[] { new Vector2(0, 0), new Vector2(100, 4.6f) };

@@ -104,7 +104,7 @@ namespace Game.Tests
             StartRun("level_E1_L1");
             EnemyObstacleObject goon = Find<EnemyObstacleObject>("Goon");
             float z = goon.transform.position.z;
-            Run("frames 60");
+            Assert.Contains("audio goonsQuadSpeed1", Run("frames 60", "screen"));
             Assert.True(goon.transform.position.z > z);
             Assert.Single(Engine.Objects, o => o && o.GetComponent<laserBulletScript>() != null && o.transform.parent == null);
             Assert.Contains("killTextMeshPrefab(Clone): +1000", Run("send Goon ObstacleAttacked 1", "screen"));
@@ -126,11 +126,13 @@ namespace Game.Tests
         {
             DataManager.instance.AdjustTotalCoins(200, true);
             DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
-            StartRun("level_E2_L2");
+            // The digger waits through the intro: no arm texts until the run nears it.
+            Assert.DoesNotContain("ArmText", Run("load level_E2_L2", "frames 30", "screen"));
+            Run("send IntroManager skip", "frames 2");
             SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
-            Assert.Contains("bossMiddleArmText: 99%", Run("screen"));
-            Run("frames 60");
-            Assert.Contains("laser1", Run("screen"));
+            string screen = Run("frames 60", "screen");
+            Assert.Contains("laser1", screen);
+            Assert.Contains("bossMiddleArmText", screen);
             Assert.True(spider.middleArmHealth < 0.99f);
             Assert.Equal(0.99f, spider.rightArmHealth);
             Assert.Equal("99% 66% 99%", Text("bossRightArmText") + " " + Text("bossMiddleArmText") + " " + Text("bossLeftArmText"));
@@ -146,30 +148,32 @@ namespace Game.Tests
             Assert.True(spider.IsAboutToBeDefeated);
             Assert.True(PlayerController.instance.running);
             // It runs off and is defeated, which wins the level; its arm texts go with the run.
-            string screen = Run("frames 900", "screen");
+            screen = Run("frames 900", "screen");
             Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
             Assert.DoesNotContain("ArmText", screen);
         }
 
         [Fact]
-        public void Job26_BossKeepsItsDistanceDropsOilSendsBotsShootsAndIsDefeated()
+        public void Job26_BossKeepsItsDistanceShowsItsBehaviourBeforeTheLaserDefeatsIt()
         {
+            DataManager.instance.AdjustTotalCoins(200, true);
+            DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
             StartRun("level_E1_L3");
             EnemyObstacleObjectBossRunner boss = EnemyObstacleObjectBossRunner.instance;
-            Run("frames 200");
+            Run("frames 250");
             float gap = boss.transform.position.z - PlayerController.instance.transform.position.z;
             Assert.InRange(gap, 10f, 30f);
             Assert.Equal(4.6f, boss.transform.position.x, 1);
             Assert.Contains(Engine.Objects, o => o && o.name.StartsWith("oilPrefab"));
-            Run("send Boss ObstacleAttacked 1", "frames 450");
+            Run("frames 750");
             Assert.True(boss.isDeafeated);
 
             // The second episode's boss sends bots, the third's shoots back.
             StartRun("level_E2_L3");
-            Run("frames 180");
+            Run("frames 300");
             Assert.Contains(Engine.Objects, o => o && o.activeInHierarchy && o.name.StartsWith("botPrefab"));
             StartRun("level_E3_L3");
-            Run("frames 180");
+            Run("frames 250");
             Assert.Contains(Engine.Objects, o => o && o.GetComponent<laserBulletScript>()?.speed == -30);
         }
 

@@ -51,6 +51,7 @@ namespace Game.Tests
         [Fact]
         public void Job22_StoryIntroStepsAnswersAndSkipAfterRestart()
         {
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             string screen = Run("load level_E1_L1", "frames 20", "screen");
             Assert.Contains("backgroundObject2 [intro_garage]", screen);
             Assert.Contains("textObject: " + Lang("intro.e1l1.1"), screen);
@@ -69,7 +70,7 @@ namespace Game.Tests
             Assert.False(Active("textObject"));
 
             // The results' restart after a crash rides again at once.
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60", "click RestartNow", "frames 5");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60", "click RestartNow", "frames 5");
             Assert.True(PlayerController.instance.running);
             Assert.Equal(0, PlayerPrefs.GetInt("FromRestart", 0));
         }
@@ -103,7 +104,7 @@ namespace Game.Tests
             StartRun("level_E1_L1");
             EnemyObstacleObject goon = Find<EnemyObstacleObject>("Goon");
             float z = goon.transform.position.z;
-            Run("frames 60");
+            Assert.Contains("audio goonsQuadSpeed1", Run("frames 60", "screen"));
             Assert.True(goon.transform.position.z > z);
             Assert.Single(Engine.Objects, o => o && o.GetComponent<laserBulletScript>() != null && o.transform.parent == null);
             Assert.Contains("killTextMeshPrefab(Clone): +1000", Run("send Goon ObstacleAttacked 1", "screen"));
@@ -125,11 +126,13 @@ namespace Game.Tests
         {
             DataManager.instance.AdjustTotalCoins(200, true);
             DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
-            StartRun("level_E2_L2");
+            // The digger waits through the intro: no arm texts until the run nears it.
+            Assert.DoesNotContain("ArmText", Run("load level_E2_L2", "frames 30", "screen"));
+            Run("send IntroManager skip", "frames 2");
             SpiderDiggerObstacleObject spider = SpiderDiggerObstacleObject.instance;
-            Assert.Contains("bossMiddleArmText: 99%", Run("screen"));
-            Run("frames 60");
-            Assert.Contains("laser1", Run("screen"));
+            string screen = Run("frames 60", "screen");
+            Assert.Contains("laser1", screen);
+            Assert.Contains("bossMiddleArmText", screen);
             Assert.True(spider.middleArmHealth < 0.99f);
             Assert.Equal(0.99f, spider.rightArmHealth);
             Assert.Equal("99% 66% 99%", Text("bossRightArmText") + " " + Text("bossMiddleArmText") + " " + Text("bossLeftArmText"));
@@ -145,30 +148,32 @@ namespace Game.Tests
             Assert.True(spider.IsAboutToBeDefeated);
             Assert.True(PlayerController.instance.running);
             // It runs off and is defeated, which wins the level; its arm texts go with the run.
-            string screen = Run("frames 900", "screen");
+            screen = Run("frames 900", "screen");
             Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
             Assert.DoesNotContain("ArmText", screen);
         }
 
         [Fact]
-        public void Job26_BossKeepsItsDistanceDropsOilSendsBotsShootsAndIsDefeated()
+        public void Job26_BossKeepsItsDistanceShowsItsBehaviourBeforeTheLaserDefeatsIt()
         {
+            DataManager.instance.AdjustTotalCoins(200, true);
+            DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
             StartRun("level_E1_L3");
             EnemyObstacleObjectBossRunner boss = EnemyObstacleObjectBossRunner.instance;
-            Run("frames 200");
+            Run("frames 250");
             float gap = boss.transform.position.z - PlayerController.instance.transform.position.z;
             Assert.InRange(gap, 10f, 30f);
             Assert.Equal(4.6f, boss.transform.position.x, 1);
             Assert.Contains(Engine.Objects, o => o && o.name.StartsWith("oilPrefab"));
-            Run("send Boss ObstacleAttacked 1", "frames 450");
+            Run("frames 750");
             Assert.True(boss.isDeafeated);
 
             // The second episode's boss sends bots, the third's shoots back.
             StartRun("level_E2_L3");
-            Run("frames 180");
+            Run("frames 300");
             Assert.Contains(Engine.Objects, o => o && o.activeInHierarchy && o.name.StartsWith("botPrefab"));
             StartRun("level_E3_L3");
-            Run("frames 180");
+            Run("frames 250");
             Assert.Contains(Engine.Objects, o => o && o.GetComponent<laserBulletScript>()?.speed == -30);
         }
 
@@ -249,19 +254,21 @@ namespace Game.Tests
 
             // A crash in the laser's level: with this seed the tip comes up.
             DataManager.instance.setCurrentLevel(2);
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L3");
             UnityEngine.Random.InitState(1);
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60");
             Assert.Equal("PowerUp_Laser", Find<tk2dSprite>("failureSuggestionImage").CurrentSprite);
 
             StartRun("level_endless_E1");
-            Run("trigger Goon Player", "frames 1", "send ReviveGUIController GiveUp", "frames 60");
+            Run("trigger Goon Player", "frames 1", "click EndGameFromRevive", "frames 60");
             Assert.Equal("NEW HIGHSCORE", Text("successFailImage"));
         }
 
         [Fact]
         public void Job32_InGameAudioFollowsTheRun()
         {
+            DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L1");
             AudioSource[] sources = Find("AudioManagerInGame").GetComponents<AudioSource>();
             Assert.Equal("bikeStartEngine1", sources[1].clip.name);
@@ -272,7 +279,7 @@ namespace Game.Tests
             Run("trigger Goon Player", "frames 1");
             Assert.Equal("backgroundMusicRevive", sources[0].clip.name);
             Assert.False(sources[1].isPlaying);
-            Run("send ReviveGUIController GiveUp", "frames 60");
+            Run("click EndGameFromRevive", "frames 60");
             Assert.Equal("backgroundMusicOutroFail", sources[0].clip.name);
 
             DataManager.instance.setAudioMusicOn(false);

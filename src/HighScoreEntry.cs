@@ -94,13 +94,15 @@ public class HighScoreEntry : MonoBehaviour
             yield return new WaitForEndOfFrame();
 
         }
+        // A failed download leaves the character icon in place.
+        if (!string.IsNullOrEmpty(www.error)) yield break;
         // The current material is kept and reassigned after the sprite swap, so the avatar keeps
         // the prefab's material.
         Material mat = avatarSprite.material;
         Sprite sprite = new Sprite();
-        // The rect is fixed at 100x100 to match the size asked for in the URL; at 100 pixels per
-        // unit the avatar spans one world unit.
-        sprite = Sprite.Create(www.texture, new Rect(0,0,100, 100), new Vector2(0.5f, 0.5f), 100);
+        // The rect covers the picture that arrived; at 100 pixels per unit the 100x100 size asked
+        // for in the URL spans one world unit.
+        sprite = Sprite.Create(www.texture, new Rect(0,0,www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100);
         avatarSprite.sprite = sprite;
         avatarSprite.material = mat;
 

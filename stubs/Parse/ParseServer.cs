@@ -74,7 +74,7 @@ namespace Parse
         {
             ParseUser user;
             if (!Users.TryGetValue(username, out user) || !Equals(user.Get("password"), password))
-                return Task.FromException<ParseUser>(new ParseException("Invalid username/password"));
+                return Task.FromException<ParseUser>(new ParseException("Invalid username/password", ParseException.ErrorCode.ObjectNotFound));
             ParseUser.CurrentUser = user;
             return Task.FromResult(user);
         }

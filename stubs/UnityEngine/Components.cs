@@ -136,7 +136,10 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public sealed class Texture2D : Object { }
+    public sealed class Texture2D : Object
+    {
+        public int width, height;
+    }
 
     public sealed class Sprite : Object
     {

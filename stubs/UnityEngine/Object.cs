@@ -210,6 +210,18 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;
         }
+
+        // Calls the named method after the delay (game time), unless this script is gone by then.
+        public void Invoke(string methodName, float time)
+        {
+            StartCoroutine(InvokeAfter(methodName, time));
+        }
+
+        IEnumerator InvokeAfter(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            Engine.Call(this, methodName);
+        }
     }
 
     public sealed class GameObject : Object

@@ -148,12 +148,13 @@ namespace UnityEngine
         }
     }
 
-    // No network: a download is done at once, and its texture is a placeholder named after the URL.
+    // No network: a download is done at once and fails; its texture is a placeholder named after the URL.
     public sealed class WWW
     {
         readonly string url;
         public WWW(string url) { this.url = url; }
         public bool isDone => true;
+        public string error => "no network: " + url;
         public Texture2D texture => new Texture2D { name = url };
     }
 

@@ -309,6 +309,11 @@ namespace Game.Tests
             // Back in the menu after more than 10 s, the save file goes up with the account.
             Run("frames 310", "load MAIN");
             Assert.Contains("newSaveData", File.ReadAllText(Path.Combine(dataPath, "parse_users.json")));
+            // Credentials that the server rejects give way to a new account.
+            Data.setPassword("rejected");
+            Assert.Contains("User Sign Up Called", Run("load MAIN", "frames 1"));
+            Assert.NotEqual("rejected", Data.getPassword());
+            Assert.NotNull(Parse.ParseUser.CurrentUser);
         }
 
         [Fact]

@@ -78,7 +78,23 @@ namespace InfiniteRunner.Game
 				Debug.Log("User Log In Called");
                 string username = DataManager.instance.getUserName();
                 string password = DataManager.instance.getPassword();
-                var userFuture = ParseUser.LogInAsync(username, password);
+                var userFuture = ParseUser.LogInAsync(username, password).ContinueWith(t =>
+                {
+                    if (t.IsFaulted || t.IsCanceled)
+                    {
+                        Debug.Log("User Log In Failed " + t.Exception);
+                        ParseException error = t.Exception == null ? null : t.Exception.InnerException as ParseException;
+                        // Rejected credentials are dropped and a new account is signed up; any other
+                        // failure tries the login again later.
+                        if (error != null && error.Code == ParseException.ErrorCode.ObjectNotFound)
+                        {
+                            DataManager.instance.setPassword("");
+                            createOrLoginUser();
+                        }
+                        else
+                            Invoke("createOrLoginUser", 10);
+                    }
+                });
 
             }
             else
@@ -101,8 +117,8 @@ namespace InfiniteRunner.Game
                     {
                         // The sign up failed. Check the error to see why.
                         Debug.Log("User Sign Up Failed " + t.Exception.ToString() + " " + t.Exception.StackTrace);
-                        // A failed sign-up starts the whole flow again with new GUIDs.
-                        createOrLoginUser();
+                        // A failed sign-up starts the whole flow again with new GUIDs, 10 s later.
+                        Invoke("createOrLoginUser", 10);
                     }
                     else
                     {
@@ -302,10 +318,10 @@ namespace InfiniteRunner.Game
         IEnumerator uploadSaveDataAsync()
         {
             // Cleared first so uploadSaveFile cannot start a second upload meanwhile. A missing
-            // file just sets it back.
+            // file or no logged-in user just sets it back.
             uploadRoutineFinished = false;
             var fileName = "userdata.dat";
-            if (System.IO.File.Exists(Application.persistentDataPath + "/" + fileName))
+            if (System.IO.File.Exists(Application.persistentDataPath + "/" + fileName) && ParseUser.CurrentUser != null)
             {
                 var data = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + fileName);
 
@@ -316,10 +332,12 @@ namespace InfiniteRunner.Game
                 user["newSaveData"] = file;
                 var saveTask = user.SaveAsync();
 
-                if (saveTask.IsCompleted == false)
+                while (saveTask.IsCompleted == false)
                 {
                     yield return new WaitForEndOfFrame();
                 }
+                if (saveTask.IsFaulted)
+                    Debug.Log("Save File Upload Failed " + saveTask.Exception);
             }
             uploadRoutineFinished = true;
             yield return new WaitForEndOfFrame();

@@ -251,8 +251,8 @@ namespace InfiniteRunner.Game
         public void getAllFriendsList()
         {
             if (Debug.isDebugBuild) Debug.Log("Getting all friends");
-            // Each call adds GotContacts to OnGetContactsFinished again, so repeated connections
-            // make it run once per subscription.
+            // Removed first, so repeated connections keep GotContacts subscribed once.
+            ProfileEvents.OnGetContactsFinished -= GotContacts;
             ProfileEvents.OnGetContactsFinished += GotContacts;
             SoomlaProfile.GetContacts(Provider.FACEBOOK);
         }

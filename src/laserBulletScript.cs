@@ -36,7 +36,7 @@ public class laserBulletScript : MonoBehaviour
 	            Vector3 pos = transform.position;
 	            Vector3 newDir = target.position - transform.position;
 	            newDir = Vector3.Normalize(newDir);
-	            transform.position = pos + newDir*speed*Time.deltaTime;
+	            transform.position = pos + newDir*Mathf.Abs(speed)*Time.deltaTime;
 	            transform.rotation = Quaternion.LookRotation(newDir);
 	        }
 	        else

@@ -151,6 +151,14 @@ namespace Game.Tests
             screen = Run("frames 900", "screen");
             Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
             Assert.DoesNotContain("ArmText", screen);
+
+            // A shot with its default (backward) speed, re-targeted at the cone 30 m ahead, flies at it.
+            laserBulletScript laser = UnityEngine.Object.Instantiate(PlayerController.instance.laserPrefab);
+            missileBulletScript missile = UnityEngine.Object.Instantiate(PlayerController.instance.missilePrefab);
+            laser.reTarget(Find("Cone").transform);
+            missile.reTarget(Find("Cone").transform);
+            Run("frames 10");
+            Assert.True(laser.transform.position.z > 4 && missile.transform.position.z > 4);
         }
 
         [Fact]

@@ -119,6 +119,14 @@ namespace Game.Tests
             Run("trigger Goon Player", "frames 1");
             Assert.False(PlayerController.instance.running);
             Assert.True(ReviveGUIController.instance.gameObject.activeSelf);
+
+            // A goon with no flare shoots as well, and is dropped once the rider has left it behind.
+            Run("load level_E1_L1", "frames 30");
+            goon = Find<EnemyObstacleObject>("Goon");
+            goon.laserSourceFlare = null;
+            Assert.Contains("audio laser1", Run("send IntroManager skip", "frames 60", "screen"));
+            Run("frames 150");
+            Assert.False(goon.gameObject.activeSelf);
         }
 
         [Fact]

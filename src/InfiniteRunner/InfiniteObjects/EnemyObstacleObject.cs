@@ -326,11 +326,12 @@ namespace InfiniteRunner.InfiniteObjects
 									Vector3 tempRotation = laserBullet.transform.localRotation.eulerAngles;
 									laserBullet.transform.parent = transform.parent;
 									laserBullet.transform.localRotation = Quaternion.Euler (tempRotation);
-									// The bullet spawns 9 units from the flare against the move
-									// direction, or 4 units for the news van.
-									laserBullet.transform.position = laserSourceFlare.transform.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-9f);
+									// The bullet spawns 9 units from the flare (the goon itself when it has
+									// none) against the move direction, or 4 units for the news van.
+									Transform laserSource = laserSourceFlare != null ? laserSourceFlare.transform : transform;
+									laserBullet.transform.position = laserSource.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-9f);
 									if (goonType == GoonType.newsVan) {
-										laserBullet.transform.position = laserSourceFlare.transform.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-4f);
+										laserBullet.transform.position = laserSource.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-4f);
 									}
 									if (shotParticles != null) {
 										shotParticles.Play ();
@@ -351,7 +352,7 @@ namespace InfiniteRunner.InfiniteObjects
 							if (laserSourceFlarebrightness > 0) {
 								laserSourceFlarebrightness -= Time.deltaTime * 6;
 							} else {
-								if (laserSourceFlare.gameObject.activeSelf) {
+								if (laserSourceFlare != null && laserSourceFlare.gameObject.activeSelf) {
 									laserSourceFlare.gameObject.SetActive (false);
 								}
 							}

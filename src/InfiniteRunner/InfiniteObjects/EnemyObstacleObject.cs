@@ -227,7 +227,9 @@ namespace InfiniteRunner.InfiniteObjects
 
 				// Beyond 2 units on the negative side it always flips the other way. Within ±2
 				// units it is a coin toss, because the integer Range(0, 2) returns 0 or 1. Beyond
-				// +2 units the current signs are kept.
+				// +2 units the start signs are used.
+				destroyedDirection.x = destroyedDirectionStart.x;
+				destroyedRotation.z = destroyedRotationStart.z;
 				if (dotProduct < -2f) {
 					destroyedDirection.x = -destroyedDirectionStart.x;
 					destroyedRotation.z = -destroyedRotationStart.z;
@@ -418,6 +420,7 @@ namespace InfiniteRunner.InfiniteObjects
 			base.CollidableDeactivation ();
 			moving = false;
 			velocity = Vector3.zero;
+			GameManager.instance.OnPauseGame -= GamePaused;
 
 			// Restores pooled health: two hits for YellowFat, one for the others.
 			health = 1;

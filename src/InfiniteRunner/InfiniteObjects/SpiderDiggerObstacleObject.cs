@@ -303,8 +303,9 @@ namespace InfiniteRunner.InfiniteObjects
         {
             base.Activate();
 
-            // Subscribed each activation; GamePaused sets and restores its own flags, so pausing
-            // works whether or not the arms are smoking.
+            // Subscribed once however often it is activated; GamePaused sets and restores its own
+            // flags, so pausing works whether or not the arms are smoking.
+            GameManager.instance.OnPauseGame -= GamePaused;
             GameManager.instance.OnPauseGame += GamePaused;
         }
 

@@ -27,7 +27,7 @@ namespace InfiniteRunner.Game
         {
             if (scaleTimer > 0)
             {
-                scaleTimer -= Time.deltaTime;
+                scaleTimer = Mathf.Max(scaleTimer - Time.deltaTime, 0);
                 // Pulse over the 0.5 s timer: the factor is 0.2*|0.25-t|/0.25+0.8, so t=0.5 gives
                 // 1.0, t=0.25 gives 0.8 and t=0 gives 1.0 again. With normalScale 1.3 the marker
                 // goes 1.3 → 1.04 → 1.3.

@@ -40,9 +40,8 @@ namespace InfiniteRunner.Player
 			if(!_knocked) {
 				return;
 			}
-			// Gravity is added per frame, not scaled by deltaTime, so the fall speed depends on
-			// frame rate.
-			velocity += Vector3.down*1.8f;
+			// Gravity of 54 units per second squared (1.8 a frame at 30 frames a second).
+			velocity += Vector3.down*54f*Time.deltaTime;
 
 			transform.Translate(Time.deltaTime*velocity, Space.World);
 			transform.Rotate(_rotationAxis, Time.deltaTime*360, Space.Self);

@@ -136,7 +136,7 @@ namespace InfiniteRunner.Game
 
 			if (audioSFXOn)
 			{
-				if (pauseBikeAudio)
+				if (pauseBikeAudio || motorBikeAudioPause)
 				{
 					if (motorBikeAudio.volume > 0)
 						motorBikeAudio.volume -= Time.deltaTime * audioFadeSpeed;

@@ -141,6 +141,7 @@ public class OutroSequenceControl : MonoBehaviour {
 	public void startOutro() 
 	{
 		started = true;
+		timer = 0;
     }
 
     /// <summary>

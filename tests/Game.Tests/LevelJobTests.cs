@@ -119,6 +119,14 @@ namespace Game.Tests
             Run("trigger Goon Player", "frames 1");
             Assert.False(PlayerController.instance.running);
             Assert.True(ReviveGUIController.instance.gameObject.activeSelf);
+
+            // A goon with no flare shoots as well, and is dropped once the rider has left it behind.
+            Run("load level_E1_L1", "frames 30");
+            goon = Find<EnemyObstacleObject>("Goon");
+            goon.laserSourceFlare = null;
+            Assert.Contains("audio laser1", Run("send IntroManager skip", "frames 60", "screen"));
+            Run("frames 150");
+            Assert.False(goon.gameObject.activeSelf);
         }
 
         [Fact]
@@ -151,6 +159,14 @@ namespace Game.Tests
             screen = Run("frames 900", "screen");
             Assert.Contains("successFailImage: LEVEL SUCCESS", screen);
             Assert.DoesNotContain("ArmText", screen);
+
+            // A shot with its default (backward) speed, re-targeted at the cone 30 m ahead, flies at it.
+            laserBulletScript laser = UnityEngine.Object.Instantiate(PlayerController.instance.laserPrefab);
+            missileBulletScript missile = UnityEngine.Object.Instantiate(PlayerController.instance.missilePrefab);
+            laser.reTarget(Find("Cone").transform);
+            missile.reTarget(Find("Cone").transform);
+            Run("frames 10");
+            Assert.True(laser.transform.position.z > 4 && missile.transform.position.z > 4);
         }
 
         [Fact]

@@ -227,7 +227,9 @@ namespace InfiniteRunner.InfiniteObjects
 
 				// Beyond 2 units on the negative side it always flips the other way. Within ±2
 				// units it is a coin toss, because the integer Range(0, 2) returns 0 or 1. Beyond
-				// +2 units the current signs are kept.
+				// +2 units the start signs are used.
+				destroyedDirection.x = destroyedDirectionStart.x;
+				destroyedRotation.z = destroyedRotationStart.z;
 				if (dotProduct < -2f) {
 					destroyedDirection.x = -destroyedDirectionStart.x;
 					destroyedRotation.z = -destroyedRotationStart.z;
@@ -326,11 +328,12 @@ namespace InfiniteRunner.InfiniteObjects
 									Vector3 tempRotation = laserBullet.transform.localRotation.eulerAngles;
 									laserBullet.transform.parent = transform.parent;
 									laserBullet.transform.localRotation = Quaternion.Euler (tempRotation);
-									// The bullet spawns 9 units from the flare against the move
-									// direction, or 4 units for the news van.
-									laserBullet.transform.position = laserSourceFlare.transform.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-9f);
+									// The bullet spawns 9 units from the flare (the goon itself when it has
+									// none) against the move direction, or 4 units for the news van.
+									Transform laserSource = laserSourceFlare != null ? laserSourceFlare.transform : transform;
+									laserBullet.transform.position = laserSource.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-9f);
 									if (goonType == GoonType.newsVan) {
-										laserBullet.transform.position = laserSourceFlare.transform.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-4f);
+										laserBullet.transform.position = laserSource.position + InfiniteObjectGenerator.instance.GetMoveDirection () * (-4f);
 									}
 									if (shotParticles != null) {
 										shotParticles.Play ();
@@ -351,7 +354,7 @@ namespace InfiniteRunner.InfiniteObjects
 							if (laserSourceFlarebrightness > 0) {
 								laserSourceFlarebrightness -= Time.deltaTime * 6;
 							} else {
-								if (laserSourceFlare.gameObject.activeSelf) {
+								if (laserSourceFlare != null && laserSourceFlare.gameObject.activeSelf) {
 									laserSourceFlare.gameObject.SetActive (false);
 								}
 							}
@@ -417,6 +420,7 @@ namespace InfiniteRunner.InfiniteObjects
 			base.CollidableDeactivation ();
 			moving = false;
 			velocity = Vector3.zero;
+			GameManager.instance.OnPauseGame -= GamePaused;
 
 			// Restores pooled health: two hits for YellowFat, one for the others.
 			health = 1;

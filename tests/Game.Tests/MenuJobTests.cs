@@ -202,6 +202,9 @@ namespace Game.Tests
             List<GameObject> rows = Instances("IAPStoreItem");
             Assert.Equal(BMFMIAPStoreAssets.GetAllItemsForIAPStore().Length, rows.Count);
             Assert.Equal(BMFMIAPStoreAssets.FIVEHUNDCOIN_PACK.Name, rows[0].GetComponentInChildren<tk2dTextMesh>().text);
+            Run("click MenuIAPStoreOther", "frames 1");
+            Assert.Equal(rows.Count, Instances("IAPStoreItem").Count);
+            Run("click MenuIAPStoreCoins", "frames 1");
 
             Run("send IAPStoreItem0 buyItem");
             Assert.Contains("titleText: " + Text("advertisement.NotEnoughCoinsForUpgradeTitle"), Run("screen"));
@@ -242,6 +245,11 @@ namespace Game.Tests
             Run("send AdvertisementPopUp showDialog OutOfLives");
             Run("send AdvertisementPopUp RightButtonPressed");
             Assert.Contains("MenuBarManager/panelIAPStore", Open());
+
+            Data.AdjustTotalCoins(8, false);
+            Run("send AdvertisementPopUp showDialog LifeDiscountPack", "send AdvertisementPopUp RightButtonPressed");
+            Assert.Equal(5, Data.GetLives());
+            Assert.Equal(0, Thc);
         }
 
         [Fact]
@@ -255,6 +263,7 @@ namespace Game.Tests
             Assert.Equal(500, Coins);
             Assert.DoesNotContain("coins bro", Run("frames 30", "screen"));
             Assert.Equal(500, Coins);
+            Assert.DoesNotContain("coins bro", Run("notify Hello \"No gift\"", "frames 1", "screen"));
         }
 
         [Fact]
@@ -411,6 +420,12 @@ namespace Game.Tests
                 Run("send " + pair.First().name + " OnClick", "frames 15", "send " + pair.Last().name + " OnClick", "frames 15");
             Assert.Equal(9, MiniGameManager.instance.matchManager.GetTotalNumMatchAttempts());
             Assert.Matches("mainText: You took \\d+ seconds and 9 matches!", Run("screen"));
+            // A second game counts its own attempts.
+            Run("send PopUp buttonOKPressed");
+            StartGame(4);
+            IGrouping<string, Card> again = cards.GroupBy(Face).First();
+            Run("send " + again.First().name + " OnClick", "frames 15", "send " + again.Last().name + " OnClick", "frames 15");
+            Assert.Equal(1, MiniGameManager.instance.matchManager.GetTotalNumMatchAttempts());
         }
 
         [Fact]

@@ -438,6 +438,12 @@ namespace Game.Tests
             FinishTutorial();
             Assert.Contains("audio backgroundMusicGarage volume 0", Run("click Store", "screen"));
             Assert.Contains("audio clickSFX volume 1", Run("click SelectCurrentBiker", "screen"));
+            // Stopped, the garage's music starts again when asked for.
+            AudioManagerMainMenu.instance.PlayBackgroundMusic(BackgroundMusicMainMenu.garage, false);
+            AudioManagerMainMenu.instance.PlayBackgroundMusic(BackgroundMusicMainMenu.garage, true);
+            Assert.Contains("audio backgroundMusicGarage", Run("screen"));
+            // The garage opened during the map's spoken intro keeps its music.
+            Assert.Contains("audio backgroundMusicGarage", Run("load MAIN", "frames 1", "click Store", "frames 110", "screen"));
         }
 
         [Fact]

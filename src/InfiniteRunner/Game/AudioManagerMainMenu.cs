@@ -47,6 +47,7 @@ namespace InfiniteRunner.Game
 			if (!play)
 			{
 				backgroundAudio.Stop();
+				currentBGMusic = BackgroundMusicMainMenu.none;
 				return;
 			}
 			// Asking for the track already playing does not restart it.
@@ -94,11 +95,11 @@ namespace InfiniteRunner.Game
 		private IEnumerator playChicagoStartClip()
 		{
 			// The intro plays on an effect source. The music starts after 3.5 seconds, unless a
-			// level load began meanwhile.
+			// level load began, other music was asked for or the music was stopped meanwhile.
 			PlaySoundEffect(SoundEffectsMainMenu.AhChicago);
 			yield return new WaitForSeconds(3.5f);
 
-			if (!transitioningToLevel)
+			if (!transitioningToLevel && currentBGMusic == BackgroundMusicMainMenu.episode)
 			{
 				backgroundAudio.clip = backgroundMusicEpisode;
 				backgroundAudio.loop = true;

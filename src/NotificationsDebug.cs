@@ -12,7 +12,8 @@ public class NotificationsDebug : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Rewritten every frame, so the label always shows the current entry notification's title.
-		debugText1.text = NotificationsManager.Instance.EntryNotification.title;
+		// Rewritten every frame that has an entry notification, so the label shows the latest one's title.
+		if (NotificationsManager.Instance.EntryNotification != null)
+			debugText1.text = NotificationsManager.Instance.EntryNotification.title;
 	}
 }

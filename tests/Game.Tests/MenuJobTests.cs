@@ -346,10 +346,12 @@ namespace Game.Tests
         public void NotificationsRegisterQueueAndKeepTheClickedOne()
         {
             Assert.Contains((string)Data.parseDataStore.GetStoredData["deviceToken"], File.ReadAllText(Path.Combine(dataPath, "parse_users.json")));
+            // The debug label waits for an entry notification.
+            Engine.Objects.First(go => go.name == "NotificationsDebug").SetActive(true);
+            Assert.DoesNotContain("Exception", Run("frames 1"));
             Run("notify Hello \"A message\"");
             Assert.Equal("Hello", NotificationsManager.Instance.EntryNotification.title);
             Assert.Equal("A message", NotificationsManager.Instance.GetNotification(0).text);
-            Engine.Objects.First(go => go.name == "NotificationsDebug").SetActive(true);
             Assert.Contains("debugText1: Hello", Run("frames 1", "screen"));
         }
 

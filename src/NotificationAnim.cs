@@ -17,9 +17,9 @@ public class NotificationAnim : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The direction is not normalized, so the object moves by (end - start) * speed every
-        // second.
-        Vector3 direction = animEnd - animStart;
+        // The direction is normalized, so the object moves speed units every second and reaches
+        // the end when it is removed.
+        Vector3 direction = (animEnd - animStart).normalized;
         transform.position += direction*animSpeed*Time.deltaTime;
     }
 

@@ -248,7 +248,8 @@ public class PushPopUp : MonoBehaviour
 			break;
 			
 		}       
-		
+		// A gift is claimed once: a second press before the panel closes finds no package.
+		pkgType = 0;
 		
 	}
 	

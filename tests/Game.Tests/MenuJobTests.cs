@@ -259,7 +259,11 @@ namespace Game.Tests
             string screen = Run("screen");
             Assert.Contains("titleText: Here's some coins bro!", screen);
             Assert.Contains("descriptionText: 500 coins for you", screen);
-            Run("send PushPopUp LeftButtonPressed", "frames 60");
+            // The coins fly to the coins counter, 3 units off, and no further; a second press claims nothing more.
+            PushPopUp.instance.coinsGUI.position = new Vector3(3, 0, 0);
+            Run("send PushPopUp LeftButtonPressed", "frames 10", "send PushPopUp LeftButtonPressed", "frames 30");
+            Assert.All(Instances("Coins"), coin => Assert.InRange(coin.transform.position.x, 0f, 3f));
+            Run("frames 50");
             Assert.Equal(500, Coins);
             Assert.DoesNotContain("coins bro", Run("frames 30", "screen"));
             Assert.Equal(500, Coins);

@@ -103,22 +103,22 @@ public class AdvertisementPopUp : MonoBehaviour
 		//delete old object
 		for (int i = 0; i < item1Parent.transform.childCount; i++)
 		{
-			Destroy(item1Parent.transform.GetChild(0).gameObject);
+			Destroy(item1Parent.transform.GetChild(i).gameObject);
 		}
 		//delete old object
 		for (int i = 0; i < item2Parent.transform.childCount; i++)
 		{
-			Destroy(item2Parent.transform.GetChild(0).gameObject);
+			Destroy(item2Parent.transform.GetChild(i).gameObject);
 		}
 		//delete old object
 		for (int i = 0; i < item3Parent.transform.childCount; i++)
 		{
-			Destroy(item3Parent.transform.GetChild(0).gameObject);
+			Destroy(item3Parent.transform.GetChild(i).gameObject);
 		}
 		//delete old object
 		for (int i = 0; i < characterParent.transform.childCount; i++)
 		{
-			Destroy(characterParent.transform.GetChild(0).gameObject);
+			Destroy(characterParent.transform.GetChild(i).gameObject);
 		}
 
 		//show character

@@ -96,19 +96,19 @@ public class PushPopUp : MonoBehaviour
 			return;
 		}
 		backgroundSprite.color = new Color(0f,0f,0f,149f/255);
-		// GetChild(0) is destroyed each pass because Destroy is deferred to the end of the frame,
-		// so the children stay in place while the loop runs.
+		// Each pass destroys the next child: Destroy is deferred to the end of the frame, so the
+		// children stay in place while the loop runs.
 		for( int i = 0; i < item1Parent.transform.childCount; i++ ){
-			Destroy(item1Parent.transform.GetChild(0).gameObject);
+			Destroy(item1Parent.transform.GetChild(i).gameObject);
 		}
 		for( int i = 0; i < item2Parent.transform.childCount; i++ ){
-			Destroy(item2Parent.transform.GetChild(0).gameObject);
+			Destroy(item2Parent.transform.GetChild(i).gameObject);
 		}
 		for( int i = 0; i < item3Parent.transform.childCount; i++ ){
-			Destroy(item3Parent.transform.GetChild(0).gameObject);
+			Destroy(item3Parent.transform.GetChild(i).gameObject);
 		}
 		for( int i = 0; i < characterParent.transform.childCount; i++ ){
-			Destroy(characterParent.transform.GetChild(0).gameObject);
+			Destroy(characterParent.transform.GetChild(i).gameObject);
 		}
 		string image1ToLoad = "Modo1";
 		

@@ -73,6 +73,11 @@ public class BMFMIAPStoreAssets : IStoreAssets {
 		"",
 		GEM_CURRENCY_ITEM_ID
 	);
+	public static VirtualCurrency ADVERT_CURRENCY = new VirtualCurrency(
+		"Advert Coins",
+		"",
+		ADVERT_COINS_ID
+	);
 	
 	// Virtual Currency Packs 
 
@@ -430,7 +435,7 @@ public class BMFMIAPStoreAssets : IStoreAssets {
 	public int GetVersion() {
 		// Soomla keeps the store assets it loaded before and replaces them with these only when
 		// this number goes up. Raise it whenever an item, price or id in this class changes.
-		return 3;	// bump this number to overwrite previous built-in store assets with changes
+		return 4;	// bump this number to overwrite previous built-in store assets with changes
 	}
 
 	/// <summary>
@@ -512,7 +517,7 @@ public class BMFMIAPStoreAssets : IStoreAssets {
 	 
 	public VirtualCurrency[] GetCurrencies()
 	{
-		return new VirtualCurrency[]{COIN_CURRENCY, GEM_CURRENCY};
+		return new VirtualCurrency[]{COIN_CURRENCY, GEM_CURRENCY, ADVERT_CURRENCY};
 	}
 	
 	/// <summary>
@@ -559,6 +564,7 @@ public class BMFMIAPStoreAssets : IStoreAssets {
 			TWENTYGEM_SALE_PACK,
 			ONEHUNDREDFIFTYGEM_SALE_PACK,
 			FOURHUNDGEM_SALE_PACK,
+			WATCH_AD,
 
 		};
 		return convertToLocalLanguage(goods);

@@ -204,6 +204,9 @@ namespace Game.Tests
             Assert.Equal(BMFMIAPStoreAssets.FIVEHUNDCOIN_PACK.Name, rows[0].GetComponentInChildren<tk2dTextMesh>().text);
             Run("click MenuIAPStoreOther", "frames 1");
             Assert.Equal(rows.Count, Instances("IAPStoreItem").Count);
+            // The watch-ad row's pack and its price's currency are in the store.
+            Assert.Same(BMFMIAPStoreAssets.WATCH_AD, StoreInfo.GetItemByItemId(BMFMIAPStoreAssets.WATCH_AD.ItemId));
+            Assert.NotNull(StoreInfo.GetItemByItemId(BMFMIAPStoreAssets.ADVERT_COINS_ID));
             Run("click MenuIAPStoreCoins", "frames 1");
 
             Run("send IAPStoreItem0 buyItem");

@@ -289,17 +289,21 @@ public class IAPStore : MonoBehaviour
 			GameAnalytics.NewDesignEvent("Purchased:"+pvi.ItemId, 1);
 		}
 
+		// Without the main menu's GUI (in a level) the lives are added without its counter.
 		if(pvi.ItemId == "com.caldafen.lives_refill")
 		{
-			GUIManagerMainMenu.instance.RefillPurchased();
+			if(GUIManagerMainMenu.instance!=null) GUIManagerMainMenu.instance.RefillPurchased();
+			else DataManager.instance.AdjustLives(DataManager.MAX_LIVES);
 		}
 		if(pvi.ItemId == "com.caldafen.singlelife")
 		{
-			GUIManagerMainMenu.instance.SingleLifeRefillPurchased();
+			if(GUIManagerMainMenu.instance!=null) GUIManagerMainMenu.instance.SingleLifeRefillPurchased();
+			else DataManager.instance.AdjustLives(1);
 		}
         if (pvi.ItemId == BMFMIAPStoreAssets.LIFE_DISCOUNT_PACK.ItemId)
 		{
-			GUIManagerMainMenu.instance.RefillPurchased();
+			if(GUIManagerMainMenu.instance!=null) GUIManagerMainMenu.instance.RefillPurchased();
+			else DataManager.instance.AdjustLives(DataManager.MAX_LIVES);
 		}	
 
 		if(pvi.ItemId == BMFMIAPStoreAssets.THC_STORY_PACK.ItemId || pvi.ItemId == BMFMIAPStoreAssets.THC_STORY_PACK2.ItemId || pvi.ItemId == BMFMIAPStoreAssets.THC_STORY_PACK3.ItemId)
@@ -349,7 +353,8 @@ public class IAPStore : MonoBehaviour
 
 		// The list is rebuilt without scrolling so balances shown on the rows refresh in place.
 		setupItemsTextures(false);
-		AdvertisementPopUp.instance.hideDialog();
+		if (AdvertisementPopUp.instance != null)
+			AdvertisementPopUp.instance.hideDialog();
 		if (ReviveGUIController.instance != null && ReviveGUIController.instance.gameObject.activeSelf)
 			ReviveGUIController.instance.checkForCostAvailable();
 
@@ -399,10 +404,11 @@ public class IAPStore : MonoBehaviour
 	public void OnGoodBalanceChanged (VirtualItem virtualItem, int balance, int amountAdded)
 	{
 		// The free single life is consumed as soon as it arrives. Take(1) keeps its balance from
-		// building up, and the refill is applied through the GUI.
+		// building up, and the refill is applied through the GUI, or without it in a level.
 		if(virtualItem.ItemId == "com.caldafen.singlelifefree" && virtualItem.GetBalance() > 0)
 		{
-			GUIManagerMainMenu.instance.SingleLifeRefillPurchased();
+			if(GUIManagerMainMenu.instance!=null) GUIManagerMainMenu.instance.SingleLifeRefillPurchased();
+			else DataManager.instance.AdjustLives(1);
 			virtualItem.Take(1);
 		}
 	}

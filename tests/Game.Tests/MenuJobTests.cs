@@ -202,6 +202,12 @@ namespace Game.Tests
             List<GameObject> rows = Instances("IAPStoreItem");
             Assert.Equal(BMFMIAPStoreAssets.GetAllItemsForIAPStore().Length, rows.Count);
             Assert.Equal(BMFMIAPStoreAssets.FIVEHUNDCOIN_PACK.Name, rows[0].GetComponentInChildren<tk2dTextMesh>().text);
+            Run("click MenuIAPStoreOther", "frames 1");
+            Assert.Equal(rows.Count, Instances("IAPStoreItem").Count);
+            // The watch-ad row's pack and its price's currency are in the store.
+            Assert.Same(BMFMIAPStoreAssets.WATCH_AD, StoreInfo.GetItemByItemId(BMFMIAPStoreAssets.WATCH_AD.ItemId));
+            Assert.NotNull(StoreInfo.GetItemByItemId(BMFMIAPStoreAssets.ADVERT_COINS_ID));
+            Run("click MenuIAPStoreCoins", "frames 1");
 
             Run("send IAPStoreItem0 buyItem");
             Assert.Contains("titleText: " + Text("advertisement.NotEnoughCoinsForUpgradeTitle"), Run("screen"));
@@ -242,6 +248,11 @@ namespace Game.Tests
             Run("send AdvertisementPopUp showDialog OutOfLives");
             Run("send AdvertisementPopUp RightButtonPressed");
             Assert.Contains("MenuBarManager/panelIAPStore", Open());
+
+            Data.AdjustTotalCoins(8, false);
+            Run("send AdvertisementPopUp showDialog LifeDiscountPack", "send AdvertisementPopUp RightButtonPressed");
+            Assert.Equal(5, Data.GetLives());
+            Assert.Equal(0, Thc);
         }
 
         [Fact]
@@ -251,10 +262,15 @@ namespace Game.Tests
             string screen = Run("screen");
             Assert.Contains("titleText: Here's some coins bro!", screen);
             Assert.Contains("descriptionText: 500 coins for you", screen);
-            Run("send PushPopUp LeftButtonPressed", "frames 60");
+            // The coins fly to the coins counter, 3 units off, and no further; a second press claims nothing more.
+            PushPopUp.instance.coinsGUI.position = new Vector3(3, 0, 0);
+            Run("send PushPopUp LeftButtonPressed", "frames 10", "send PushPopUp LeftButtonPressed", "frames 30");
+            Assert.All(Instances("Coins"), coin => Assert.InRange(coin.transform.position.x, 0f, 3f));
+            Run("frames 50");
             Assert.Equal(500, Coins);
             Assert.DoesNotContain("coins bro", Run("frames 30", "screen"));
             Assert.Equal(500, Coins);
+            Assert.DoesNotContain("coins bro", Run("notify Hello \"No gift\"", "frames 1", "screen"));
         }
 
         [Fact]
@@ -342,10 +358,12 @@ namespace Game.Tests
         public void NotificationsRegisterQueueAndKeepTheClickedOne()
         {
             Assert.Contains((string)Data.parseDataStore.GetStoredData["deviceToken"], File.ReadAllText(Path.Combine(dataPath, "parse_users.json")));
+            // The debug label waits for an entry notification.
+            Engine.Objects.First(go => go.name == "NotificationsDebug").SetActive(true);
+            Assert.DoesNotContain("Exception", Run("frames 1"));
             Run("notify Hello \"A message\"");
             Assert.Equal("Hello", NotificationsManager.Instance.EntryNotification.title);
             Assert.Equal("A message", NotificationsManager.Instance.GetNotification(0).text);
-            Engine.Objects.First(go => go.name == "NotificationsDebug").SetActive(true);
             Assert.Contains("debugText1: Hello", Run("frames 1", "screen"));
         }
 
@@ -416,6 +434,12 @@ namespace Game.Tests
                 Run("send " + pair.First().name + " OnClick", "frames 15", "send " + pair.Last().name + " OnClick", "frames 15");
             Assert.Equal(9, MiniGameManager.instance.matchManager.GetTotalNumMatchAttempts());
             Assert.Matches("mainText: You took \\d+ seconds and 9 matches!", Run("screen"));
+            // A second game counts its own attempts.
+            Run("send PopUp buttonOKPressed");
+            StartGame(4);
+            IGrouping<string, Card> again = cards.GroupBy(Face).First();
+            Run("send " + again.First().name + " OnClick", "frames 15", "send " + again.Last().name + " OnClick", "frames 15");
+            Assert.Equal(1, MiniGameManager.instance.matchManager.GetTotalNumMatchAttempts());
         }
 
         [Fact]
@@ -428,6 +452,12 @@ namespace Game.Tests
             FinishTutorial();
             Assert.Contains("audio backgroundMusicGarage volume 0", Run("click Store", "screen"));
             Assert.Contains("audio clickSFX volume 1", Run("click SelectCurrentBiker", "screen"));
+            // Stopped, the garage's music starts again when asked for.
+            AudioManagerMainMenu.instance.PlayBackgroundMusic(BackgroundMusicMainMenu.garage, false);
+            AudioManagerMainMenu.instance.PlayBackgroundMusic(BackgroundMusicMainMenu.garage, true);
+            Assert.Contains("audio backgroundMusicGarage", Run("screen"));
+            // The garage opened during the map's spoken intro keeps its music.
+            Assert.Contains("audio backgroundMusicGarage", Run("load MAIN", "frames 1", "click Store", "frames 110", "screen"));
         }
 
         [Fact]

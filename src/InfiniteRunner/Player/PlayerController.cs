@@ -92,14 +92,14 @@ namespace InfiniteRunner.Player
 				fireTimer = fireInterval;
 				if (laser)
 				{
-					laserBulletScript bullet = (laserBulletScript)Instantiate(laserPrefab, transform.position, transform.rotation);
+					laserBulletScript bullet = Instantiate(laserPrefab, transform.position, transform.rotation);
 					bullet.direction = moveDirection;
 					bullet.speed = shotSpeed;
 					shot.bullet = bullet;
 				}
 				else
 				{
-					missileBulletScript bullet = (missileBulletScript)Instantiate(missilePrefab, transform.position, transform.rotation);
+					missileBulletScript bullet = Instantiate(missilePrefab, transform.position, transform.rotation);
 					bullet.direction = moveDirection;
 					bullet.speed = shotSpeed;
 					shot.bullet = bullet;

@@ -418,23 +418,23 @@ public class IAPStore : MonoBehaviour
 		// Every good type listed is drawn through the virtual-good view.
 		if(typeof(VirtualGood) == pvi.GetType() ||typeof(VirtualItem) == pvi.GetType() || typeof(SingleUsePackVG) == pvi.GetType() || typeof(SingleUseVG) == pvi.GetType() || typeof(LifetimeVG) == pvi.GetType())
 		{
-			GameObject temp = GameObject.Instantiate(storeItemsPrefab) as GameObject;
-			IAPStoreItem tempItem = temp.GetComponent<IAPStoreItem>();
-			temp.transform.parent = storeItemsParent.transform;
+			GameObject row = GameObject.Instantiate(storeItemsPrefab);
+			IAPStoreItem storeItem = row.GetComponent<IAPStoreItem>();
+			row.transform.parent = storeItemsParent.transform;
 			// Rows stack downward one item height apart. Row 3 sits at y = -2.7.
-			temp.transform.localPosition = new Vector3(0, i*-LIST_ITEM_HEIGHT, 0);
-			tempItem.viewForVirtualGood((VirtualGood)pvi);
+			row.transform.localPosition = new Vector3(0, i*-LIST_ITEM_HEIGHT, 0);
+			storeItem.viewForVirtualGood((VirtualGood)pvi);
 		
 		}
 		// Currency packs use a separate view. An item that matches neither check is skipped, but
 		// its row index is still used up by the caller.
 		if(typeof(VirtualCurrencyPack) == pvi.GetType())
 		{
-			GameObject temp = GameObject.Instantiate(storeItemsPrefab) as GameObject;
-			IAPStoreItem tempItem = temp.GetComponent<IAPStoreItem>();
-			temp.transform.parent = storeItemsParent.transform;
-			temp.transform.localPosition = new Vector3(0, i*-LIST_ITEM_HEIGHT, 0);
-			tempItem.viewForCurrencyPack((VirtualCurrencyPack)pvi);
+			GameObject row = GameObject.Instantiate(storeItemsPrefab);
+			IAPStoreItem storeItem = row.GetComponent<IAPStoreItem>();
+			row.transform.parent = storeItemsParent.transform;
+			row.transform.localPosition = new Vector3(0, i*-LIST_ITEM_HEIGHT, 0);
+			storeItem.viewForCurrencyPack((VirtualCurrencyPack)pvi);
 		}
 	}
 

@@ -265,8 +265,7 @@ public class IAPStore : MonoBehaviour
 		{
 			AdvertisementPopUp.instance.hideDialog();
 		}
-		float priceSpend = float.Parse(purchaseWithMarket.GetPrice());
-		DataManager.instance.addToSpend(priceSpend);
+		DataManager.instance.addToSpend(float.Parse(purchaseWithMarket.GetPrice()));
     }
 
 	public void OnItemPurchased(PurchasableVirtualItem pvi, string payload)
@@ -284,8 +283,6 @@ public class IAPStore : MonoBehaviour
 		// reported from OnMarketPurchase.
 		if(pvi.PurchaseType is PurchaseWithVirtualItem)
 		{
-			PurchaseWithVirtualItem pwvc = pvi.PurchaseType as PurchaseWithVirtualItem;
-			PurchaseWithVirtualItem purchaseWithVirtualCurrency = pvi.PurchaseType as PurchaseWithVirtualItem;
 			GameAnalytics.NewDesignEvent("Purchased:"+pvi.ItemId, 1);
 		}
 
@@ -499,7 +496,6 @@ public class IAPStore : MonoBehaviour
         }
 		foreach(PurchasableVirtualItem value in items)
 		{
-			System.Type vType = value.GetType();
 			// First pass lays out only the chosen category, so it sits at the top of the list. The
 			// matching second pass below adds everything else. For ALL and the premium-only types,
 			// no branch here matches, so every row comes from the second pass.
@@ -530,8 +526,6 @@ public class IAPStore : MonoBehaviour
 
 		foreach(PurchasableVirtualItem value in items)
 		{
-			System.Type vType = value.GetType();
-			
 			// Second pass adds whatever the first pass left out. It continues from the first
 			// pass's count, so the remaining rows follow directly after the chosen category.
 			if(value.ID.Contains("thc") && storeType != StoreType.GEMSFIRST && storeType != StoreType.GEMSFIRSTDISCOUNT25 && storeType != StoreType.GEMSFIRSTDISCOUNT75)

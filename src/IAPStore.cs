@@ -157,7 +157,7 @@ public class IAPStore : MonoBehaviour
 		PopUpGUIController.instance.showPopup(PopUpType.purchaseFailed);
 	}
 
-	public void OnMarketItemsRefreshFailed(string item)
+	public void OnMarketItemsRefreshFailed(string errorMessage)
 	{
 		if(GUIManagerMainMenu.instance!=null)
 		{
@@ -210,7 +210,7 @@ public class IAPStore : MonoBehaviour
 
     }
 
-	public void OnUnexpectedStoreError(int item)
+	public void OnUnexpectedStoreError(int errorCode)
 	{
 		if(GUIManagerMainMenu.instance!=null)
 		{
@@ -390,11 +390,11 @@ public class IAPStore : MonoBehaviour
 	
 	public void onCurrencyBalanceChanged (VirtualCurrency virtualCurrency, int balance, int amountAdded)
 	{
-        // isPwv is true only for the coin currency; every other currency passes false.
-        bool isPwv = virtualCurrency == BMFMIAPStoreAssets.COIN_CURRENCY;
+        // isCoins is true only for the coin currency; every other currency passes false.
+        bool isCoins = virtualCurrency == BMFMIAPStoreAssets.COIN_CURRENCY;
 		if(GUIManagerMainMenu.instance!=null)
 		{
-			GUIManagerMainMenu.instance.SetCoinCount(balance, isPwv);
+			GUIManagerMainMenu.instance.SetCoinCount(balance, isCoins);
 		}
 	}
 

@@ -451,16 +451,16 @@ namespace InfiniteRunner.Game
 					// The integer Random.Range excludes its upper bound. This picks message
 					// variants 1 to 5 for laser and 1 to 3 for the others.
 					suggestPowerupString = "message.buylaser" + UnityEngine.Random.Range(1, 6);
-					suggestedPowerup = 2;
+					suggestedPowerup = (int)PowerUpTypes.Laser;
 				}
 				if (isShieldInLevel (DataManager.instance.getCurrentEpisode () + 1, DataManager.instance.getCurrentLevel () + 1) && UnityEngine.Random.Range(0f, 3f) < 1f) {
 					suggestPowerupString = "message.buyshield" + UnityEngine.Random.Range(1, 4);
-					suggestedPowerup = 7;
+					suggestedPowerup = (int)PowerUpTypes.Shield;
 				}
 				if (isMagnetronInLevel (DataManager.instance.getCurrentEpisode () + 1, DataManager.instance.getCurrentLevel () + 1) && UnityEngine.Random.Range(0f, 3f) < 1f) {
 
 					suggestPowerupString = "message.buymagnetron" + UnityEngine.Random.Range(1, 4);
-					suggestedPowerup = 1;
+					suggestedPowerup = (int)PowerUpTypes.Magnetron;
 				}
 				// If no power-up was picked, no tip is shown and the failure screen ends with the
 				// coin panel.
@@ -475,7 +475,7 @@ namespace InfiniteRunner.Game
 					failureSuggestionText2.text = LanguageManager.Instance.GetTextValue (suggestPowerupString + "_s");
 					failureSuggestionBackground.SetActive (true);
 					failureSuggestionImage.gameObject.SetActive (false);
-					// The numbers 2, 7 and 1 set above are power-up ids for the image lookup.
+					// The power-up ids set above are for the image lookup.
 					failureSuggestionImage.SetSprite (DataManager.instance.getPowerUpImageNameInGame (suggestedPowerup));
 					// This panel slides in the other way, from its current position to two units
 					// further right.

@@ -506,11 +506,11 @@ namespace InfiniteRunner.Game
 		}
 		
 		/// <summary>
-		/// Flags the main menu to open in GUI state 2, then loads it.
+		/// Flags the main menu to open in its store (the garage), then loads it.
 		/// </summary>
 		public void GoToGarage ()
 		{
-			DataManager.instance.setGUIStateReturn(2);
+			DataManager.instance.setGUIStateReturn((int)GUIState.Store);
 			Application.LoadLevel("MAIN");
 		}
 

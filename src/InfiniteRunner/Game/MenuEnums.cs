@@ -1,4 +1,4 @@
-// Menu-side enums. Values keep the order the code relies on: GUIState.Store is 2 (IntroManager.GoToGarage),
+// Menu-side enums. Values keep the order the code relies on:
 // TutorialIntroState is compared with < tutorialDone, BikerIndex matches the stored character index, and
 // PowerUpTypes carry the power-up ids IntroManager passes to getPowerUpImageNameInGame (1, 2, 7); Rocket (the missile,
 // as Card's ROCKET) is the player's other weapon.

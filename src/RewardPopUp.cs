@@ -109,8 +109,7 @@ public class RewardPopUp : MonoBehaviour
 	}
 	
 	public void rewardPressed(){
-		bool rewardIsAvailable = isRewardAvailable();
-		if(rewardIsAvailable){
+		if(isRewardAvailable()){
 			int lastRewardWon = PlayerPrefs.GetInt("DailyRewards_lastRewardWon",-1);
 			int nextReward = lastRewardWon +1;
 			if(rewardType[nextReward]==1){

@@ -59,7 +59,7 @@ public class Gallery : MonoBehaviour {
 		
         foreach (GalleryDataItem galleryDataItem in StaticData.instance.galleryList.items)
         {
-            GameObject galleryItem = Instantiate(galleryItemsPrefab) as GameObject;
+            GameObject galleryItem = Instantiate(galleryItemsPrefab);
             GalleryItem galleryItemScript = galleryItem.GetComponent<GalleryItem>();
             galleryItem.transform.parent = galleryItemsParent.transform;
             // Two-column grid: even indices at x = -0.8, odd at 0.9; each row is 2.1 lower,

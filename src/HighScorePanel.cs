@@ -184,7 +184,7 @@ public class HighScorePanel : MonoBehaviour
         // non-null.
         foreach (HighScore hs in HighScores)
         {
-            GameObject listItem = Instantiate(highScorePrefab) as GameObject;
+            GameObject listItem = Instantiate(highScorePrefab);
             HighScoreEntry listItemScript = (HighScoreEntry)listItem.GetComponent("HighScoreEntry");
             
             //Set the correct parent, size and position - the component will do the rest

@@ -254,7 +254,7 @@ namespace InfiniteRunner.InfiniteObjects
                 // this again while the flip plays.
                 GetComponent<Collider>().enabled = false;
                 playFlipDestroy = true;
-                GameObject expl = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+                GameObject expl = Instantiate(explosion, transform.position, Quaternion.identity);
                 expl.transform.parent = transform.parent;
                 smokeParticleEffect.Play();
                 // Right-hand axis of the track: move direction crossed with down. For a forward

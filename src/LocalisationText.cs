@@ -14,8 +14,7 @@ public class LocalisationText : MonoBehaviour
 	{
 		textMesh = gameObject.GetComponent<tk2dTextMesh>();
 		// Looked up once at Start, so later language changes don't update the label.
-		string temp = LanguageManager.Instance.GetTextValue(localisationKey);
-		textMesh.text = temp;
+		textMesh.text = LanguageManager.Instance.GetTextValue(localisationKey);
 	}
 	
 	// Update is called once per frame

@@ -28,9 +28,7 @@ public class ParseDataStore
             Dictionary<string, object> tempDict = new Dictionary<string, object>();
             foreach (KeyValuePair<DeviceDataKey, object> kvp in _data)
             {
-                string key = kvp.Key.ToString();
-                object val = kvp.Value;
-                tempDict.Add(key, val);
+                tempDict.Add(kvp.Key.ToString(), kvp.Value);
             }
             return tempDict;
         }

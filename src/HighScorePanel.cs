@@ -189,9 +189,7 @@ public class HighScorePanel : MonoBehaviour
             
             //Set the correct parent, size and position - the component will do the rest
             listItem.transform.parent = highScoreParent.transform;
-            // The step here is the same 0.75 as LIST_ITEM_HEIGHT, so changing one without the
-            // other misaligns the rows and the scroll length.
-            listItem.transform.localPosition = new Vector3(0, itemCounter*-0.75f, 0);
+            listItem.transform.localPosition = new Vector3(0, itemCounter*-LIST_ITEM_HEIGHT, 0);
             listItemScript.viewForHighScore(hs);
 			
             itemCounter++;

@@ -186,7 +186,7 @@ namespace InfiniteRunner.Game {
 			case ClickTypeMainMenu.MenuIAPStoreLives:
 				// The lives store opens for any count other than 5, so at exactly 5 lives the tap
 				// does nothing.
-				if(DataManager.instance.GetLives() != 5){
+				if(DataManager.instance.GetLives() != DataManager.MAX_LIVES){
 					MenuBarManager.instance.showIAPStore();
 					IAPStore.instance.showLIVESStore();
 				}

@@ -132,7 +132,7 @@ public class ReviveGUIController : MonoBehaviour {
 			currencyIcon.SetActive(true);
 			costTextTextMesh.text = DataManager.instance.GetReviveCost()+" x ";
 			// Shown as 1-based, for example a revive count of 0 shows "Revive 1 of 3".
-			characterTextTextMesh.text = "Revive "+(DataManager.instance.GetReviveCount()+1)+" of 3";
+			characterTextTextMesh.text = "Revive "+(DataManager.instance.GetReviveCount()+1)+" of "+DataManager.MAX_REVIVES;
 		}
 		countDownPaused = false;		
 	}

@@ -366,7 +366,7 @@ namespace InfiniteRunner.Game
 		{
 			// Rereads the settings first, so a change made in a menu applies to this sound.
 			updateVolumes();
-			bool isLooping = false;
+			bool playOneShot = false;
 			AudioClip newClip = null;
 			float newPitch = 1;
 			switch (soundEffect)
@@ -409,12 +409,12 @@ namespace InfiniteRunner.Game
 					newClip = crashCarObstacleSFX;
 					break;
 				case SoundEffects.ExplosionGoonsSFX:
-					isLooping = true;
+					playOneShot = true;
 					newClip = explosionGoonsSFX;
 					break;
 				case SoundEffects.GoonsHitSFX:
 				{
-					isLooping = true;
+					playOneShot = true;
 					switch (DataManager.instance.GetSelectedCharacter())
 					{
 						case 0:
@@ -448,7 +448,7 @@ namespace InfiniteRunner.Game
 				}
 				case SoundEffects.CharacterDies:
 				{
-					isLooping = true;
+					playOneShot = true;
 					switch (DataManager.instance.GetSelectedCharacter())
 					{
 						case 0:
@@ -545,7 +545,7 @@ namespace InfiniteRunner.Game
 			soundEffectsAudio[nextSoundEffectsAudioIndex].loop = false;
 			// PlayOneShot layers the clip over whatever the source is playing; Play replaces the
 			// source's clip and restarts it.
-			if (isLooping)
+			if (playOneShot)
 				soundEffectsAudio[nextSoundEffectsAudioIndex].PlayOneShot(newClip);
 			else
 				soundEffectsAudio[nextSoundEffectsAudioIndex].Play();

@@ -318,8 +318,8 @@ namespace InfiniteRunner.InfiniteObjects
                 {
                     // Distance from the world origin, not from the player. The motor sound only
                     // starts while the boss is within soundK (400) of the origin.
-                    float bootSound = transform.position.magnitude;
-                    if (bootSound < soundK)
+                    float distanceFromOrigin = transform.position.magnitude;
+                    if (distanceFromOrigin < soundK)
                     {
                         if (motorSound == null || !motorSound.isPlaying)
                         {

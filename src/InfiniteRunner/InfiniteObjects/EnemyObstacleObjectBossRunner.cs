@@ -254,7 +254,7 @@ namespace InfiniteRunner.InfiniteObjects
                 // this again while the flip plays.
                 GetComponent<Collider>().enabled = false;
                 playFlipDestroy = true;
-                GameObject expl = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+                GameObject expl = Instantiate(explosion, transform.position, Quaternion.identity);
                 expl.transform.parent = transform.parent;
                 smokeParticleEffect.Play();
                 // Right-hand axis of the track: move direction crossed with down. For a forward
@@ -318,8 +318,8 @@ namespace InfiniteRunner.InfiniteObjects
                 {
                     // Distance from the world origin, not from the player. The motor sound only
                     // starts while the boss is within soundK (400) of the origin.
-                    float bootSound = transform.position.magnitude;
-                    if (bootSound < soundK)
+                    float distanceFromOrigin = transform.position.magnitude;
+                    if (distanceFromOrigin < soundK)
                     {
                         if (motorSound == null || !motorSound.isPlaying)
                         {

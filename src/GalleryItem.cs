@@ -59,7 +59,7 @@ public class GalleryItem : MonoBehaviour {
 
         // The locked-image prefab is loaded for every item, unlocked or not, and placed at the
         // image slot's origin.
-        GameObject imageItem = Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject))) as GameObject;
+        GameObject imageItem = Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject)));
         imageItem.transform.parent = galleryImage.transform;
         imageItem.transform.localPosition = Vector3.zero;
 

@@ -26,7 +26,7 @@ public class RoadCracker : MonoBehaviour {
 			{
 			// Placed at this object's position, then reparented beside topLevel so it stays put in
 			// the world as this object moves.
-			GameObject newC = (GameObject)Instantiate(crack);
+			GameObject newC = Instantiate(crack);
 			newC.transform.parent = transform;
 			newC.transform.localPosition = Vector3.zero;
 			newC.transform.parent = topLevel.transform.parent;

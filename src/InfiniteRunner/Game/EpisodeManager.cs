@@ -139,7 +139,7 @@ namespace InfiniteRunner.Game
 			
 			for(int i=0; i<StaticData.instance.episodes.Length; i++)
 			{
-				GameObject instantEpisode = Instantiate(episodeListPrefab) as GameObject;
+				GameObject instantEpisode = Instantiate(episodeListPrefab);
 
 				Vector3 pos = instantEpisode.transform.localPosition;
 				// Each list item sits 0.62 units below the one before it, so item 3 (i = 2) is
@@ -391,7 +391,7 @@ namespace InfiniteRunner.Game
 				
 				
 				//instantiate the level marker
-				GameObject instantMarker = Instantiate(markerPrefab) as GameObject;
+				GameObject instantMarker = Instantiate(markerPrefab);
 
 				if(thisPath.GetComponent<tk2dSprite>() != null)
 				{

@@ -123,7 +123,7 @@ namespace InfiniteRunner.Game
 				}
 				
 				// Loads the prefab at galleryItemImageLocked and shows it at double scale.
-				GameObject Object = (GameObject)GameObject.Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject)));
+				GameObject Object = GameObject.Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject)));
 				Object.transform.parent = character.transform;
 				Object.transform.localPosition = Vector3.zero;
 				Object.transform.localScale = Vector3.one * 2.0f;

@@ -34,12 +34,12 @@ namespace GameAnalyticsSDK.Setup
 				
 				// Each name gets one more trailing space than the one before, so equal studio
 				// names stay distinct, e.g. "A", "A ", "A  ".
-				var ix = string.Empty;
+				var padding = string.Empty;
 				
 				for (var i = 0; i < studios.Count; i++)
 				{
-					res[i + 1] = studios[i].Name + ix;
-					ix += " ";
+					res[i + 1] = studios[i].Name + padding;
+					padding += " ";
 				}
 			
 				return res;
@@ -48,12 +48,12 @@ namespace GameAnalyticsSDK.Setup
 			{
 				var res = new string[studios.Count];
 				
-				var ix = string.Empty;
+				var padding = string.Empty;
 				
 				for (var i = 0; i < studios.Count; i++)
 				{
-					res[i] = studios[i].Name + ix;
-					ix += " ";
+					res[i] = studios[i].Name + padding;
+					padding += " ";
 				}
 				
 				return res;
@@ -73,12 +73,12 @@ namespace GameAnalyticsSDK.Setup
 			
 			res[0] = "-";
 			
-			var ix = string.Empty;
+			var padding = string.Empty;
 			
 			for (var i = 0; i < studios[index].Games.Count; i++)
 			{
-				res[i + 1] = studios[index].Games[i].Name + ix;
-				ix += " ";
+				res[i + 1] = studios[index].Games[i].Name + padding;
+				padding += " ";
 			}
 
 			return res;

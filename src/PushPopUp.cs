@@ -73,9 +73,9 @@ public class PushPopUp : MonoBehaviour
 
         if (notification.userData.ContainsKey("p"))
         {
-            int pedometer = Convert.ToInt32(notification.userData["p"]);
+            int pushId = Convert.ToInt32(notification.userData["p"]);
 
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("PushOpened:push_"+pedometer);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("PushOpened:push_"+pushId);
 
 
 

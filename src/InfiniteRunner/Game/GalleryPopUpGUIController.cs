@@ -123,10 +123,10 @@ namespace InfiniteRunner.Game
 				}
 				
 				// Loads the prefab at galleryItemImageLocked and shows it at double scale.
-				GameObject Object = GameObject.Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject)));
-				Object.transform.parent = character.transform;
-				Object.transform.localPosition = Vector3.zero;
-				Object.transform.localScale = Vector3.one * 2.0f;
+				GameObject image = GameObject.Instantiate((GameObject)Resources.Load(item.galleryItemImageLocked, typeof(GameObject)));
+				image.transform.parent = character.transform;
+				image.transform.localPosition = Vector3.zero;
+				image.transform.localScale = Vector3.one * 2.0f;
 			}
 			
 			if(item.isEvilCharacter) {

@@ -35,19 +35,19 @@ public class MatchManager : MonoBehaviour
 
         numMatches = 0;
 
-		IList<Card.CardType> cardType = new List<Card.CardType>();
+		IList<Card.CardType> cardTypes = new List<Card.CardType>();
 		// One pair per card type, so the game ends when matches equal the enum's value count.
 		numPairs = Enum.GetValues (typeof(Card.CardType)).Length;
         numMatchAttempts = 0;
-		foreach (Card.CardType cardTypeWrapper in Enum.GetValues(typeof(Card.CardType)))
+		foreach (Card.CardType cardType in Enum.GetValues(typeof(Card.CardType)))
 		{
 
-			cardType.Add (cardTypeWrapper);
-			cardType.Add (cardTypeWrapper);
+			cardTypes.Add (cardType);
+			cardTypes.Add (cardType);
 
 		}
 
-		Shuffle (cardType);
+		Shuffle (cardTypes);
 
 		// Each child takes the next shuffled type; children need a Card, and more children than 2
 		// per type would run the list out.
@@ -55,8 +55,8 @@ public class MatchManager : MonoBehaviour
 		{
 			GameObject cardObject = child.gameObject;
 			Card card = (Card)cardObject.GetComponent ("Card");
-			Card.CardType type = cardType [0];
-			cardType.RemoveAt (0);
+			Card.CardType type = cardTypes [0];
+			cardTypes.RemoveAt (0);
 			card.SetCardType (type);
 			// Removing before adding keeps one subscription when SetupGame is called again.
 			card.OnCardSelected -= OnCardSelection;

@@ -153,11 +153,11 @@ namespace InfiniteRunner.Game
 
 				EpisodeListItem eli = instantEpisode.GetComponent<EpisodeListItem>();
 				float totalPercent = 0f;
-				float maxx = 0f;
+				float levelCount = 0f;
 
 				for(int j=0; j<StaticData.instance.episodes[i].levels .Length ;j++)
 				{
-					maxx ++;
+					levelCount ++;
 					
 					if(DataManager.instance.isLevelCompleted(i, j) || isAllUnlocked)
 					{
@@ -167,7 +167,7 @@ namespace InfiniteRunner.Game
                 
                 
                 // An episode with no levels gives 0/0 here, which is NaN, not 0.
-                totalPercent = (totalPercent / maxx) * 100;
+                totalPercent = (totalPercent / levelCount) * 100;
 
 
                 eli.setUpLevel(i + 1, StaticData.instance.episodes[i].episodeName, totalPercent, DataManager.instance.isEpisodeUnlocked(i) || isAllUnlocked);

@@ -62,8 +62,7 @@ public class PushPopUp : MonoBehaviour
         if (notification.userData.ContainsKey("pkg"))
         {
             // Convert.ToInt32 throws if the value is not numeric. Without "pkg", pkgType is 0.
-            int pkgIndex = Convert.ToInt32(notification.userData["pkg"]);
-            pkgType = pkgIndex;			
+            pkgType = Convert.ToInt32(notification.userData["pkg"]);
             if (Debug.isDebugBuild) Debug.Log("got pkg id : " + pkgType);
         }
         else

@@ -135,8 +135,6 @@ namespace InfiniteRunner.Game
 			episodeListPanel.transform.localPosition = episodeListPositionOut;
 			episodeListHandleSprite = episodeListHandle.GetComponent<tk2dSprite>();
 			
-			float reverse = 1f / adjust;
-			
 			for(int i=0; i<StaticData.instance.episodes.Length; i++)
 			{
 				GameObject instantEpisode = Instantiate(episodeListPrefab);

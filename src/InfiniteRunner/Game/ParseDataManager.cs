@@ -199,8 +199,6 @@ namespace InfiniteRunner.Game
 				{"bikerused", DataManager.instance.GetSelectedCharacter()}
             };
 			
-			bool debugBuild = Debug.isDebugBuild;
-			
 			ParseCloud.CallFunctionAsync<String>("uploadGameScore", dictionary).ContinueWith(t =>
 			{
 			
@@ -221,8 +219,6 @@ namespace InfiniteRunner.Game
             {
                 {"currentLevel", level}                
             };
-			
-			bool debugBuild = Debug.isDebugBuild;
 			
 			ParseCloud.CallFunctionAsync<List<System.Object>>("downloadGameScoresNew", dictionary).ContinueWith(t =>
             {
@@ -251,8 +247,6 @@ namespace InfiniteRunner.Game
             };
         
 
-			bool debugBuild = Debug.isDebugBuild;
-			
 			ParseCloud.CallFunctionAsync<List<System.Object>>("downloadFriendsScores", dictionary).ContinueWith(t =>
             {
                 if (t.IsFaulted)

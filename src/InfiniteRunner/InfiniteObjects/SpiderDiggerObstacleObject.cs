@@ -346,7 +346,6 @@ namespace InfiniteRunner.InfiniteObjects
 
 			if (moving && !paused)
 			{
-                float dist = transform.position.magnitude;
                 timeMoving += Time.deltaTime;
 
                 // An arm attacks only the lane it faces, and only while alive: the right arm

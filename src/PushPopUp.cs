@@ -62,8 +62,7 @@ public class PushPopUp : MonoBehaviour
         if (notification.userData.ContainsKey("pkg"))
         {
             // Convert.ToInt32 throws if the value is not numeric. Without "pkg", pkgType is 0.
-            int pkgIndex = Convert.ToInt32(notification.userData["pkg"]);
-            pkgType = pkgIndex;			
+            pkgType = Convert.ToInt32(notification.userData["pkg"]);
             if (Debug.isDebugBuild) Debug.Log("got pkg id : " + pkgType);
         }
         else
@@ -73,9 +72,9 @@ public class PushPopUp : MonoBehaviour
 
         if (notification.userData.ContainsKey("p"))
         {
-            int pedometer = Convert.ToInt32(notification.userData["p"]);
+            int pushId = Convert.ToInt32(notification.userData["p"]);
 
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("PushOpened:push_"+pedometer);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("PushOpened:push_"+pushId);
 
 
 

@@ -135,11 +135,9 @@ namespace InfiniteRunner.Game
 			episodeListPanel.transform.localPosition = episodeListPositionOut;
 			episodeListHandleSprite = episodeListHandle.GetComponent<tk2dSprite>();
 			
-			float reverse = 1f / adjust;
-			
 			for(int i=0; i<StaticData.instance.episodes.Length; i++)
 			{
-				GameObject instantEpisode = Instantiate(episodeListPrefab) as GameObject;
+				GameObject instantEpisode = Instantiate(episodeListPrefab);
 
 				Vector3 pos = instantEpisode.transform.localPosition;
 				// Each list item sits 0.62 units below the one before it, so item 3 (i = 2) is
@@ -153,11 +151,11 @@ namespace InfiniteRunner.Game
 
 				EpisodeListItem eli = instantEpisode.GetComponent<EpisodeListItem>();
 				float totalPercent = 0f;
-				float maxx = 0f;
+				float levelCount = 0f;
 
 				for(int j=0; j<StaticData.instance.episodes[i].levels .Length ;j++)
 				{
-					maxx ++;
+					levelCount ++;
 					
 					if(DataManager.instance.isLevelCompleted(i, j) || isAllUnlocked)
 					{
@@ -167,7 +165,7 @@ namespace InfiniteRunner.Game
                 
                 
                 // An episode with no levels gives 0/0 here, which is NaN, not 0.
-                totalPercent = (totalPercent / maxx) * 100;
+                totalPercent = (totalPercent / levelCount) * 100;
 
 
                 eli.setUpLevel(i + 1, StaticData.instance.episodes[i].episodeName, totalPercent, DataManager.instance.isEpisodeUnlocked(i) || isAllUnlocked);
@@ -391,7 +389,7 @@ namespace InfiniteRunner.Game
 				
 				
 				//instantiate the level marker
-				GameObject instantMarker = Instantiate(markerPrefab) as GameObject;
+				GameObject instantMarker = Instantiate(markerPrefab);
 
 				if(thisPath.GetComponent<tk2dSprite>() != null)
 				{

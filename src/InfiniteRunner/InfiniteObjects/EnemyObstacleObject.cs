@@ -218,12 +218,12 @@ namespace InfiniteRunner.InfiniteObjects
 
 				// Crossing the move direction with down gives the horizontal axis across the
 				// lanes. The player's slot is offset 4.6 units along it.
-				Vector3 ninjaMoveDirection = Vector3.Cross (InfiniteObjectGenerator.instance.GetMoveDirection (), Vector3.down);
+				Vector3 lateralDirection = Vector3.Cross (InfiniteObjectGenerator.instance.GetMoveDirection (), Vector3.down);
 				Vector3 playerPosition = PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Center ? PlayerController.instance.gameObject.transform.position : 
-					PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Left ? PlayerController.instance.gameObject.transform.position + ninjaMoveDirection * 4.6f : PlayerController.instance.gameObject.transform.position - ninjaMoveDirection * 4.6f;
-				Vector3 lateralPixelDistance = transform.position - playerPosition;
+					PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Left ? PlayerController.instance.gameObject.transform.position + lateralDirection * 4.6f : PlayerController.instance.gameObject.transform.position - lateralDirection * 4.6f;
+				Vector3 offsetFromPlayerSlot = transform.position - playerPosition;
 
-				float dotProduct = Vector3.Dot (lateralPixelDistance, ninjaMoveDirection);
+				float dotProduct = Vector3.Dot (offsetFromPlayerSlot, lateralDirection);
 
 				// Beyond 2 units on the negative side it always flips the other way. Within ±2
 				// units it is a coin toss, because the integer Range(0, 2) returns 0 or 1. Beyond
@@ -245,8 +245,8 @@ namespace InfiniteRunner.InfiniteObjects
 
 
 				if (dropGameObject != null) {
-					GameObject GO = (GameObject)Instantiate (dropGameObject, transform.position, Quaternion.identity);
-					GO.transform.parent = transform.parent;
+					GameObject drop = (GameObject)Instantiate (dropGameObject, transform.position, Quaternion.identity);
+					drop.transform.parent = transform.parent;
 				}
 			}
 		}
@@ -263,13 +263,13 @@ namespace InfiniteRunner.InfiniteObjects
 					}
 				} else {
 					if (playFlipDestroy) {
-						Vector3 ninjaMoveDirection = Vector3.Cross (InfiniteObjectGenerator.instance.GetMoveDirection (), Vector3.down);
+						Vector3 lateralDirection = Vector3.Cross (InfiniteObjectGenerator.instance.GetMoveDirection (), Vector3.down);
 						Vector3 playerPosition = PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Center ? PlayerController.instance.gameObject.transform.position : 
-							PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Left ? PlayerController.instance.gameObject.transform.position + ninjaMoveDirection * 4.6f : PlayerController.instance.gameObject.transform.position - ninjaMoveDirection * 4.6f;
-						Vector3 lateralPixelDistance = transform.position - playerPosition;
+							PlayerController.instance.GetCurrentSlotPosition () == SlotPosition.Left ? PlayerController.instance.gameObject.transform.position + lateralDirection * 4.6f : PlayerController.instance.gameObject.transform.position - lateralDirection * 4.6f;
+						Vector3 offsetFromPlayerSlot = transform.position - playerPosition;
 						// It keeps flipping until it is more than 9 units from the player's slot
 						// on world x. With flipOnDestruction off it explodes on the first frame.
-						if (lateralPixelDistance.x > 9.0f || lateralPixelDistance.x < -9.0f || !flipOnDestruction) {
+						if (offsetFromPlayerSlot.x > 9.0f || offsetFromPlayerSlot.x < -9.0f || !flipOnDestruction) {
 							playFlipDestroy = false;
 							disappearTimer = 0.2f;
 							GameObject go = (GameObject)Instantiate (explosion, transform.position, Quaternion.identity);
@@ -279,10 +279,10 @@ namespace InfiniteRunner.InfiniteObjects
 					} 
 					else {
 						if (moving) {
-							float aux = transform.position.magnitude;
+							float distanceFromOrigin = transform.position.magnitude;
 							// The motor sound only starts within 60 units of the world origin, and
 							// it restarts if it has stopped.
-							if (aux < soundK) {
+							if (distanceFromOrigin < soundK) {
 								if (motorSound == null || !motorSound.isPlaying) {
 									motorSound = AudioManagerInGame.instance.PlaySoundEffect (SoundEffects.GoonDriving);
 								}

@@ -55,7 +55,7 @@ public class OutroSequenceControl : MonoBehaviour {
         playerCharacterPrefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = false;
         playerCharacterPrefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = false;
         playerCharacterPrefab.GetComponent<OutroSequencePlayerControl>().enabled = true;
-        playerObjectC = (GameObject)Instantiate(playerCharacterPrefab);
+        playerObjectC = Instantiate(playerCharacterPrefab);
         playerCharacterPrefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = true;
         playerCharacterPrefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = true;
         playerCharacterPrefab.GetComponent<OutroSequencePlayerControl>().enabled = false;
@@ -65,7 +65,7 @@ public class OutroSequenceControl : MonoBehaviour {
             replicaPlayer1Prefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = false;
             replicaPlayer1Prefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = false;
             replicaPlayer1Prefab.GetComponent<OutroSequencePlayerControl>().enabled = true;
-            biker1ObjectC = (GameObject)Instantiate(replicaPlayer1Prefab);
+            biker1ObjectC = Instantiate(replicaPlayer1Prefab);
             replicaPlayer1Prefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = true;
             replicaPlayer1Prefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = true;
             replicaPlayer1Prefab.GetComponent<OutroSequencePlayerControl>().enabled = false;
@@ -79,7 +79,7 @@ public class OutroSequenceControl : MonoBehaviour {
             replicaPlayer2Prefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = false;
             replicaPlayer2Prefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = false;
             replicaPlayer2Prefab.GetComponent<OutroSequencePlayerControl>().enabled = true;
-            biker2ObjectC = (GameObject)Instantiate(replicaPlayer2Prefab);
+            biker2ObjectC = Instantiate(replicaPlayer2Prefab);
             replicaPlayer2Prefab.GetComponent<InfiniteRunner.Player.PlayerController>().enabled = true;
             replicaPlayer2Prefab.GetComponent<InfiniteRunner.Player.PlayerAnimation>().enabled = true;
             replicaPlayer2Prefab.GetComponent<OutroSequencePlayerControl>().enabled = false;

@@ -39,6 +39,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Clone(original, t => { t.position = position; t.rotation = rotation; });
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 
         static Object Clone(Object original, Action<Transform> place)
         {

@@ -245,7 +245,7 @@ namespace InfiniteRunner.InfiniteObjects
 
 
 				if (dropGameObject != null) {
-					GameObject drop = (GameObject)Instantiate (dropGameObject, transform.position, Quaternion.identity);
+					GameObject drop = Instantiate (dropGameObject, transform.position, Quaternion.identity);
 					drop.transform.parent = transform.parent;
 				}
 			}
@@ -272,7 +272,7 @@ namespace InfiniteRunner.InfiniteObjects
 						if (offsetFromPlayerSlot.x > 9.0f || offsetFromPlayerSlot.x < -9.0f || !flipOnDestruction) {
 							playFlipDestroy = false;
 							disappearTimer = 0.2f;
-							GameObject go = (GameObject)Instantiate (explosion, transform.position, Quaternion.identity);
+							GameObject go = Instantiate (explosion, transform.position, Quaternion.identity);
 							go.transform.parent = transform.parent;
 							AudioManagerInGame.instance.PlaySoundEffect (SoundEffects.ExplosionGoonsSFX);
 						} 
@@ -323,7 +323,7 @@ namespace InfiniteRunner.InfiniteObjects
 										laserSourceFlarebrightness = 3.0f;
 									}
 									
-									GameObject laserBullet = Instantiate (laserPrefab) as GameObject;
+									GameObject laserBullet = Instantiate (laserPrefab);
 									//this is here because if not the rotation in the euler angles is affected
 									Vector3 tempRotation = laserBullet.transform.localRotation.eulerAngles;
 									laserBullet.transform.parent = transform.parent;

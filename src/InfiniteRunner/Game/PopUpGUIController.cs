@@ -230,18 +230,18 @@ namespace InfiniteRunner.Game{
 			gameObject.SetActive (false);
 		}
 	
-		void showSingleButton(string text1){
-			singleButtonTextMesh.text = text1;
+		void showSingleButton(string text){
+			singleButtonTextMesh.text = text;
 			singleButton.SetActive(true);
 			leftButton.SetActive(false);
 			rightButton.SetActive(false);
 		}
-		void showTwoButtons(string text1, string text2){
+		void showTwoButtons(string leftText, string rightText){
 			singleButton.SetActive(false);
 			leftButton.SetActive(true);
-			leftButtonTextMesh.text = text1;
+			leftButtonTextMesh.text = leftText;
 			rightButton.SetActive(true);
-			rightButtonTextMesh.text = text2;
+			rightButtonTextMesh.text = rightText;
 		}
 		/// <summary>
 		/// The character layout hides the title; callers that want one must re-enable it

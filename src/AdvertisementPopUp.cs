@@ -377,56 +377,56 @@ public class AdvertisementPopUp : MonoBehaviour
 		// The character prefab is loaded on every call, unlike the items. If no resource has that
 		// name, Resources.Load returns null and Instantiate throws, so each character name used in
 		// the switch must exist under a Resources folder.
-		GameObject theObject = Instantiate(Resources.Load(character,typeof(GameObject))) as GameObject;
+		GameObject characterObject = Instantiate(Resources.Load(character,typeof(GameObject))) as GameObject;
 		
-		Vector3 tempLocalScale = theObject.transform.localScale;
-		Vector3 tempLocalPos = theObject.transform.localPosition;
+		Vector3 tempLocalScale = characterObject.transform.localScale;
+		Vector3 tempLocalPos = characterObject.transform.localPosition;
 		
 		// Setting transform.parent keeps the world transform, which rewrites the local scale and
 		// position. The values saved just above are put back so the prefab keeps its own layout
 		// relative to the new parent.
-		theObject.transform.parent = characterParent.transform;
-		theObject.transform.localScale = tempLocalScale;
-		theObject.transform.localPosition = tempLocalPos;
+		characterObject.transform.parent = characterParent.transform;
+		characterObject.transform.localScale = tempLocalScale;
+		characterObject.transform.localPosition = tempLocalPos;
 
 		// An empty name means this slot shows nothing. Every call resets item1 to item3 to empty,
 		// so a slot left unset by a case stays blank.
 		if(item1 != string.Empty)
 		{
-			GameObject theObject1 = Instantiate(Resources.Load(item1,typeof(GameObject))) as GameObject;
+			GameObject item1Object = Instantiate(Resources.Load(item1,typeof(GameObject))) as GameObject;
 			
-			tempLocalScale = theObject1.transform.localScale;
-			tempLocalPos = theObject1.transform.localPosition;
+			tempLocalScale = item1Object.transform.localScale;
+			tempLocalPos = item1Object.transform.localPosition;
 			
-			theObject1.transform.parent = item1Parent.transform;
+			item1Object.transform.parent = item1Parent.transform;
 			// Item prefabs are shown at 60% of their own scale. For example, a prefab with local
 			// scale (1, 1, 1) ends up at (0.6, 0.6, 0.6) under its slot.
-			theObject1.transform.localScale = tempLocalScale*0.6f;
-			theObject1.transform.localPosition = tempLocalPos;
+			item1Object.transform.localScale = tempLocalScale*0.6f;
+			item1Object.transform.localPosition = tempLocalPos;
 		}
 
 		if(item2 != string.Empty)
 		{
-			GameObject theObject2 = Instantiate(Resources.Load(item2,typeof(GameObject))) as GameObject;
+			GameObject item2Object = Instantiate(Resources.Load(item2,typeof(GameObject))) as GameObject;
 			
-			tempLocalScale = theObject2.transform.localScale;
-			tempLocalPos = theObject2.transform.localPosition;
+			tempLocalScale = item2Object.transform.localScale;
+			tempLocalPos = item2Object.transform.localPosition;
 			
-			theObject2.transform.parent = item2Parent.transform;
-			theObject2.transform.localScale = tempLocalScale*0.6f;
-			theObject2.transform.localPosition = tempLocalPos;
+			item2Object.transform.parent = item2Parent.transform;
+			item2Object.transform.localScale = tempLocalScale*0.6f;
+			item2Object.transform.localPosition = tempLocalPos;
 		}
 
 		if(item3 != string.Empty)
 		{
-			GameObject theObject3 = Instantiate(Resources.Load(item3,typeof(GameObject))) as GameObject;
+			GameObject item3Object = Instantiate(Resources.Load(item3,typeof(GameObject))) as GameObject;
 			
-			tempLocalScale = theObject3.transform.localScale;
-			tempLocalPos = theObject3.transform.localPosition;
+			tempLocalScale = item3Object.transform.localScale;
+			tempLocalPos = item3Object.transform.localPosition;
 			
-			theObject3.transform.parent = item3Parent.transform;
-			theObject3.transform.localScale = tempLocalScale*0.6f;
-			theObject3.transform.localPosition = tempLocalPos;
+			item3Object.transform.parent = item3Parent.transform;
+			item3Object.transform.localScale = tempLocalScale*0.6f;
+			item3Object.transform.localPosition = tempLocalPos;
 			// Only the "CostMoney" prefab gets the live store price written into it. Other price
 			// pictures, such as "Cost8THC", keep whatever text the prefab has.
 			if(item3 == "CostMoney")
@@ -435,7 +435,7 @@ public class AdvertisementPopUp : MonoBehaviour
 				// that case the price label keeps the prefab's text.
 				if(marketItem != null)
 				{
-					tk2dTextMesh costText = theObject3.GetComponentInChildren<tk2dTextMesh>();
+					tk2dTextMesh costText = item3Object.GetComponentInChildren<tk2dTextMesh>();
 					// Only the first tk2dTextMesh found under the price prefab receives the price,
 					// so that prefab should contain a single text mesh meant for it.
 					if(costText != null)

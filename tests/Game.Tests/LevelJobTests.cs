@@ -1,4 +1,4 @@
-// The level jobs (22-32, 34 of JOBS.md) run through the host: a level scene loaded, frames, clicks, messages,
+// A level played through the host: a level scene loaded, frames, clicks, messages,
 // triggers and touches, then what the screen and the game's state show.
 using System;
 using System.Linq;
@@ -49,7 +49,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job22_StoryIntroStepsAnswersAndSkipAfterRestart()
+        public void StoryIntroStepsAnswersAndSkipAfterRestart()
         {
             DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             string screen = Run("load level_E1_L1", "frames 20", "screen");
@@ -76,7 +76,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job23_InGameButtons()
+        public void InGameButtons()
         {
             StartRun("level_E1_L1");
             // A button answers only in its panel: the pause menu's, the revive popup's, the start panel's, the results'.
@@ -99,7 +99,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job24_GoonDrivesShootsOnceIsKilledOrCrashesTheRun()
+        public void GoonDrivesShootsOnceIsKilledOrCrashesTheRun()
         {
             StartRun("level_E1_L1");
             EnemyObstacleObject goon = Find<EnemyObstacleObject>("Goon");
@@ -130,7 +130,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job25And27_PlayerShotsKillTheGoonAndTakeTheSpiderArmsInTurn()
+        public void PlayerShotsKillTheGoonAndTakeTheSpiderArmsInTurn()
         {
             DataManager.instance.AdjustTotalCoins(200, true);
             DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
@@ -170,7 +170,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_BossKeepsItsDistanceShowsItsBehaviourBeforeTheLaserDefeatsIt()
+        public void BossKeepsItsDistanceShowsItsBehaviourBeforeTheLaserDefeatsIt()
         {
             DataManager.instance.AdjustTotalCoins(200, true);
             DataManager.instance.BuyPowerUpUpgrade(PowerUpTypes.Laser);
@@ -194,7 +194,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job28_ConeKnockedAndTurnsBlockedInTheBlockTrigger()
+        public void ConeKnockedAndTurnsBlockedInTheBlockTrigger()
         {
             StartRun("level_E1_L1");
             Vector3 cone = Find("Cone").transform.position;
@@ -208,7 +208,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job29_ReviveCountdownGiveUpAndReviveStore()
+        public void ReviveCountdownGiveUpAndReviveStore()
         {
             DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L1");
@@ -246,7 +246,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job30And31_LevelSuccessResultsAndOutroCutscene()
+        public void LevelSuccessResultsAndOutroCutscene()
         {
             StartRun("level_E1_L1");
             int coins = BMFMIAPStoreAssets.COIN_CURRENCY.GetBalance();
@@ -282,7 +282,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job32_InGameAudioFollowsTheRun()
+        public void InGameAudioFollowsTheRun()
         {
             DataManager.instance.setTutorialIntroState(TutorialIntroState.tutorialDone);
             StartRun("level_E1_L1");
@@ -306,7 +306,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job34_SceneryScriptsChangeTheirObjects()
+        public void SceneryScriptsChangeTheirObjects()
         {
             Run("load level_E1_L1", "frames 2");
             Transform hover = Find("RoadCracker").transform, dish = Find("DishTurn").transform, camera = Find("TestCameraController").transform;

@@ -1,4 +1,4 @@
-// The level's rules (jobs 22-32) through the host: intro, run, aims, crash and revive, pause, restart, lanes.
+// The level's rules through the host: intro, run, aims, crash and revive, pause, restart, lanes.
 using InfiniteRunner.Game;
 using InfiniteRunner.Player;
 using SmartLocalization;

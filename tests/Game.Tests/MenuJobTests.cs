@@ -1,4 +1,4 @@
-// The main menu's jobs (JOBS.md 1-21, 33) run through the host: commands in, the screen and the game's state out.
+// The main menu played through the host: commands in, the screen and the game's state out.
 using System;
 using System.Collections.Generic;
 using System.IO;

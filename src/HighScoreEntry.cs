@@ -51,7 +51,7 @@ public class HighScoreEntry : MonoBehaviour
         this.highScore = highScore;
         rankTextMesh.text = highScore.Rank.ToString();
         nameTextMesh.text = highScore.BikerName;
-        scoreTextMesh.text = highScore.Score.ToString(); ;
+        scoreTextMesh.text = highScore.Score.ToString();
         // A profile picture takes precedence; otherwise the biker index is checked first, then the
         // name, and an entry matching neither keeps the prefab's default icon.
         if (highScore.FacebookId != null && highScore.FacebookId.Length > 0){

@@ -96,7 +96,7 @@ public class NotificationsManager : MonoBehaviour
                     foreach (var e in t.Exception.InnerExceptions)
                     {
                         ParseException pe = (ParseException) e;
-                        if (Debug.isDebugBuild && Debug.isDebugBuild)
+                        if (Debug.isDebugBuild)
                         {
                             Debug.Log(pe.Message);
                         }

@@ -182,7 +182,7 @@ namespace InfiniteRunner.Game
                     {
                         ParseException error = (ParseException)e;
 
-                        if (Debug.isDebugBuild && Debug.isDebugBuild)
+                        if (Debug.isDebugBuild)
                         {
                             Debug.Log(error.Message);
                         }                        

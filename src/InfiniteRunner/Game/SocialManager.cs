@@ -113,7 +113,7 @@ namespace InfiniteRunner.Game
                 // e.g. "x.board2score" for episode 2 with bundleIdentifier "x".
                 Social.ReportScore(score, bundleIdentifier + ".board" + episodeId + "score", (bool success) =>
                 {
-                    if (Debug.isDebugBuild && Debug.isDebugBuild) Debug.Log("score " + score + " reported " + (success ? "successfully" : "unsuccessfully"));
+                    if (Debug.isDebugBuild) Debug.Log("score " + score + " reported " + (success ? "successfully" : "unsuccessfully"));
                 });
             }
         }
@@ -124,7 +124,7 @@ namespace InfiniteRunner.Game
             {
                 Social.ReportProgress(AchievementIDtoString(achievement), progress, (bool success) =>
                 {
-                    if (Debug.isDebugBuild && Debug.isDebugBuild) Debug.Log("Achievement " + achievement + " recorded " + (success ? "successfully" : "unsuccessfully"));
+                    if (Debug.isDebugBuild) Debug.Log("Achievement " + achievement + " recorded " + (success ? "successfully" : "unsuccessfully"));
                 });
             }
         }
